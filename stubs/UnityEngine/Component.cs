@@ -1,0 +1,95 @@
+// Stand-in for UnityEngine.Component, Behaviour and MonoBehaviour: the link to the GameObject,
+// enabled with its OnEnable/OnDisable, coroutines (by IEnumerator or by name) and Invoke.
+using System;
+using System.Collections;
+
+namespace UnityEngine
+{
+	public class Component : Object
+	{
+		internal GameObject go;
+
+		public GameObject gameObject => go;
+		public Transform transform => go.transform;
+		public string tag { get => go.tag; set => go.tag = value; }
+		public override string name { get => go.name; set => go.name = value; }
+
+		public bool CompareTag(string t) => go.tag == t;
+		public T GetComponent<T>() => go.GetComponent<T>();
+		public Component GetComponent(Type type) => go.GetComponent(type);
+		public T[] GetComponents<T>() => go.GetComponents<T>();
+		public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
+		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
+		public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
+		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
+			go.SendMessage(methodName, value, options);
+	}
+
+	public class Behaviour : Component
+	{
+		bool m_enabled = true;
+
+		public bool enabled
+		{
+			get => m_enabled;
+			set
+			{
+				if (m_enabled == value) return;
+				m_enabled = value;
+				if (this is MonoBehaviour b && b.awoken && go.inScene && go.activeInHierarchy)
+					StandInPlayer.Send(b, value ? "OnEnable" : "OnDisable");
+			}
+		}
+		public bool isActiveAndEnabled => m_enabled && go.activeInHierarchy;
+	}
+
+	public class MonoBehaviour : Behaviour
+	{
+		internal bool awoken;
+		internal bool started;
+
+		public static void print(object message) => Debug.Log(message);
+
+		public Coroutine StartCoroutine(IEnumerator routine) => StandInPlayer.StartCoroutine(this, routine, null);
+		public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
+		public Coroutine StartCoroutine(string methodName, object value)
+		{
+			object result = StandInPlayer.Call(this, methodName, value == null ? null : new[] { value });
+			if (result is IEnumerator routine) return StandInPlayer.StartCoroutine(this, routine, methodName);
+			Debug.LogError("Coroutine " + methodName + " couldn't be started on " + name);
+			return null;
+		}
+		public void StopCoroutine(IEnumerator routine) => StandInPlayer.StopCoroutines(this, c => c.routine == routine);
+		public void StopCoroutine(Coroutine routine) => StandInPlayer.StopCoroutines(this, c => c == routine);
+		public void StopCoroutine(string methodName) => StandInPlayer.StopCoroutines(this, c => c.methodName == methodName);
+		public void StopAllCoroutines() => StandInPlayer.StopCoroutines(this, c => true);
+
+		public void Invoke(string methodName, float time) => StandInPlayer.AddInvoke(this, methodName, time, -1);
+		public void InvokeRepeating(string methodName, float time, float repeatRate) => StandInPlayer.AddInvoke(this, methodName, time, repeatRate);
+		public void CancelInvoke() => StandInPlayer.CancelInvoke(this, null);
+		public void CancelInvoke(string methodName) => StandInPlayer.CancelInvoke(this, methodName);
+		public bool IsInvoking(string methodName) => StandInPlayer.IsInvoking(this, methodName);
+	}
+
+	public class YieldInstruction { }
+
+	public sealed class Coroutine : YieldInstruction
+	{
+		internal IEnumerator routine;
+		internal MonoBehaviour owner;
+		internal string methodName;
+		internal bool done;
+		internal int frame;
+		internal float resumeTime;
+		internal bool endOfFrame;
+		internal object waitFor;
+	}
+
+	public sealed class WaitForSeconds : YieldInstruction
+	{
+		internal readonly float seconds;
+		public WaitForSeconds(float seconds) { this.seconds = seconds; }
+	}
+
+	public sealed class WaitForEndOfFrame : YieldInstruction { }
+}
