@@ -2,7 +2,8 @@
 // (src/Resources/prefabs.txt: "name: the components its root carries"); an asset of another type
 // asked for by name (AudioClip, Material, Sprite, Texture…) is a blank asset with that name.
 // Unassigned engine-type serialized references of a prefab's (or a scene object's) components get
-// blank placeholders, and unassigned arrays are empty, as Unity leaves them.
+// blank placeholders, and unassigned arrays are empty, as Unity leaves them. LoadAsync loads at once:
+// its ResourceRequest is done when handed back.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -45,6 +46,9 @@ namespace UnityEngine
 
 		public static Object Load(string path) => Load(path, typeof(Object));
 		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
+
+		/// Loads at once: the request is done when it is handed back.
+		public static ResourceRequest LoadAsync<T>(string path) where T : Object => new ResourceRequest { asset = Load(path, typeof(T)) };
 
 		public static Object Load(string path, Type type)
 		{
@@ -124,5 +128,15 @@ namespace UnityEngine
 			child.transform.SetParent(c.transform, false);
 			return child;
 		}
+	}
+
+	public class AsyncOperation : YieldInstruction
+	{
+		public bool isDone => true;
+	}
+
+	public class ResourceRequest : AsyncOperation
+	{
+		public Object asset { get; internal set; }
 	}
 }
