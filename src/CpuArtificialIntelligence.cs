@@ -1,5 +1,4 @@
 using UnityEngine;
-using CAC = CACHE;
 using GameData = GameDataParams;
 
 /*

@@ -1,4 +1,4 @@
-using CAC;
+using static CAC;
 using System;
 using System.Collections;
 using System.Collections.Generic;

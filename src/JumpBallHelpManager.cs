@@ -1,5 +1,5 @@
 using UnityEngine;
-using CAC;
+using static CAC;
 using System.Collections;
 
 // 楽しく遊ぶヘルプ表示クラス

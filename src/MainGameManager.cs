@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
+using GARLARIA = CAC;
 
 public class MainGameManager : SingletonCustom<MainGameManager>
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using TMPro;
 using System.Collections.Generic;
-using CAC;
+using static CAC;
 
 public class PauseManager : SingletonCustom<PauseManager> {
 
