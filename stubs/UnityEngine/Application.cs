@@ -33,8 +33,8 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		public static int width = 1920;
-		public static int height = 1080;
+		public static int width = 750;
+		public static int height = 1334;
 	}
 
 	public static class Time
