@@ -89,7 +89,7 @@ public class SceneManager : SingletonCustom<SceneManager>
 	private void Start()
 	{
 		// 最初の画面
-		NextScene(SceneType.TITLE, LoadingManager.FADE_TYPE.OUT, false, 0f);
+		NextScene(SceneType.TITLE, LoadingManager.FADE_TYPE.OUT, true, 0f);
 	}
 
 	private void Update()
@@ -106,24 +106,30 @@ public class SceneManager : SingletonCustom<SceneManager>
 	// 画面切り替え
 	//***************************************************
 	/// <summary>
-	/// Fades to the screen: the current one is hidden (kept for a later return), the next one is
-	/// created under this object on first use or shown again, and its Resume is called.
+	/// Fades to the screen: the current one is destroyed, or only hidden when _isDestroyNowScene is
+	/// false (a sub-screen returns to it); the next one is created under this object or shown again,
+	/// and its Resume is called.
 	/// </summary>
-	public void NextScene(SceneType _sceneType, LoadingManager.FADE_TYPE _fadeType = LoadingManager.FADE_TYPE.OUT, bool _isLoadingText = true, float _fadeTime = DEFAULT_FADE_TIME)
+	public void NextScene(SceneType _sceneType, LoadingManager.FADE_TYPE _fadeType = LoadingManager.FADE_TYPE.OUT, bool _isDestroyNowScene = true, float _fadeTime = DEFAULT_FADE_TIME)
 	{
 		if (GetFadeFlg())
 		{
 			return;
 		}
-		loadingText.SetActive(_isLoadingText);
-		loadingManager.StartFade(_fadeType, _fadeTime, () => ChangeScene(_sceneType));
+		loadingText.SetActive(true);
+		loadingManager.StartFade(_fadeType, _fadeTime, () => ChangeScene(_sceneType, _isDestroyNowScene));
 	}
 
-	private void ChangeScene(SceneType _sceneType)
+	private void ChangeScene(SceneType _sceneType, bool _isDestroyNowScene)
 	{
 		if (sceneObjs.TryGetValue(nowScene, out GameObject nowObj) && nowObj != null)
 		{
 			nowObj.SetActive(false);
+			if (_isDestroyNowScene)
+			{
+				Destroy(nowObj);
+				sceneObjs.Remove(nowScene);
+			}
 		}
 		prevScene = nowScene;
 		nowScene = _sceneType;
@@ -149,6 +155,7 @@ public class SceneManager : SingletonCustom<SceneManager>
 		{
 			state.Resume();
 		}
+		loadingText.SetActive(false);
 	}
 
 	public SceneType GetNowScene()
