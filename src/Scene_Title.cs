@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using System.Xml.Serialization;
-using GameDataParams;
+using static GameDataParams;
 
 public class Scene_Title: MonoBehaviour
 {
