@@ -50,7 +50,7 @@ public class Scene_MatchTimeSelect : MonoBehaviour {
 		// screen from another menu does not restart the music.
 		if ( !SingletonCustom<AudioManager>.Instance.IsBgmPlaying( AudioManager.BGM_INDEX.MENU ) ) {
 			SingletonCustom<AudioManager>.Instance.BgmStop( AudioManager.BGM_INDEX.MAX_NUM );
-			SingletonCustom<AudioManager>.Instance.BgmPlay( AudioManager.BGM_INDEX.MENU, isLoop: true );
+			SingletonCustom<AudioManager>.Instance.BgmPlay( AudioManager.BGM_INDEX.MENU, _loop: true );
 		}
 
 		// レイヤー遷移終了時の処理を登録する

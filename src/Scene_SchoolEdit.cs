@@ -44,7 +44,7 @@ public class Scene_SchoolEdit : MonoBehaviour
     [SerializeField, Header("ユニフォームキャラ")]
     private CharaUniform charaUniform = null;
     [SerializeField, Header("キャラの体のパーツ")]
-    private CharacterScript.BodyParts bodyParts = null;
+    private CharacterScript.BodyParts bodyParts;
 
     private Mesh tempMaleMesh = null;
 
