@@ -3278,6 +3278,7 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
                 }
 
                 ncmbRank.Increment(FIELD_TOTAL_BATTLE, 1);
+                ncmbRank[FIELD_WEEKLY_BATTLE] = 1;
                 if (argData.battleResult.result == BATTLE_RESULT.WIN)
                 {
                     ncmbRank.Increment(FIELD_TOTAL_WIN, 1);
@@ -3478,6 +3479,7 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
                 }
 
                 ncmbRank.Increment(FIELD_TOTAL_BATTLE, 1);
+                ncmbRank[FIELD_WEEKLY_BATTLE] = 1;
                 if (argData.battleResult.result == BATTLE_RESULT.WIN)
                 {
                     ncmbRank.Increment(FIELD_TOTAL_LOSE, 1);
@@ -4135,7 +4137,6 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
 
             if (!_check)
             {
-                data = DummySchoolData(_address, _genderNo);
                 break;
             }
         }

@@ -798,7 +798,7 @@ public class OnlineMain : MonoBehaviour
                             sceneOnline.myData.tactics,
                             sceneOnline.myData.totalWin,
                             sceneOnline.myData.totalLose,
-                            sceneOnline.myData.totalLose,
+                            sceneOnline.myData.totalDraw,
                             SchoolData.DataType.NETWORK_PROFILE
                         );
 
@@ -1028,7 +1028,7 @@ public class OnlineMain : MonoBehaviour
 				sceneOnline.rivalData.tactics,
 				sceneOnline.rivalData.totalWin,
 				sceneOnline.rivalData.totalLose,
-				sceneOnline.rivalData.totalLose,
+				sceneOnline.rivalData.totalDraw,
 				SchoolData.DataType.BATTLE_OPPONENT
 			);
 

@@ -171,7 +171,7 @@ public class OnlineRankingUser : MonoBehaviour
 					// material in both slots.
 					if(isGirl){
 						materials[0] = SingletonCustom<UniformListManager>.Instance.GetGirlFaceMaterial();
-						materials[1] = SingletonCustom<UniformListManager>.Instance.GetHairMaterial();	// 女生徒の髪
+						materials[1] = SingletonCustom<UniformListManager>.Instance.GetHairMaterial(0);	// 女生徒の髪
 					}else{
 						materials[0] = SingletonCustom<UniformListManager>.Instance.GetMaterial(uniformNo, false);
 						materials[1] = materials[0];

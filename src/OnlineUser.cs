@@ -32,7 +32,7 @@ public class OnlineUser : MonoBehaviour
 
     [SerializeField]
     [Header("キャラの体のパーツ")]
-    private CharacterScript.BodyParts bodyParts = null;
+    private CharacterScript.BodyParts bodyParts;
     private Mesh tempMaleMesh = null;
 
     /// <summary>
@@ -137,11 +137,11 @@ public class OnlineUser : MonoBehaviour
                 // the uniform material in both slots, replacing the existing array.
                 if( 0 == i )
                 {   // 0番目( 顔 ・ ヘア)
-                    if( SingletonCustom<UniformListManager>.Instance.CheckNoneHair( uniformNoId: charaUniformNo ) )
+                    if( SingletonCustom<UniformListManager>.Instance.CheckNoneHair( _no: charaUniformNo ) )
                     {   // ヘアなしユニフォーム( 坊主 ・ なし )
                         Material[] mats = new Material[ 2 ];
-                        mats[ 1 ] = SingletonCustom<UniformListManager>.Instance.GetMaterial( uniformNoId: charaUniformNo, isFemale: isFemale );
-                        mats[ 0 ] = SingletonCustom<UniformListManager>.Instance.GetMaterial( uniformNoId: charaUniformNo, isFemale: isFemale );
+                        mats[ 1 ] = SingletonCustom<UniformListManager>.Instance.GetMaterial( _no: charaUniformNo, _isGirl: isFemale );
+                        mats[ 0 ] = SingletonCustom<UniformListManager>.Instance.GetMaterial( _no: charaUniformNo, _isGirl: isFemale );
 
                         bodyParts.rendererList[ i ].materials = mats;
                     }
@@ -154,11 +154,11 @@ public class OnlineUser : MonoBehaviour
                         if( true == isFemale )
                         {
                             mats[ 0 ] = SingletonCustom<UniformListManager>.Instance.GetGirlFaceMaterial();
-                            mats[ 1 ] = SingletonCustom<UniformListManager>.Instance.GetHairMaterial( hairType: 0 );
+                            mats[ 1 ] = SingletonCustom<UniformListManager>.Instance.GetHairMaterial( _no: 0 );
                         }
                         else
                         {
-                            mats[ 0 ] = SingletonCustom<UniformListManager>.Instance.GetMaterial( uniformNoId: charaUniformNo, isFemale: false );
+                            mats[ 0 ] = SingletonCustom<UniformListManager>.Instance.GetMaterial( _no: charaUniformNo, _isGirl: false );
                             mats[ 1 ] = mats[ 0 ];
                         }
                         bodyParts.rendererList[ i ].materials = mats;
@@ -166,18 +166,18 @@ public class OnlineUser : MonoBehaviour
                 }
                 else
                 {
-                    if( SingletonCustom<UniformListManager>.Instance.CheckNoneHair( uniformNoId: charaUniformNo ) )
+                    if( SingletonCustom<UniformListManager>.Instance.CheckNoneHair( _no: charaUniformNo ) )
                     {   // ヘアなしユニフォーム( 坊主 ・ なし )
-                        bodyParts.rendererList[ i ].material = SingletonCustom<UniformListManager>.Instance.GetMaterial( uniformNoId: charaUniformNo, isFemale: isFemale );
+                        bodyParts.rendererList[ i ].material = SingletonCustom<UniformListManager>.Instance.GetMaterial( _no: charaUniformNo, _isGirl: isFemale );
                     }
                     else
                     {
-                        bodyParts.rendererList[ i ].material = SingletonCustom<UniformListManager>.Instance.GetMaterial( uniformNoId: charaUniformNo, isFemale: false );
+                        bodyParts.rendererList[ i ].material = SingletonCustom<UniformListManager>.Instance.GetMaterial( _no: charaUniformNo, _isGirl: false );
                     }
                 }
             }
 
-            if( true == isFemale && false == SingletonCustom<UniformListManager>.Instance.CheckNoneHair( uniformNoId: charaUniformNo ) )
+            if( true == isFemale && false == SingletonCustom<UniformListManager>.Instance.CheckNoneHair( _no: charaUniformNo ) )
             {
                 // The original male face mesh is saved once, before the first swap to the girl
                 // face, so a later male or hairless setup can restore it.
@@ -384,8 +384,8 @@ public class OnlineUser : MonoBehaviour
                 if( SingletonCustom<UniformListManager>.Instance.CheckNoneHair( uniformNo ) )
                 {   // ヘアなしユニフォーム( 坊主 ・ なし )
                     Material[] mats = new Material[ 2 ];
-                    mats[ 1 ] = SingletonCustom<UniformListManager>.Instance.GetMaterial( uniformNoId: uniformNo, isFemale: isFemale );
-                    mats[ 0 ] = SingletonCustom<UniformListManager>.Instance.GetMaterial( uniformNoId: uniformNo, isFemale: isFemale );
+                    mats[ 1 ] = SingletonCustom<UniformListManager>.Instance.GetMaterial( _no: uniformNo, _isGirl: isFemale );
+                    mats[ 0 ] = SingletonCustom<UniformListManager>.Instance.GetMaterial( _no: uniformNo, _isGirl: isFemale );
 
                     bodyParts.rendererList[ i ].materials = mats;
                 }
@@ -396,11 +396,11 @@ public class OnlineUser : MonoBehaviour
                     if( true == isFemale )
                     {
                         mats[ 0 ] = SingletonCustom<UniformListManager>.Instance.GetGirlFaceMaterial();
-                        mats[ 1 ] = SingletonCustom<UniformListManager>.Instance.GetHairMaterial( hairType: 0 );
+                        mats[ 1 ] = SingletonCustom<UniformListManager>.Instance.GetHairMaterial( _no: 0 );
                     }
                     else
                     {
-                        mats[ 0 ] = SingletonCustom<UniformListManager>.Instance.GetMaterial( uniformNoId: uniformNo, isFemale: false );
+                        mats[ 0 ] = SingletonCustom<UniformListManager>.Instance.GetMaterial( _no: uniformNo, _isGirl: false );
                         mats[ 1 ] = mats[ 0 ];
                     }
                     bodyParts.rendererList[ i ].materials = mats;
@@ -410,11 +410,11 @@ public class OnlineUser : MonoBehaviour
             {
                 if( SingletonCustom<UniformListManager>.Instance.CheckNoneHair( uniformNo ) )
                 {   // ヘアなしユニフォーム( 坊主 ・ なし )
-                    bodyParts.rendererList[ i ].material = SingletonCustom<UniformListManager>.Instance.GetMaterial( uniformNoId: uniformNo, isFemale: isFemale );
+                    bodyParts.rendererList[ i ].material = SingletonCustom<UniformListManager>.Instance.GetMaterial( _no: uniformNo, _isGirl: isFemale );
                 }
                 else
                 {
-                    bodyParts.rendererList[ i ].material = SingletonCustom<UniformListManager>.Instance.GetMaterial( uniformNoId: uniformNo, isFemale: false );
+                    bodyParts.rendererList[ i ].material = SingletonCustom<UniformListManager>.Instance.GetMaterial( _no: uniformNo, _isGirl: false );
                 }
             }
         }
