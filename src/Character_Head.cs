@@ -92,6 +92,7 @@ public class Character_Head : MonoBehaviour {
 	}
 
 	public void Init(int _teamNo, int _charaNo, Transform _formationAnchor, GameDataParams.PositionType _positionType) {
+		charaCollider = obj.GetComponent<CapsuleCollider>();
 
 		// Collider size in world units; the diameter doubles the radius, e.g. radius 0.5 at scale
 		// 1.2 gives 1.2.
@@ -100,11 +101,11 @@ public class Character_Head : MonoBehaviour {
 		// Appends to the existing name, so calling Init twice on one object stacks the suffix.
 		this.gameObject.name += _teamNo + "_" + _charaNo;
 		teamNo = _teamNo;
+		charaNo = _charaNo;
+		positionType = _positionType;
 		formationAnchor = _formationAnchor;
 		nowPos = prevPos = transform.position;
 
-		// positionType is never assigned in this class, so it stays at its PG default and the
-		// figure goes on the Keeper layer.
 		if (positionType == GameDataParams.PositionType.PG) {
 			obj.gameObject.layer = GameDataParams.ConvertLayerNo("Keeper");
 		} else {

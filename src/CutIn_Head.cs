@@ -54,7 +54,7 @@ public class CutIn_Head : MonoBehaviour {
 		}
 		hideFlg = true;
 		// Stops the move tween before the exit so the long drift does not fight the exit move.
-		iTween.Stop(this.gameObject, "move");
+		iTween.Stop(chara, "move");
 		iTween.MoveTo(chara.gameObject, iTween.Hash("y", endPos.transform.position.y, "time", 0.7f, "easetype", iTween.EaseType.linear));
 		rayEffect.Stop();
 	}

@@ -793,11 +793,8 @@ public class GachaResult : MonoBehaviour
 
         if (sceneGacha.CheckGet5ItemType(Scene_Gacha.GetItemType.ITEM, _no))
         {
-            // The rarity lookup uses _no, the capsule index, as an item number, not
-            // sceneGacha.get5ItemNo. The effect chosen here is therefore indexed by whatever item
-            // has ID _no.
             GameDataParams.Rarity _rarity =
-                SingletonCustom<ItemListManager>.Instance.GetData(_no).rarity;
+                SingletonCustom<ItemListManager>.Instance.GetData(sceneGacha.Get5ItemNo(_no)).rarity;
             // The effect is stopped and turned off, then after 0.2 s turned on and played again,
             // so it restarts from the start for each capsule.
             openEffect[(int)_rarity].Stop();
@@ -815,7 +812,7 @@ public class GachaResult : MonoBehaviour
         if (sceneGacha.CheckGet5ItemType(Scene_Gacha.GetItemType.ITEM, _no))
         {
             GameDataParams.Rarity _rarity =
-                SingletonCustom<ItemListManager>.Instance.GetData(_no).rarity;
+                SingletonCustom<ItemListManager>.Instance.GetData(sceneGacha.Get5ItemNo(_no)).rarity;
             openEffect[(int)_rarity].gameObject.SetActive(true);
             openEffect[(int)_rarity].Play();
         }
@@ -898,7 +895,7 @@ public class GachaResult : MonoBehaviour
         if (sceneGacha.CheckGet5ItemType(Scene_Gacha.GetItemType.ITEM, _no))
         {
             GameDataParams.Rarity _rarity =
-                SingletonCustom<ItemListManager>.Instance.GetData(_no).rarity;
+                SingletonCustom<ItemListManager>.Instance.GetData(sceneGacha.Get5ItemNo(_no)).rarity;
             openEffect[(int)_rarity].Stop();
             openEffect[(int)_rarity].gameObject.SetActive(false);
         }

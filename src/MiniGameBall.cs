@@ -263,7 +263,7 @@ public class MiniGameBall : MonoBehaviour {
 		// キャラ以外
 		else if ( _col.gameObject.tag != "Character" ) {
 			// Contacts with characters, with the hoop and with the net play no hit sound.
-			SingletonCustom<AudioManager>.Instance.SePlay( AudioManager.SE_INDEX.COURT_HIT, volume: 0.5f );
+			SingletonCustom<AudioManager>.Instance.SePlay( AudioManager.SE_INDEX.COURT_HIT, _volume: 0.5f );
 		}
 	}
 

@@ -808,7 +808,7 @@ public class Scene_Gacha : StateBaseClass
             unlockArray.Add(i);
         }
 
-        getItemNo = unlockArray[Random.Range(1, unlockArray.Count)];
+        getItemNo = unlockArray[Random.Range(0, unlockArray.Count)];
 
         // 所持
         Debug.Log("強化アイテム解放-----------------");
