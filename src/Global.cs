@@ -1,0 +1,4 @@
+// The game's namespace that Scene_UniformSelect.cs imports (`using Global;`); src/ references nothing in it.
+namespace Global
+{
+}
