@@ -384,7 +384,7 @@ public class BallScript : MonoBehaviour
 		if( CAC.MGM.CheckInPlay() && CAC.BM.CheckBallState( BallManager.BallState.FREE ) && !CAC.FM.CheckInCourt( transform.position ) )
 		{
 			// ラインアウト
-			FieldManager.DirType dirType = CAC.FM.CheckLineOutDir( transform.position, out lineOutPos );
+			FieldManager.DirType dirType = CAC.FM.CheckLineOutDir( transform.position, ref lineOutPos );
 			switch( dirType )
 			{
 				case FieldManager.DirType.LEFT: Debug.Log( "左サイドラインをわった" ); CAC.MGM.OutSideLine(); break;

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 using GARLARIA = CAC;
+using MoveAction = CharacterScript.AiActionMethod;
 
 public class MainGameManager : SingletonCustom<MainGameManager>
 {
@@ -898,7 +899,7 @@ public class MainGameManager : SingletonCustom<MainGameManager>
             }
             GARLARIA.BM.GetBall().SetLineOutPos(this.setPlayPos);
         }
-        this.thrower.SetMovePos(this.setPlayPos, this.SET_PLAY_INTERVAL, 1.5f, (System.Action)null);
+        this.thrower.SetMovePos(this.setPlayPos, this.SET_PLAY_INTERVAL, 1.5f);
         this.throwInDelayTime = 0f;
     }
 
@@ -924,7 +925,7 @@ public class MainGameManager : SingletonCustom<MainGameManager>
         GARLARIA.BM.GetBall().SetGhost(true);
         GARLARIA.BM.GetBall().ResetPos();
         this.thrower.GetCollider().gameObject.layer = GameDataParams.ConvertLayerNo("InvisibleChara");
-        this.thrower.SetMovePos(this.setPlayPos, this.SET_PLAY_INTERVAL, 1.5f, (System.Action)null);
+        this.thrower.SetMovePos(this.setPlayPos, this.SET_PLAY_INTERVAL, 1.5f);
     }
 
     /// <summary>
@@ -984,7 +985,7 @@ public class MainGameManager : SingletonCustom<MainGameManager>
             // Otherwise the walk is left to continue.
             if (this.thrower.CheckAiAction(new CharacterScript.AiActionMethod(this.thrower.AiMovePos), 0))
                 return;
-            this.thrower.SetMovePos(this.setPlayPos, this.SET_PLAY_INTERVAL, 1f, (System.Action)null);
+            this.thrower.SetMovePos(this.setPlayPos, this.SET_PLAY_INTERVAL, 1f);
         }
     }
 
