@@ -17,6 +17,9 @@ public static class Program
 		Scenes.Register();
 		Application.LoadLevel("Scene_Loading");
 		StandInPlayer.Run(seconds);
+		Debug.Log("Host: after " + seconds + " s the screen is " + SingletonCustom<SceneManager>.Instance.GetNowScene()
+			+ ", points " + GameSaveData.GetHavePoint()
+			+ ", menu BGM playing " + SingletonCustom<AudioManager>.Instance.IsBgmPlaying(AudioManager.BGM_INDEX.MENU));
 		// The player saves the preferences when the app quits.
 		PlayerPrefs.Save();
 		return 0;

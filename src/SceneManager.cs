@@ -134,6 +134,7 @@ public class SceneManager : SingletonCustom<SceneManager>
 		prevScene = nowScene;
 		nowScene = _sceneType;
 		layerCloseCallBacks.Clear();
+		Debug.Log("NextScene : " + _sceneType);
 
 		if (!sceneObjs.TryGetValue(_sceneType, out GameObject nextObj) || nextObj == null)
 		{

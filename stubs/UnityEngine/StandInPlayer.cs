@@ -69,10 +69,14 @@ namespace UnityEngine
 		public static void AddScene(string name, Action build) => scenes[name] = build;
 
 		/// A scene object with the components given; unassigned engine-type references get blank placeholders.
-		public static GameObject CreateSceneObject(string name, params Type[] components)
+		public static GameObject CreateSceneObject(string name, params Type[] components) => CreateChild(null, name, components);
+
+		/// The same under a parent: in the scene (woken) when the parent is, else part of the parent's prefab.
+		public static GameObject CreateChild(Transform parent, string name, params Type[] components)
 		{
 			GameObject go = Resources.BuildAsset(name, components);
-			PlaceInScene(go, null);
+			if (parent != null && !parent.gameObject.inScene) go.transform.SetParent(parent, false);
+			else PlaceInScene(go, parent);
 			return go;
 		}
 
@@ -533,7 +537,7 @@ namespace UnityEngine
 		}
 
 		/// Engine and outside-library types (the stand-ins), as against the game's own classes.
-		internal static bool IsEngineType(Type t)
+		public static bool IsEngineType(Type t)
 		{
 			string ns = t.Namespace ?? "";
 			return ns.StartsWith("UnityEngine") || ns == "TMPro" || ns == "NCMB" || ns == "TrueSync"
