@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Resources. Prefabs come from one plain list shipped with the game
-// (src/Resources/prefabs.txt: "name: the components its root carries"); an asset of another type
+// (src/Resources/prefabs.txt: "name: the components its root carries", and "name > child: the
+// components of a child object" for the prefab's children); an asset of another type
 // asked for by name (AudioClip, Material, Sprite, Texture…) is a blank asset with that name.
 // Unassigned engine-type serialized references of a prefab's (or a scene object's) components get
 // blank placeholders, and unassigned arrays are empty, as Unity leaves them. LoadAsync loads at once:
@@ -83,6 +84,15 @@ namespace UnityEngine
 				types.Add(t);
 			}
 			prefab = BuildAsset(path.Substring(path.LastIndexOf('/') + 1), types.ToArray());
+			foreach (var child in List.Where(l => l.Key.StartsWith(path + " > ")))
+			{
+				string[] names = child.Key.Split(" > ");
+				Transform parent = prefab.transform;
+				for (int i = 1; i < names.Length - 1; i++) parent = parent.Find(names[i]);
+				Type[] childTypes = child.Value.Select(FindType).ToArray();
+				if (childTypes.Contains(null)) return null;
+				BuildAsset(names[names.Length - 1], childTypes).transform.SetParent(parent, false);
+			}
 			prefabs[path] = prefab;
 			return prefab;
 		}
