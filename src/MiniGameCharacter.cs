@@ -35,6 +35,7 @@ public class MiniGameCharacter : SingletonCustom<MiniGameCharacter> {
 
 		// ジャンプフラグをfalseに
 		isJump = false;
+		isShoot = false;
 
 		// ボールの初期化処理
 		ball.Init();
@@ -72,8 +73,8 @@ public class MiniGameCharacter : SingletonCustom<MiniGameCharacter> {
 
 		// ボールを投げているなら抜ける
 		if( isShoot) {
-			// After the ball is released nothing below runs again; no shown code clears isShoot,
-			// so each round allows one throw.
+			// After the ball is released nothing below runs again until Init clears isShoot, so
+			// each round allows one throw.
 			return;
 		}
 

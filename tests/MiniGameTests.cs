@@ -1,0 +1,145 @@
+// The mini game from the title's button: the start dialog, a shot through the character and the
+// ball, the target and the landing that ends the shot, the 5-hour gate, and the target's rules.
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+using State = MiniGameManager.GameState;
+
+public class MiniGameTests : GameTest
+{
+	MiniGameManager game;
+	MiniGameCharacter chara;
+	MiniGameBall ball;
+
+	/// Boots to the title, closes the login bonus and opens the mini game by the title's button.
+	void OpenMiniGame()
+	{
+		MiniGameScene.Prepare();
+		Boot();
+		Object.FindObjectOfType<LoginBonus>().ClickCloseBtn();
+		Object.FindObjectOfType<Scene_Title>().ClickPleasureBtn();
+		Seconds(1);
+		game = SingletonCustom<MiniGameManager>.Instance;
+		chara = SingletonCustom<MiniGameCharacter>.Instance;
+		ball = MiniGameScene.Get<MiniGameBall>(chara, "ball");
+	}
+
+	/// The start button, then the wait until the ball may be thrown.
+	void StartGame()
+	{
+		game.ClickStartButton();
+		Seconds(2.5f);
+		Assert.Equal(State.BALL_PITCH, game.GetGameState());
+	}
+
+	/// A touch held on the right of the screen fills the gauge; its release jumps, and the ball
+	/// leaves the hands at the top of the jump.
+	void Shoot()
+	{
+		StandInPlayer.MoveMouse(new Vector3(600f, 300f, 0f));
+		StandInPlayer.PressKey(KeyCode.Mouse0);
+		Seconds(1.2f);
+		StandInPlayer.ReleaseKey(KeyCode.Mouse0);
+		Frames(1);
+		Assert.Same(chara.transform, ball.transform.parent);
+		for (int i = 0; i < 100 && ball.transform.parent == chara.transform; i++) Seconds(0.5f);
+		Assert.Same(chara.transform.parent, ball.transform.parent);
+		Assert.False(ball.GetRigid().isKinematic);
+	}
+
+	/// The engine's trigger message from the ball's entering a collider; the ball at the offset given
+	/// from it, moving upwards or downwards.
+	void Enter(Collider collider, float offsetY, float velocityY)
+	{
+		ball.transform.position = collider.transform.position + Vector3.up * offsetY;
+		ball.GetRigid().velocity = new Vector3(0f, velocityY, 1f);
+		ball.gameObject.SendMessage("OnTriggerEnter", collider);
+	}
+
+	static T Find<T>(string name) where T : Component => Object.FindObjectsOfType<T>().First(c => c.name == name);
+
+	[Fact]
+	public void AShotFromTheStartDialogFallsIntoTheTargetAndItsLandingEndsTheShot()
+	{
+		OpenMiniGame();
+		Assert.Equal(State.START_DIALOG, game.GetGameState());
+		Assert.True(MiniGameScene.Get<GameObject>(game, "startDialog").activeSelf);
+		Assert.False(MiniGameScene.Get<GameObject>(game, "timeCheckDialog").activeSelf);
+		StartGame();
+		DateTime saved = DateTime.FromBinary(long.Parse(PlayerPrefs.GetString(MiniGameManager.PREF_MINIGAME_SAVE_TIME)));
+		Assert.InRange((DateTime.Now - saved).TotalSeconds, 0, 60);
+		Assert.True(chara.IsKickStart);
+
+		Shoot();
+		MiniGameTarget target = Object.FindObjectOfType<MiniGameTarget>();
+		Enter(target.GetComponent<BoxCollider>(), 0.3f, -2f);
+		Assert.True(target.IsDrop);
+		Assert.Equal(State.BALL_PITCH, game.GetGameState());
+
+		Enter(Find<BoxCollider>("floor"), 0.1f, -2f);
+		Frames(1);
+		Assert.Equal(State.RESULT, game.GetGameState());
+		Assert.True(game.IsResult());
+		Assert.True(game.IsStopGame());
+		Assert.False(chara.IsKickStart);
+	}
+
+	[Fact]
+	public void TheFiveHourGateShowsTheCountdownUntilItHasPassedThenTheGameCanBePlayedAgain()
+	{
+		OpenMiniGame();
+		StartGame();
+		Shoot();
+		Enter(Find<BoxCollider>("floor"), 0.1f, -2f);
+		game.ClickTitleButton();
+		Seconds(1);
+		Assert.Equal(SceneManager.SceneType.TITLE, SingletonCustom<SceneManager>.Instance.GetNowScene());
+
+		Object.FindObjectOfType<Scene_Title>().ClickPleasureBtn();
+		Seconds(1.5f);
+		GameObject gate = MiniGameScene.Get<GameObject>(game, "timeCheckDialog");
+		Assert.Equal(State.START_DIALOG, game.GetGameState());
+		Assert.True(gate.activeSelf);
+		Assert.StartsWith("遊べるまであと04:59:", MiniGameScene.Get<TMPro.TextMeshPro>(game, "timeText").text);
+
+		// five hours on: the start time lies that far back
+		PlayerPrefs.SetString(MiniGameManager.PREF_MINIGAME_SAVE_TIME, DateTime.Now.AddSeconds(-MiniGameManager.PREF_MINIGAME_TIME_SPAN - 1).ToBinary().ToString());
+		Seconds(1.1f);
+		Assert.False(gate.activeSelf);
+		StartGame();
+		Shoot();
+	}
+
+	[Fact]
+	public void OnlyABallFallingIntoTheTargetFromAboveDropsAndOnlyTheLandingOfAShotEndsIt()
+	{
+		OpenMiniGame();
+		StartGame();
+		MiniGameTarget target = Object.FindObjectOfType<MiniGameTarget>();
+		BoxCollider box = target.GetComponent<BoxCollider>();
+		// before a shot the floor ends nothing
+		Enter(Find<BoxCollider>("floor"), 0.1f, -2f);
+		Frames(1);
+		Assert.Equal(State.BALL_PITCH, game.GetGameState());
+
+		// rising from below: it bounces back down; rising above or falling from below: nothing
+		Enter(box, -0.3f, 2f);
+		Assert.Equal(-2f, ball.GetRigid().velocity.y);
+		Enter(box, 0.3f, 2f);
+		Assert.Equal(2f, ball.GetRigid().velocity.y);
+		Enter(box, -0.3f, -2f);
+		Assert.Equal(-2f, ball.GetRigid().velocity.y);
+		Assert.False(target.IsDrop);
+
+		// the ring shows its hit effect only for a fast hit above its height
+		MiniGameGoalRing ring = Object.FindObjectOfType<MiniGameGoalRing>();
+		Vector3 top = MiniGameScene.Get<Transform>(ring, "ringHeightAnchor").position;
+		foreach ((float y, float speed) in new[] { (0.1f, 5f), (0.1f, 3f), (-0.1f, 5f) })
+			ring.gameObject.SendMessage("OnCollisionEnter", new Collision { gameObject = ball.gameObject, relativeVelocity = new Vector3(0f, speed, 0f),
+				contacts = new[] { new ContactPoint { point = top + Vector3.up * y } } });
+		Frames(1);
+		Assert.Single(Object.FindObjectsOfType<Transform>(), t => t.name == "hitEffect(Clone)");
+	}
+}
