@@ -1820,7 +1820,6 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
                     objectList2[0][FIELD_EDITABLE_TIME] = objectList[0][FIELD_EDITABLE_TIME];
                     objectList2[0][FIELD_LOGIN_TIME] = objectList[0][FIELD_LOGIN_TIME];
                     objectList2[0][FIELD_PLATFORM] = objectList[0][FIELD_PLATFORM];
-                    objectList2[0][FIELD_TAKEOVER_ID] = objectList[0][FIELD_TAKEOVER_ID];
                     objectList2[0][FIELD_NO_BATTLE] = objectList[0][FIELD_NO_BATTLE];
                     objectList2[0][FIELD_BAN] = objectList[0][FIELD_BAN];
                     objectList2[0][FIELD_GEO_POINT] = objectList[0][FIELD_GEO_POINT];
@@ -4071,7 +4070,6 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
     public void ChangeId(string _id)
     {
         schoolId = _id;
-        takeoverId = GenerateId(10);
         PlayerPrefs.SetString(DEFINE_SCHOOL_ID, schoolId);
         PlayerPrefs.SetString(DEFINE_TAKEOVER_ID, takeoverId);
         PlayerPrefs.SetInt(DEFINE_SIGN_UP, (int)1);

@@ -39,7 +39,22 @@ namespace UnityEngine.UI
 
 	public class InputField : MonoBehaviour
 	{
-		public string text { get; set; } = "";
+		public enum CharacterValidation { None, Integer }
+
+		/// The content type set in the inspector: an Integer field keeps only digits and a leading minus of what it is given.
+		public CharacterValidation characterValidation;
+		string m_Text = "";
+
+		public string text
+		{
+			get => m_Text;
+			set
+			{
+				m_Text = "";
+				foreach (char c in value ?? "")
+					if (characterValidation == CharacterValidation.None || (c >= '0' && c <= '9') || (c == '-' && m_Text.Length == 0)) m_Text += c;
+			}
+		}
 	}
 
 	/// Nothing drags or flings the content here, so there is no movement to stop.
