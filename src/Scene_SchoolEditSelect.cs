@@ -4,15 +4,20 @@ using UnityEngine;
 //
 // Scene_SchoolEditSelect
 // [Scene_SchoolEditSelect.cs]
-//	学校選択画面(編集する学校を選び、学校編集へ)
+//	学校選択画面(チーム編集: 編集する学校を選び学校編集へ / 試合: 使う学校を選び試合へ)
 //
 //--------------------------------------------------------------
 public class Scene_SchoolEditSelect : MonoBehaviour
 {
 	// 自分の学校の数
 	private const int SCHOOL_NUM = 4;
-	// 選択学校番号の枠: the school being edited (Scene_SchoolEdit reads SchoolData.GetSelectSchoolNo(2))
+	// 選択学校番号の枠: the school being edited, which plays as team 0 (Scene_SchoolEdit and the match read
+	// SchoolData.GetSelectSchoolNo(2)), and the 2P's school of a two-player match (team 1)
 	private const int SELECT_SCHOOL_EDIT = 2;
+	private const int SELECT_SCHOOL_2P = 1;
+
+	// 選択中のプレイヤー(0:1P 1:2P)
+	private int selectPlayerNo = 0;
 
 	[SerializeField, Header("学校選択ボタン")]
 	private SchoolSelectBtn[] schoolSelectBtn = null;
@@ -38,6 +43,7 @@ public class Scene_SchoolEditSelect : MonoBehaviour
 	private void OnEnable()
 	{
 		OpenLayer();
+		selectPlayerNo = 0;
 
 		// Set on every enable, so a return from the edit shows the saved school. Every school is
 		// open (SchoolSelectBtn.IsUnlock is always true).
@@ -52,7 +58,7 @@ public class Scene_SchoolEditSelect : MonoBehaviour
 	//***************************************************
 	// ボタン
 	//***************************************************
-	// 選択(編成)ボタン
+	// 選択(編成)ボタン: the team edit edits the school; a match plays with it (two players pick in turn)
 	public void ClickSelectBtn(int _no)
 	{
 		if (!IsActive())
@@ -60,10 +66,29 @@ public class Scene_SchoolEditSelect : MonoBehaviour
 			return;
 		}
 
-		SchoolData.SetSelectSchoolNo(SELECT_SCHOOL_EDIT, _no);
-		SingletonCustom<SceneManager>.Instance.NextScene(SceneManager.SceneType.SCHOOL_EDIT, LoadingManager.FADE_TYPE.OUT);
+		SchoolData.SetSelectSchoolNo(selectPlayerNo == 0 ? SELECT_SCHOOL_EDIT : SELECT_SCHOOL_2P, _no);
+		if (GameSaveData.CheckSelectMainGameMode(GameSaveData.MainGameMode.SCHOOL_EDIT))
+		{
+			SingletonCustom<SceneManager>.Instance.NextScene(SceneManager.SceneType.SCHOOL_EDIT, LoadingManager.FADE_TYPE.OUT);
+		}
+		else if (GameSaveData.CheckSelectMainGameMode(GameSaveData.MainGameMode.MULTI) && selectPlayerNo == 0)
+		{
+			selectPlayerNo = 1;
+		}
+		else
+		{
+			AdManager.Instance.ShowNativeAd(AdManager.NativeAdId.COMMON, true);
+			AdManager.Instance.NativeLoadStart(StartCallBack);
+		}
 
 		SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.BUTTON_COMMON);
+	}
+
+	//試合開始
+	private void StartCallBack()
+	{
+		SingletonCustom<SceneManager>.Instance.HideLoadingText();
+		SingletonCustom<SceneManager>.Instance.NextScene(SceneManager.SceneType.MAIN_GAME, LoadingManager.FADE_TYPE.OUT);
 	}
 
 	// 学校詳細(フレーム)ボタン
