@@ -494,6 +494,17 @@ public static class GameSaveData
 			PlayerPrefs.SetInt(continuityKey, continuity);
 			PlayerPrefs.SetInt(PREF_TOURNAMENT_CONTINUITY_VICTORY_BEST_NUM + (int)_type, Mathf.Max(continuity, GetTournamentContinuityVictoryBestNum(_type)));
 
+			// 優勝報酬: the points TournamentRewardDialog shows; a national victory also unlocks the
+			// uniforms whose victory count it reaches and the tournament formations
+			AddHavePoint(TournamentRewardDialog.REWARD_POINT[(int)_type], false);
+			if (_type == TournamentType.NATIONAL_COMPE)
+			{
+				foreach (var uniform in GameDataParams.UNIFORM_TOURNAMENT_UNLOCK_NEED_NUM)
+					if (GetTournamentVictoryNum(_type) >= uniform.Value && !IsUnlockUniform(uniform.Key)) AddUniformHaveNum(uniform.Key, 1, false);
+				foreach (int formation in GameDataParams.FORMATION_TOURNAMENT_UNLOCK_DESC.Keys)
+					if (!IsUnlockFormation(formation)) AddFormationHaveNum(formation, 1, false);
+			}
+
 			if (_isAdvance && _type < TournamentType.NATIONAL_COMPE)
 			{
 				PlayerPrefs.SetInt(PREF_TOURNAMENT_TYPE, (int)_type + 1);

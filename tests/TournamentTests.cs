@@ -52,8 +52,11 @@ public class TournamentTests : GameTest
 		Assert.Equal("1500P", points.text);
 		Close();
 
-		// The first national victory shows uniform 37's page once.
+		// The first national victory pays each tournament's points once, unlocks uniform 37 and shows its page once.
+		int before = GameSaveData.GetHavePoint();
 		WinNational();
+		Assert.Equal(before + 1000 + 1500 + 3000, GameSaveData.GetHavePoint());
+		Assert.True(GameSaveData.IsUnlockUniform(37) && !GameSaveData.IsUnlockUniform(38));
 		Assert.True(Show(TournamentType.NATIONAL_COMPE));
 		Assert.Equal("3000P", points.text);
 		Assert.Equal(1, PlayerPrefs.GetInt("PREF_UNIFORM_GET_DIALOG_37"));
