@@ -2381,7 +2381,7 @@ public class CharacterScript : MonoBehaviour
 					{
 						SetNextAction(AiPass);
 					}
-					else if (CAC.FM.CheckInLimitArea(this))
+					else if (CAC.FM.CheckInLimitArea(this, false))
 					{
 						SetNextAction(AiPass);
 					}
@@ -2408,7 +2408,7 @@ public class CharacterScript : MonoBehaviour
 			if (shootCheckTime <= 0f)
 			{
 				shootCheckTime = UnityEngine.Random.Range(0f, 0.2f);
-				if (FM.CheckInLimitArea(this))//リミット範囲内の場合
+				if (FM.CheckInLimitArea(this, false))//リミット範囲内の場合
 				{
 					if (CalcManager.IsPerCheck(CpuAi.GetShootPerWhenInLimitArea(teamNo)))
 					{
@@ -2472,7 +2472,7 @@ public class CharacterScript : MonoBehaviour
 		{
 			// The shot power passed is 0 for every AI attempt. Inside the limit area the AI dunks,
 			// everywhere else it takes a jump shot.
-			if (FM.CheckInLimitArea(this))
+			if (FM.CheckInLimitArea(this, false))
 			{
 				Dunk(0f);
 			}

@@ -127,7 +127,8 @@ public class SceneManager : SingletonCustom<SceneManager>
 			nowObj.SetActive(false);
 			if (_isDestroyNowScene)
 			{
-				Destroy(nowObj);
+				// at once, so that the next screen's managers (SingletonCustom) are the ones found
+				DestroyImmediate(nowObj);
 				sceneObjs.Remove(nowScene);
 			}
 		}

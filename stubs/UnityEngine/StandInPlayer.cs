@@ -492,7 +492,7 @@ namespace UnityEngine
 		}
 
 		/// The value a clone gets: references into the cloned hierarchy point at the clones; arrays,
-		/// lists and [Serializable] classes are copied as Unity's serializer copies them.
+		/// lists and [Serializable] classes and structs are copied as Unity's serializer copies them.
 		static object CopyValue(object v, Dictionary<Object, Object> map)
 		{
 			switch (v)
@@ -514,7 +514,7 @@ namespace UnityEngine
 					}
 			}
 			Type type = v.GetType();
-			if (type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly == typeof(Object).Assembly)
+			if (type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly == typeof(Object).Assembly)
 			{
 				object copy = Activator.CreateInstance(type, true);
 				CopyFields(v, copy, type, typeof(object), map, false);

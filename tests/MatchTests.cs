@@ -1,0 +1,345 @@
+// The match (Scene_MainGame as SceneManager opens it): a match against the CPU from the jump ball to
+// the result, the CPU's choices, human control by touches (one or two players), line-outs, the
+// pause menu, the result screen's buttons, and the screenshot and sharing.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using static MatchScene;
+using State = MainGameManager.GameState;
+
+public class MatchTests : GameTest
+{
+	[Fact]
+	public void ASingleMatchAgainstTheCpuPlaysFromTheJumpBallToTheResult()
+	{
+		SceneManager sceneManager = Open(Boot(), GameSaveData.MainGameMode.SINGLE);	// 3 minutes
+		Assert.Equal(State.GAME_START_STANDBY, MGM.GetGameState());
+		TipOff();
+		Assert.Equal(State.IN_PLAY, MGM.GetGameState());
+		float tipOff = Time.time;
+
+		// a two-pointer by team 0 from inside the arc, a three-pointer by team 1 from outside it
+		CharacterScript shooter0 = Catch(Chara(0, 1));
+		ShootAndScore(shooter0, 1, 9);
+		Assert.Equal(State.GOAL, MGM.GetGameState());
+		Assert.True(Until(() => MGM.CheckInPlay(), 10));	// team 1 throws in from its end line
+		CharacterScript shooter1 = Catch(MCM.SearchMeNearest(MGM.GetThrower(), 1));
+		ShootAndScore(shooter1, 0, -4);
+		Assert.Equal(new[] { 2, 3 }, new[] { UI.GetTotalScore(0), UI.GetTotalScore(1) });
+		Assert.Equal((shooter0, 2), (MGM.GetGoalDataListTeam(0)[0].chara, MGM.GetGoalDataListTeam(0)[0].goalPoint));
+		Assert.Equal((shooter1, 3), (MGM.GetGoalDataListTeam(1)[0].chara, MGM.GetGoalDataListTeam(1)[0].goalPoint));
+
+		// the clock (running since the tip-off) runs four quarters of the chosen 3 minutes, with
+		// breaks and half time between
+		var breaks = new List<State>();
+		float clock = Time.time - tipOff, last = MGM.GetGameTime();
+		ResultManager result = null;
+		Play(() =>
+		{
+			if (MGM.GetGameTime() < last) clock += Time.deltaTime;
+			last = MGM.GetGameTime();
+			if (MGM.GetGameState() is State.INTERVAL or State.HALF_TIME or State.GAME_END && breaks.LastOrDefault() != MGM.GetGameState()) breaks.Add(MGM.GetGameState());
+			return (result = Object.FindObjectOfType<ResultManager>()) != null;
+		}, 250);
+		Assert.Equal(new[] { State.INTERVAL, State.HALF_TIME, State.INTERVAL, State.GAME_END }, breaks);
+		Assert.InRange(clock, 179f, 181f);
+		Assert.Equal("4Q", UI.transform.Find("quarterNo").GetComponent<TMPro.TextMeshPro>().text);
+
+		// 2 - 3: the result screen shows a loss
+		Assert.Equal(SceneManager.SceneType.MAIN_GAME, sceneManager.GetNowScene());
+		Assert.Equal("Lose", ResultEffect(result));
+	}
+
+	[Fact]
+	public void TheCpuTeamPlaysAtTheChosenStrengthAndTacticsAndTakesItsActionsFromTheMetaAi()
+	{
+		// the menus' CPU setting: strong, offensive
+		GameSaveData.SetCpuStrength((int)GameDataParams.AiStrength.STRONG);
+		GameSaveData.SetCpuTacticsType(GameDataParams.AiTacticsType.OFFENSIVE);
+		Open(Boot(), GameSaveData.MainGameMode.SINGLE);
+		CpuArtificialIntelligence cpu = MCM.CpuAi;
+		// the strong row, corrected for offence: faster, more misses, fewer passes
+		Assert.Equal(new[] { 0.5f, 0.35f, 40, 20, 90 }, new[] { cpu.GetStealPerMag(1), cpu.GetRunSpeed(1), cpu.GetShootMissPerAddValue(1), cpu.GetUnconditionalPassPer(1), cpu.GetPassPerWhenNoStamina(1) }.Select(v => (float)System.Math.Round(v, 3)));
+		Assert.InRange(cpu.GetJumpBallJumpDelay(1), 0.2f, 0.4f);
+		// the human team is played at the top row, balanced
+		Assert.Equal(new[] { 1.2f, 0.4f, -25, 35, 100 }, new[] { cpu.GetStealPerMag(0), cpu.GetRunSpeed(0), cpu.GetShootMissPerAddValue(0), cpu.GetUnconditionalPassPer(0), cpu.GetPassPerWhenNoStamina(0) }.Select(v => (float)System.Math.Round(v, 3)));
+
+		// a loose ball: each team's nearest runs for it, the others take their positions
+		TipOff();
+		Step(1);
+		for (int team = 0; team < 2; team++)
+		{
+			CharacterScript nearest = MCM.GetBallNearOrderList(team, 0);
+			Assert.True(nearest.CheckAiAction(nearest.AiRunTowardBall));
+			Assert.All(MCM.CharaList[team].charas.Where(c => c != nearest), c => Assert.False(c.CheckAiAction(c.AiRunTowardBall)));
+		}
+
+		// a CPU player catches it in its own half: it dribbles, the next nearest supports it, the
+		// others move up; team 0's nearest defender goal-side of the ball puts on pressure
+		CharacterScript holder = Chara(1, 3);
+		holder.transform.position = new Vector3(2, 0, 4);
+		Assert.Equal(holder, Catch(holder));
+		Step(1);
+		Assert.True(holder.CheckAiAction(holder.AiFrontDribble));
+		CharacterScript support = MCM.GetBallNearOrderList(1, 1);
+		Assert.True(support.CheckAiAction(support.AiSupportPosition));
+		Assert.All(MCM.CharaList[1].charas.Where(c => c != holder && c != support), c => Assert.True(c.CheckAiAction(c.AiUpPosition)));
+		CharacterScript defender = MCM.SearchBallNearestDefense(0);
+		Assert.True(defender.CheckAiAction(defender.AiPutPressure));
+	}
+
+	[Fact]
+	public void TheCpuCarrierInThePaintGoesUpForADunk()
+	{
+		GameSaveData.SetCpuStrength((int)GameDataParams.AiStrength.VERY_STRONG);	// shoots every time in the paint
+		Open(Boot(), GameSaveData.MainGameMode.SINGLE);
+		TipOff();
+		CharacterScript holder = Catch(Chara(1, 3));
+		holder.transform.position = new Vector3(0, 0, -11);	// in the paint under the basket it attacks
+		Assert.True(Until(() => holder.CheckActionState(CharacterScript.ActionState.DUNK), 1));
+	}
+
+	[Fact]
+	public void TouchesJumpMoveAndTurnIntoAPassOrAShotByHoldTime()
+	{
+		Open(Boot(), GameSaveData.MainGameMode.SINGLE);
+		ControllerManager controller = SingletonCustom<ControllerManager>.Instance;
+
+		// the jump ball: a tap on the right half makes the player's jumper jump; the ball hits it
+		Tossed();
+		Tap(0, 600, 300);
+		Assert.True(Chara(0, 0).CheckActionState(CharacterScript.ActionState.JUMP_BALL_JUMP));
+		Touch(Chara(0, 0));
+		Assert.Equal(State.IN_PLAY, MGM.GetGameState());
+
+		// the stick (a drag on the left half): straight up the screen at full length, the holder
+		// runs towards the opponent's end
+		CharacterScript holder = Catch(Chara(0, 2));
+		Assert.Equal(holder, MCM.GetControlChara(0));
+		Vector3 start = holder.GetPos();
+		Finger(0, 150, 300);
+		Step(2);
+		Finger(0, 150, 400);
+		Run(0.5f);
+		Assert.Equal((new Vector3(0, 0, 1), 1f), (controller.GetMoveDir(0), controller.GetMoveLength(0)));
+		Vector3 moved = holder.GetPos() - start;
+		Assert.True(moved.z > 1 && Mathf.Abs(moved.x) < 0.2f * moved.z, "moved " + moved);
+		Lift(0);
+		Step(1);
+
+		// a short tap on the right half: a pass to the team-mate in front, who takes control
+		CharacterScript ally = Chara(0, 3);
+		ally.transform.position = holder.GetPos() + holder.transform.forward * 3;
+		Tap(0, 600, 300);
+		Assert.Equal((BallManager.BallState.FREE, holder, ally), (SingletonCustom<BallManager>.Instance.GetBallState(), Ball.GetLastThrowChara(), MCM.GetControlChara(0)));
+
+		// held for 0.6 s in the opponent's half: the gauge fills, the button reads SHOOT, and the
+		// release is a jump shot at that power
+		Assert.Equal(ally, Catch(ally));
+		ally.transform.position = new Vector3(0, 0, 6);
+		Finger(0, 600, 300);
+		Run(0.6f);
+		Assert.InRange(MCM.GetCursor(0).GetGaugeValue(), 0.55f, 0.65f);
+		Assert.Equal("SHOOT", controller.transform.Find("btnText0").GetComponent<TMPro.TextMeshPro>().text);
+		Lift(0);
+		Step(1);
+		Assert.True(ally.CheckActionState(CharacterScript.ActionState.JUMP_SHOOT));
+		Assert.True(Until(() => Ball.GetLastThrowChara() == ally && !MCM.CheckHaveBall(ally), 1));
+	}
+
+	[Fact]
+	public void AMultiMatchReadsTheSecondPlayerFromTheUpperHalfOfTheScreen()
+	{
+		Open(Boot(), GameSaveData.MainGameMode.MULTI);
+		ControllerManager controller = SingletonCustom<ControllerManager>.Instance;
+		Assert.True(MCM.IsPlayer(0) && MCM.IsPlayer(1));
+
+		// the jump ball: neither jumper jumps by itself; player 1's tap (a second finger on the
+		// upper half, on its right: the screen is turned towards it) makes team 1's jumper jump
+		Tossed();
+		Run(0.5f);
+		Assert.False(Chara(0, 0).CheckActionState(CharacterScript.ActionState.JUMP_BALL_JUMP) || Chara(1, 0).CheckActionState(CharacterScript.ActionState.JUMP_BALL_JUMP));
+		Assert.True(Until(Falling, 1));
+		Tap(1, 200, 1000);
+		Assert.True(Chara(1, 0).CheckActionState(CharacterScript.ActionState.JUMP_BALL_JUMP));
+		Assert.True(Chara(0, 0).CheckActionState(CharacterScript.ActionState.JUMP_BALL_JUMPER));
+		Touch(Chara(1, 0));
+
+		// both sticks at once: player 0 drags up the screen, player 1 down it (its own forward);
+		// team 1's holder runs towards team 0's end
+		CharacterScript holder = Catch(Chara(1, 2));
+		CharacterScript defender = MCM.GetControlChara(0);
+		Vector3 holderStart = holder.GetPos(), defenderStart = defender.GetPos();
+		Finger(0, 150, 300);
+		Finger(1, 600, 1000);
+		Step(2);
+		Finger(0, 150, 400);
+		Finger(1, 600, 900);
+		Run(0.5f);
+		Assert.Equal((new Vector3(0, 0, 1), new Vector3(0, 0, -1)), (controller.GetMoveDir(0), controller.GetMoveDir(1)));
+		Assert.True(holder.GetPos().z < holderStart.z - 1);
+		Assert.True(defender.GetPos().z > defenderStart.z + 1 && MCM.GetControlChara(0) == defender);
+	}
+
+	[Fact]
+	public void ABallOverTheSidelineIsThrownInByTheOtherTeam()
+	{
+		Open(Boot(), GameSaveData.MainGameMode.SINGLE);
+		TipOff();
+
+		// team 0's holder at the right sideline passes straight out of the court
+		CharacterScript holder = Catch(Chara(0, 2));
+		holder.transform.position = new Vector3(HALF_X - 0.3f, 0, 3);
+		holder.transform.rotation = Quaternion.Euler(0, 90, 0);
+		MCM.ThrowBall(0f, holder, null);
+		Assert.True(Until(() => MGM.CheckGameState(State.THROW_IN), 2));
+
+		// team 1 throws in from just outside the line where the ball went out; the clock stops
+		CharacterScript thrower = MGM.GetThrower();
+		Assert.Equal((1, 1), (MGM.GetSetPlayTeamNo(), thrower.TeamNo));
+		Assert.True(MGM.GetSetPlayPos().x > HALF_X);
+		Step(1);
+		Assert.NotNull(Object.FindObjectOfType<ThrowInEffect>());
+		float clock = MGM.GetGameTime();
+		Assert.True(Until(() => MCM.GetHaveBallChara() == thrower && thrower.CheckActionState(CharacterScript.ActionState.THROW_IN), 5));
+		Assert.Equal(270, Mathf.RoundToInt(thrower.transform.eulerAngles.y));	// facing into the court
+		Assert.True(Until(() => MGM.CheckInPlay(), 5));
+		Run(0.5f);
+		Assert.Equal(clock, MGM.GetGameTime());
+
+		// the clock starts again when a player touches the ball
+		CharacterScript receiver = Catch(MCM.SearchMeNearest(thrower, 1));
+		Run(0.5f);
+		Assert.True(MGM.GetGameTime() < clock);
+
+		// team 1 puts it out over the left sideline: the player's team throws in, the thrower
+		// waiting for the player's tap until the 5 s limit runs out
+		receiver.transform.position = new Vector3(-HALF_X + 0.3f, 0, -3);
+		receiver.transform.rotation = Quaternion.Euler(0, -90, 0);
+		MCM.ThrowBall(0f, receiver, null);
+		Assert.True(Until(() => MGM.CheckGameState(State.THROW_IN), 2));
+		thrower = MGM.GetThrower();
+		Assert.Equal((0, 0), (MGM.GetSetPlayTeamNo(), thrower.TeamNo));
+		Assert.True(Until(() => MCM.GetHaveBallChara() == thrower, 5));
+		Run(4.5f);
+		Assert.Equal((State.THROW_IN, thrower), (MGM.GetGameState(), MCM.GetHaveBallChara()));
+		Assert.True(Until(() => MGM.CheckInPlay(), 1));
+	}
+
+	[Fact]
+	public void ThePauseMenuFreezesTheMatchUntilItIsClosed()
+	{
+		Open(Boot(), GameSaveData.MainGameMode.SINGLE);
+		TipOff();
+		Run(0.5f);
+
+		Object.FindObjectOfType<Scene_MainGame>().ClickPauseButton();
+		PauseManager pause = Object.FindObjectOfType<PauseManager>();
+		Assert.True(pause.IsShow());
+		Assert.Equal(SchoolData.GetCommonSchoolName(1), pause.transform.Find("schoolNameText1").GetComponent<TMPro.TextMeshPro>().text);
+		float clock = MGM.GetGameTime();
+		Run(1);
+		Assert.Equal(clock, MGM.GetGameTime());
+
+		pause.ClickCloseButton();
+		Assert.False(pause.IsShow());
+		Run(0.5f);
+		Assert.True(MGM.GetGameTime() < clock);
+	}
+
+	[Fact]
+	public void QuittingATournamentMatchFromThePauseMenuRecordsARetire()
+	{
+		SchoolData.SetSchoolData(1, SchoolData.DataType.OWN, 0, SchoolData.DataType.TOURNAMENT_OWN, true);	// the entry
+		SceneManager sceneManager = Open(Boot(), GameSaveData.MainGameMode.TOURNAMENT);
+		TipOff();
+		Object.FindObjectOfType<Scene_MainGame>().ClickPauseButton();
+		Object.FindObjectOfType<PauseManager>().ClickTitleButton();
+		DM dialog = SingletonCustom<DM>.Instance;
+		Assert.Contains("棄権", dialog.GetDialogText());
+		Assert.True(GameSaveData.IsTournamentPt());
+
+		dialog.ClickButton(0);	// はい
+		Run(1);
+		Assert.False(GameSaveData.IsTournamentPt());
+		Assert.Equal(SceneManager.SceneType.TITLE, sceneManager.GetNowScene());
+		Assert.Null(Object.FindObjectOfType<MainGameManager>());
+	}
+
+	[Fact]
+	public void TheResultScreenRetriesAndReturnsToTheTitleAndPromptsAReviewOnTheSecondWin()
+	{
+		SceneManager sceneManager = Open(Boot(), GameSaveData.MainGameMode.SINGLE);
+		for (int match = 1; match <= 2; match++)
+		{
+			// a win: one basket for team 0
+			TipOff();
+			ShootAndScore(Catch(Chara(0, 1)), 0, 9);
+			ResultManager result = PlayToResult();
+			Assert.Equal("Win", ResultEffect(result));
+			Run(0.5f);	// the buttons wait half a second
+			if (match == 1)
+			{
+				Assert.False(SingletonCustom<DM>.Instance.IsOpen());
+				result.ClickRetryButton();
+				Run(1);
+				Assert.Equal(SceneManager.SceneType.MAIN_GAME, sceneManager.GetNowScene());
+				Assert.Null(Object.FindObjectOfType<ResultManager>());
+				Assert.Equal((State.GAME_START_STANDBY, 0), (MGM.GetGameState(), UI.GetTotalScore(0)));
+				continue;
+			}
+			// the second single-mode win asks for a review; the result's buttons wait for it
+			Assert.True(SingletonCustom<DM>.Instance.IsOpen());
+			Assert.Contains("評価", SingletonCustom<DM>.Instance.GetDialogText());
+			result.ClickTitleButton();
+			Run(1);
+			Assert.Equal(SceneManager.SceneType.MAIN_GAME, sceneManager.GetNowScene());
+			SingletonCustom<DM>.Instance.ClickButton(1);	// あとで
+			result.ClickTitleButton();
+			Run(1);
+			Assert.Equal(SceneManager.SceneType.TITLE, sceneManager.GetNowScene());
+		}
+	}
+
+	[Fact]
+	public void ADrawResultIsSharedOnLineAndTwitterAndAScreenshotIsSavedAndShared()
+	{
+		Open(Boot(), GameSaveData.MainGameMode.SINGLE);
+		TipOff();
+		ResultManager result = PlayToResult();	// 0 - 0
+		Assert.Equal("Draw", ResultEffect(result));
+		Run(0.5f);
+
+		string message = Define.SHARE_TEXT + Define.URL_ANDROID_STORE;
+		result.ClickLineButton();
+		Assert.StartsWith("http://line.naver.jp/R/msg/text/?", StandInPlayer.LastOpenedUrl);
+		Assert.Equal(message, System.Net.WebUtility.UrlDecode(StandInPlayer.LastOpenedUrl.Split('?')[1]));
+		result.ClickTwitterButton();
+		Assert.Equal(new[] { message, "", "" }, Twitter.LastPost);
+
+		// a screenshot (on a phone, to the app's folder): two shots named by their count; the
+		// preview's yes shares the last one
+		StandInPlayer.Platform = RuntimePlatform.IPhonePlayer;
+		GameObject shotObj = StandInPlayer.CreateSceneObject("ScreenShotManager", typeof(ScreenShotManager));
+		Scenes.Link(shotObj);
+		ScreenShotManager shot = shotObj.GetComponent<ScreenShotManager>();
+		Step(1);	// its Start picks the folder
+		StandInPlayer.Platform = RuntimePlatform.LinuxPlayer;
+		var calls = new List<string>();
+		for (int i = 0; i < 2; i++)
+		{
+			shot.ScreenShot(_before => calls.Add(_before ? "before" : "after"), () => calls.Add("closed"), 0, 0, -1, -1, "shot_[count]", ScreenShotManager.IMAGE_FORMAT_TYPE.PNG);
+			Run(0.5f);
+		}
+		Assert.True(System.IO.File.Exists(System.IO.Path.Combine(dataPath, "shot_0.png")));
+		string last = System.IO.Path.Combine(dataPath, "shot_1.png");
+		Assert.True(System.IO.File.Exists(last));
+		shot.ShowScreenShot(true);
+		Run(3);	// the preview's entrance
+		shot.ClickScreenShotYesButton();
+		Assert.Equal(new[] { message, "", last }, SocialConnector.LastShare);
+		Assert.Equal(new[] { "before", "after", "before", "after", "closed" }, calls);
+		Assert.False(shot.IsDialogFlg());
+	}
+}
