@@ -8,10 +8,10 @@ using UnityEngine;
 //	通信に失敗した画面が種類を指定して開き、閉じるとその種類の行き先へ
 //
 //--------------------------------------------------------------
-public class OnlineAccessFailedDialog : MonoBehaviour
+public class OnlineAccessFailedDialog : OnlineDialogBase
 {
 	/// <summary>
-	/// What closing leads to. Values index the dialog array, so its order must match the enum order.
+	/// What closing leads to.
 	/// </summary>
 	public enum FAILED_TYPE
 	{
@@ -22,71 +22,20 @@ public class OnlineAccessFailedDialog : MonoBehaviour
 	public FAILED_TYPE failedType;
 
 	[SerializeField] Scene_Online sceneOnline;
-	[SerializeField] GameObject[] dialog;
-	[SerializeField] GameObject Frame;
 
 	/// <summary>
-	/// 表示中か(開いてから閉じ終わるまで)
-	/// </summary>
-	private bool showFlg;
-
-	/// <summary>
-	/// Opens as the top back-key layer; a second failure while it is open is not shown again.
+	/// A second failure while it is open is not shown again.
 	/// </summary>
 	public void Show(FAILED_TYPE _type)
 	{
-		if (showFlg)
+		if (ShowPage((int)_type))
 		{
-			return;
+			failedType = _type;
 		}
-		showFlg = true;
-		failedType = _type;
-
-		Frame.SetActive(true);
-		dialog[(int)failedType].SetActive(true);
-		dialog[(int)failedType].transform.localScale = new Vector3(0, 0, dialog[(int)failedType].transform.localScale.z);
-		iTween.ScaleTo(dialog[(int)failedType], iTween.Hash("x", 1, "y", 1, "time", 0.2f, "islocal", true, "easetype", iTween.EaseType.easeOutQuad));
-
-		SingletonCustom<SceneManager>.Instance.AddNowLayerCloseCallBack(LayerEnd);
 	}
 
-	private void LayerEnd(SceneManager.LayerCloseType _closeType)
+	protected override void OnHidden()
 	{
-		Hide();
-	}
-
-	private bool IsActive()
-	{
-		return SingletonCustom<SceneManager>.Instance.GetNowLayerCloseCallBack() == LayerEnd;
-	}
-
-	public void ClickHide()
-	{
-		if (!IsActive())
-		{
-			return;
-		}
-		SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.BUTTON_COMMON);
-		Hide();
-	}
-
-	public void Hide()
-	{
-		if (!Frame.activeSelf)
-		{
-			return;
-		}
-		iTween.ScaleTo(dialog[(int)failedType], iTween.Hash("x", 0, "y", 0, "time", 0.2f, "islocal", true, "easetype", iTween.EaseType.easeOutQuad));
-		Frame.SetActive(false);
-		Invoke("HideInvoke", 0.3f);
-	}
-
-	void HideInvoke()
-	{
-		dialog[(int)failedType].SetActive(false);
-		showFlg = false;
-		SingletonCustom<SceneManager>.Instance.CloseComplete();
-
 		if (failedType != FAILED_TYPE.NONE)
 		{
 			sceneOnline.ToTitle();

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 //--------------------------------------------------------------
 //
 // OnlineHelpDialog
@@ -7,84 +5,16 @@ using UnityEngine;
 //	全国遠征のヘルプ(ロビー・ランキング)
 //
 //--------------------------------------------------------------
-public class OnlineHelpDialog : MonoBehaviour
+public class OnlineHelpDialog : OnlineDialogBase
 {
-	/// <summary>
-	/// Values index the dialog array, so its order must match the enum order.
-	/// </summary>
 	public enum DIALOG_TYPE
 	{
 		HELP_MAIN,		// ロビーのヘルプ
 		HELP_RANKING,	// ランキングのヘルプ
 	}
-	public DIALOG_TYPE dialogType;
 
-	/// <summary>
-	/// 表示中か(開いてから閉じ終わるまで)
-	/// </summary>
-	public bool showFlg;
-
-	[SerializeField] GameObject[] dialog;
-	[SerializeField] GameObject Frame;
-
-	/// <summary>
-	/// Opens the page of the type as the top back-key layer; ignored while one is shown.
-	/// </summary>
 	public void Show(DIALOG_TYPE _type)
 	{
-		if (showFlg)
-		{
-			return;
-		}
-		showFlg = true;
-		dialogType = _type;
-
-		Frame.SetActive(true);
-		dialog[(int)dialogType].SetActive(true);
-		dialog[(int)dialogType].transform.localScale = new Vector3(0, 0, dialog[(int)dialogType].transform.localScale.z);
-		iTween.ScaleTo(dialog[(int)dialogType], iTween.Hash("x", 1, "y", 1, "time", 0.2f, "islocal", true, "easetype", iTween.EaseType.easeOutQuad));
-
-		SingletonCustom<SceneManager>.Instance.AddNowLayerCloseCallBack(LayerEnd);
-	}
-
-	private void LayerEnd(SceneManager.LayerCloseType _closeType)
-	{
-		Hide();
-	}
-
-	private bool IsActive()
-	{
-		return SingletonCustom<SceneManager>.Instance.GetNowLayerCloseCallBack() == LayerEnd;
-	}
-
-	public void ClickHide()
-	{
-		if (!IsActive())
-		{
-			return;
-		}
-		SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.BUTTON_COMMON);
-		Hide();
-	}
-
-	/// <summary>
-	/// The layer is released once the 0.2 s shrink is over.
-	/// </summary>
-	public void Hide()
-	{
-		if (!Frame.activeSelf)
-		{
-			return;
-		}
-		iTween.ScaleTo(dialog[(int)dialogType], iTween.Hash("x", 0, "y", 0, "time", 0.2f, "islocal", true, "easetype", iTween.EaseType.easeOutQuad));
-		Frame.SetActive(false);
-		Invoke("HideInvoke", 0.3f);
-	}
-
-	void HideInvoke()
-	{
-		dialog[(int)dialogType].SetActive(false);
-		showFlg = false;
-		SingletonCustom<SceneManager>.Instance.CloseComplete();
+		ShowPage((int)_type);
 	}
 }
