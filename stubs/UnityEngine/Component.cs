@@ -20,7 +20,6 @@ namespace UnityEngine
 		public T[] GetComponents<T>() => go.GetComponents<T>();
 		public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-		public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
 			go.SendMessage(methodName, value, options);
 	}
@@ -48,8 +47,6 @@ namespace UnityEngine
 		internal bool awoken;
 		internal bool started;
 
-		public static void print(object message) => Debug.Log(message);
-
 		public Coroutine StartCoroutine(IEnumerator routine) => StandInPlayer.StartCoroutine(this, routine, null);
 		public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
 		public Coroutine StartCoroutine(string methodName, object value)
@@ -64,8 +61,7 @@ namespace UnityEngine
 		public void StopCoroutine(string methodName) => StandInPlayer.StopCoroutines(this, c => c.methodName == methodName);
 		public void StopAllCoroutines() => StandInPlayer.StopCoroutines(this, c => true);
 
-		public void Invoke(string methodName, float time) => StandInPlayer.AddInvoke(this, methodName, time, -1);
-		public void InvokeRepeating(string methodName, float time, float repeatRate) => StandInPlayer.AddInvoke(this, methodName, time, repeatRate);
+		public void Invoke(string methodName, float time) => StandInPlayer.AddInvoke(this, methodName, time);
 		public void CancelInvoke() => StandInPlayer.CancelInvoke(this, null);
 		public void CancelInvoke(string methodName) => StandInPlayer.CancelInvoke(this, methodName);
 		public bool IsInvoking(string methodName) => StandInPlayer.IsInvoking(this, methodName);

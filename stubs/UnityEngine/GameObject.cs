@@ -56,7 +56,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
 		public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && Alive(c));
-		public Component GetComponent(string type) => components.FirstOrDefault(c => c.GetType().Name == type && Alive(c));
 		public T[] GetComponents<T>() => components.Where(c => c is T && Alive(c)).Cast<T>().ToArray();
 
 		public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
@@ -90,11 +89,8 @@ namespace UnityEngine
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
 		}
-		public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
 
 		public static GameObject Find(string name) =>
 			StandInPlayer.SceneObjects().FirstOrDefault(g => g.activeInHierarchy && g.name == name);
-		public static GameObject FindWithTag(string tag) =>
-			StandInPlayer.SceneObjects().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
 	}
 }

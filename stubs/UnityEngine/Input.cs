@@ -22,7 +22,6 @@ namespace UnityEngine
 
 		public static bool GetMouseButton(int button) => button == 0 && GetKey(KeyCode.Mouse0);
 		public static bool GetMouseButtonDown(int button) => button == 0 && GetKeyDown(KeyCode.Mouse0);
-		public static bool GetMouseButtonUp(int button) => button == 0 && GetKeyUp(KeyCode.Mouse0);
 
 		internal static void BeginFrame()
 		{

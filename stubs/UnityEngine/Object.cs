@@ -15,7 +15,6 @@ namespace UnityEngine
 		internal bool destroyed;
 
 		public virtual string name { get => m_name; set => m_name = value; }
-		public int GetInstanceID() => id;
 		public override string ToString() => name + " (" + GetType().Name + ")";
 		public override bool Equals(object o) => o is Object other ? this == other : o == null && !this;
 		public override int GetHashCode() => id;

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.PlayerPrefs: int, float and string values kept in PlayerPrefs.json under
+// Stand-in for UnityEngine.PlayerPrefs: int and string values kept in PlayerPrefs.json under
 // Application.persistentDataPath, read on first use and written on Save.
 using System.Collections.Generic;
 using System.IO;
@@ -11,7 +11,6 @@ namespace UnityEngine
 		class Store
 		{
 			public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
-			public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
 			public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
 		}
 
@@ -33,19 +32,16 @@ namespace UnityEngine
 		internal static void Unload() { store = null; }
 
 		public static int GetInt(string key, int defaultValue = 0) => Data.ints.TryGetValue(key, out int v) ? v : defaultValue;
-		public static float GetFloat(string key, float defaultValue = 0) => Data.floats.TryGetValue(key, out float v) ? v : defaultValue;
 		public static string GetString(string key, string defaultValue = "") => Data.strings.TryGetValue(key, out string v) ? v : defaultValue;
 
 		public static void SetInt(string key, int value) { DeleteKey(key); Data.ints[key] = value; }
-		public static void SetFloat(string key, float value) { DeleteKey(key); Data.floats[key] = value; }
 		public static void SetString(string key, string value) { DeleteKey(key); Data.strings[key] = value; }
 
-		public static bool HasKey(string key) => Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key);
+		public static bool HasKey(string key) => Data.ints.ContainsKey(key) || Data.strings.ContainsKey(key);
 
 		public static void DeleteKey(string key)
 		{
 			Data.ints.Remove(key);
-			Data.floats.Remove(key);
 			Data.strings.Remove(key);
 		}
 

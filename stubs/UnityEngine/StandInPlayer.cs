@@ -27,7 +27,7 @@ namespace UnityEngine
 
 		static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
-		static readonly List<(MonoBehaviour owner, string method, float time, float repeat)> invokes = new List<(MonoBehaviour, string, float, float)>();
+		static readonly List<(MonoBehaviour owner, string method, float time)> invokes = new List<(MonoBehaviour, string, float)>();
 		static readonly List<(Object obj, float time)> destroyQueue = new List<(Object, float)>();
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		static readonly Dictionary<(Type, string), MethodInfo> messageCache = new Dictionary<(Type, string), MethodInfo>();
@@ -395,8 +395,8 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat) =>
-			invokes.Add((owner, method, Time.time + time, repeat));
+		internal static void AddInvoke(MonoBehaviour owner, string method, float time) =>
+			invokes.Add((owner, method, Time.time + time));
 
 		internal static void CancelInvoke(MonoBehaviour owner, string method) =>
 			invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
@@ -411,7 +411,6 @@ namespace UnityEngine
 				if (i.time > Time.time || !invokes.Contains(i)) continue;
 				invokes.Remove(i);
 				if (!Object.Alive(i.owner)) continue;
-				if (i.repeat > 0) invokes.Add((i.owner, i.method, i.time + i.repeat, i.repeat));
 				Send(i.owner, i.method);
 			}
 		}

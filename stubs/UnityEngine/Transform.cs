@@ -35,22 +35,11 @@ namespace UnityEngine
 
 		public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
 		public Vector3 up => rotation * Vector3.up;
-		public Vector3 right => rotation * Vector3.right;
 
 		public Transform parent { get => m_parent; set => SetParent(value); }
 		public Transform root => m_parent == null ? this : m_parent.root;
 		public int childCount => children.Count;
 		public Transform GetChild(int index) => children[index];
-		public int GetSiblingIndex() => m_parent == null ? 0 : m_parent.children.IndexOf(this);
-		public void SetSiblingIndex(int index)
-		{
-			if (m_parent == null) return;
-			m_parent.children.Remove(this);
-			m_parent.children.Insert(Mathf.Clamp(index, 0, m_parent.children.Count), this);
-		}
-		public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-		public void SetAsFirstSibling() => SetSiblingIndex(0);
-		public bool IsChildOf(Transform p) => this == p || (m_parent != null && m_parent.IsChildOf(p));
 		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
 		/// A name, or a path of names split by '/'; direct children only at each step.
@@ -95,18 +84,14 @@ namespace UnityEngine
 			Vector3 local = m_localRotation * Vector3.Scale(m_localScale, p) + m_localPosition;
 			return m_parent == null ? local : m_parent.TransformPoint(local);
 		}
-		public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			if (m_parent != null) p = m_parent.InverseTransformPoint(p);
 			Vector3 q = Quaternion.Inverse(m_localRotation) * (p - m_localPosition);
 			return new Vector3(Div(q.x, m_localScale.x), Div(q.y, m_localScale.y), Div(q.z, m_localScale.z));
 		}
-		public Vector3 TransformDirection(Vector3 d) => rotation * d;
-		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
 		public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
-		public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
 		public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
 		{
@@ -121,8 +106,6 @@ namespace UnityEngine
 			if (relativeTo == Space.Self) m_localRotation = m_localRotation * q;
 			else rotation = q * rotation;
 		}
-		public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z), Space.Self);
-		public void Rotate(float x, float y, float z, Space relativeTo) => Rotate(new Vector3(x, y, z), relativeTo);
 		public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
 		{
 			Quaternion q = Quaternion.AngleAxis(angle, axis);
@@ -130,8 +113,5 @@ namespace UnityEngine
 			else rotation = q * rotation;
 		}
 
-		public void Translate(Vector3 translation, Space relativeTo = Space.Self) =>
-			position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
-		public void Translate(float x, float y, float z, Space relativeTo = Space.Self) => Translate(new Vector3(x, y, z), relativeTo);
 	}
 }
