@@ -71,15 +71,6 @@ namespace UnityEngine
 			found.AddRange(go.GetComponents<T>());
 			foreach (Transform child in go.transform.children.ToArray()) Collect(child.gameObject, includeInactive, found);
 		}
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = transform; t != null; t = t.parent)
-			{
-				T c = t.gameObject.GetComponent<T>();
-				if (c != null) return c;
-			}
-			return default;
-		}
 
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
