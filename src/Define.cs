@@ -11,7 +11,7 @@ using UnityEngine;
 public static class Define
 {
 	// 共有する文章(この後に追加の文章とストアのURLが続く)
-	public static readonly string SHARE_TEXT = "学校対抗バスケで遊んでいます！" + Environment.NewLine;
+	public static readonly string SHARE_TEXT = "バスケで遊んでいます！" + Environment.NewLine;
 
 	// ストアのURL(仮)
 	public const string URL_ANDROID_STORE = "https://example.com/app";
