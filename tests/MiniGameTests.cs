@@ -142,4 +142,15 @@ public class MiniGameTests : GameTest
 		Frames(1);
 		Assert.Single(Object.FindObjectsOfType<Transform>(), t => t.name == "hitEffect(Clone)");
 	}
+
+	[Fact]
+	public void AMatchAfterTheMiniGameRunsOnTheMatchsOwnController()
+	{
+		OpenMiniGame();
+		game.ClickTitleButton();	// the mini game's screen is kept, hidden
+		Seconds(1);
+		MatchScene.Open(SingletonCustom<SceneManager>.Instance, GameSaveData.MainGameMode.SINGLE);
+
+		Assert.Equal("Scene_MainGame(Clone)", SingletonCustom<ControllerManager>.Instance.transform.parent.name);
+	}
 }
