@@ -4,9 +4,9 @@ using System;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor }
-	public enum SystemLanguage { English, Japanese, Unknown }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum RuntimePlatform { IPhonePlayer, Android, LinuxPlayer }
+	public enum SystemLanguage { English, Japanese }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
 	public static class Application
 	{
@@ -48,11 +48,8 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) => Write("Log", message);
-		public static void Log(object message, Object context) => Write("Log", message);
 		public static void LogWarning(object message) => Write("Warning", message);
-		public static void LogWarning(object message, Object context) => Write("Warning", message);
 		public static void LogError(object message) => Write("Error", message);
-		public static void LogError(object message, Object context) => Write("Error", message);
 		public static void LogException(Exception exception) => Write("Exception", exception);
 		public static void Break() => Write("Log", "Debug.Break");
 		public static void DrawRay(Vector3 start, Vector3 dir) { }

@@ -14,10 +14,7 @@ namespace UnityEngine
 		public string tag { get => go.tag; set => go.tag = value; }
 		public override string name { get => go.name; set => go.name = value; }
 
-		public bool CompareTag(string t) => go.tag == t;
 		public T GetComponent<T>() => go.GetComponent<T>();
-		public Component GetComponent(Type type) => go.GetComponent(type);
-		public T[] GetComponents<T>() => go.GetComponents<T>();
 		public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
@@ -47,24 +44,19 @@ namespace UnityEngine
 		internal bool awoken;
 		internal bool started;
 
-		public Coroutine StartCoroutine(IEnumerator routine) => StandInPlayer.StartCoroutine(this, routine, null);
+		public Coroutine StartCoroutine(IEnumerator routine) => StandInPlayer.StartCoroutine(this, routine);
 		public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
 			object result = StandInPlayer.Call(this, methodName, value == null ? null : new[] { value });
-			if (result is IEnumerator routine) return StandInPlayer.StartCoroutine(this, routine, methodName);
+			if (result is IEnumerator routine) return StandInPlayer.StartCoroutine(this, routine);
 			Debug.LogError("Coroutine " + methodName + " couldn't be started on " + name);
 			return null;
 		}
-		public void StopCoroutine(IEnumerator routine) => StandInPlayer.StopCoroutines(this, c => c.routine == routine);
-		public void StopCoroutine(Coroutine routine) => StandInPlayer.StopCoroutines(this, c => c == routine);
-		public void StopCoroutine(string methodName) => StandInPlayer.StopCoroutines(this, c => c.methodName == methodName);
 		public void StopAllCoroutines() => StandInPlayer.StopCoroutines(this, c => true);
 
 		public void Invoke(string methodName, float time) => StandInPlayer.AddInvoke(this, methodName, time);
-		public void CancelInvoke() => StandInPlayer.CancelInvoke(this, null);
-		public void CancelInvoke(string methodName) => StandInPlayer.CancelInvoke(this, methodName);
-		public bool IsInvoking(string methodName) => StandInPlayer.IsInvoking(this, methodName);
+		public void CancelInvoke() => StandInPlayer.CancelInvoke(this);
 	}
 
 	public class YieldInstruction { }
@@ -73,7 +65,6 @@ namespace UnityEngine
 	{
 		internal IEnumerator routine;
 		internal MonoBehaviour owner;
-		internal string methodName;
 		internal bool done;
 		internal int frame;
 		internal float resumeTime;

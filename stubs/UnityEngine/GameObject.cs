@@ -42,7 +42,6 @@ namespace UnityEngine
 			if (inScene && before != activeInHierarchy) StandInPlayer.ActiveChanged(this, !before);
 		}
 
-		public bool CompareTag(string t) => tag == t;
 
 		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 		public Component AddComponent(Type type)
@@ -81,7 +80,5 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
 		}
 
-		public static GameObject Find(string name) =>
-			StandInPlayer.SceneObjects().FirstOrDefault(g => g.activeInHierarchy && g.name == name);
 	}
 }

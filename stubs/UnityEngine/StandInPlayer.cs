@@ -169,7 +169,7 @@ namespace UnityEngine
 			MethodInfo m = FindMethod(b.GetType(), message, args?.Length ?? 0);
 			if (m == null) return false;
 			object result = Invoke(b, m, args);
-			if (result is IEnumerator routine) StartCoroutine(b, routine, message);
+			if (result is IEnumerator routine) StartCoroutine(b, routine);
 			return true;
 		}
 
@@ -297,7 +297,7 @@ namespace UnityEngine
 				if (b.isActiveAndEnabled) Send(b, "OnDisable");
 				Send(b, "OnDestroy");
 			}
-			if (c is MonoBehaviour m) { StopCoroutines(m, r => true); CancelInvoke(m, null); }
+			if (c is MonoBehaviour m) { StopCoroutines(m, r => true); CancelInvoke(m); }
 			c.destroyed = true;
 		}
 
@@ -337,14 +337,14 @@ namespace UnityEngine
 		// coroutines and Invoke
 		//--------------------------------------------------------------
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (!owner.gameObject.activeInHierarchy)
 			{
 				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive");
 				return null;
 			}
-			var c = new Coroutine { routine = routine, owner = owner, methodName = methodName };
+			var c = new Coroutine { routine = routine, owner = owner };
 			coroutines.Add(c);
 			Advance(c);
 			return c;
@@ -391,18 +391,14 @@ namespace UnityEngine
 				case WaitForSeconds w: c.resumeTime = Time.time + w.seconds; break;
 				case WaitForEndOfFrame _: c.endOfFrame = true; break;
 				case Coroutine inner: c.waitFor = inner; break;
-				case IEnumerator nested: c.waitFor = StartCoroutine(c.owner, nested, null); break;
+				case IEnumerator nested: c.waitFor = StartCoroutine(c.owner, nested); break;
 			}
 		}
 
 		internal static void AddInvoke(MonoBehaviour owner, string method, float time) =>
 			invokes.Add((owner, method, Time.time + time));
 
-		internal static void CancelInvoke(MonoBehaviour owner, string method) =>
-			invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
-
-		internal static bool IsInvoking(MonoBehaviour owner, string method) =>
-			invokes.Any(i => i.owner == (object)owner && i.method == method);
+		internal static void CancelInvoke(MonoBehaviour owner) => invokes.RemoveAll(i => i.owner == (object)owner);
 
 		static void RunInvokes()
 		{

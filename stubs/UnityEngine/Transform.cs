@@ -91,7 +91,6 @@ namespace UnityEngine
 			return new Vector3(Div(q.x, m_localScale.x), Div(q.y, m_localScale.y), Div(q.z, m_localScale.z));
 		}
 
-		public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
 		public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
 		{
@@ -103,12 +102,6 @@ namespace UnityEngine
 		public void Rotate(Vector3 eulers, Space relativeTo)
 		{
 			Quaternion q = Quaternion.Euler(eulers);
-			if (relativeTo == Space.Self) m_localRotation = m_localRotation * q;
-			else rotation = q * rotation;
-		}
-		public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
 			if (relativeTo == Space.Self) m_localRotation = m_localRotation * q;
 			else rotation = q * rotation;
 		}
