@@ -518,7 +518,8 @@ namespace UnityEngine
 			return v;
 		}
 
-		internal static bool IsSerialized(FieldInfo f) =>
+		/// A field Unity's serializer keeps (public or [SerializeField], not static, readonly or [NonSerialized], no delegate).
+		public static bool IsSerialized(FieldInfo f) =>
 			!f.IsStatic && !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false))
 			&& !typeof(Delegate).IsAssignableFrom(f.FieldType);
 
