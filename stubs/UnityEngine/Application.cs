@@ -52,7 +52,6 @@ namespace UnityEngine
 		public static void LogError(object message) => Write("Error", message);
 		public static void LogException(Exception exception) => Write("Exception", exception);
 		public static void Break() => Write("Log", "Debug.Break");
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0) { }
 
 		static void Write(string level, object message) => Console.WriteLine("[" + level + "] " + (message ?? "Null"));

@@ -13,16 +13,10 @@ namespace UnityEngine
 
 	public sealed class HeaderAttribute : PropertyAttribute
 	{
-		public readonly string header;
-		public HeaderAttribute(string header) { this.header = header; }
+		public HeaderAttribute(string header) { }
 	}
 
-	public sealed class SpaceAttribute : PropertyAttribute
-	{
-		public readonly float height;
-		public SpaceAttribute() { height = 8; }
-		public SpaceAttribute(float height) { this.height = height; }
-	}
+	public sealed class SpaceAttribute : PropertyAttribute { }
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class HideInInspector : Attribute { }

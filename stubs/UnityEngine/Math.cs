@@ -137,12 +137,6 @@ namespace UnityEngine
 			return new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t).Normalized();
 		}
 
-		public static float Angle(Quaternion a, Quaternion b)
-		{
-			float d = Math.Min(Math.Abs(Dot(a, b)), 1f);
-			return (float)(Math.Acos(d) * 2 * Mathf.Rad2Deg);
-		}
-
 		Quaternion Normalized()
 		{
 			float m = (float)Math.Sqrt(x * x + y * y + z * z + w * w);
