@@ -18,11 +18,6 @@ public class LoadingManager : MonoBehaviour
 		OUT,	// 暗転してから切り替え、明転する
 	}
 
-	/// <summary>
-	/// Darkness of the fade: 0 is clear, 1 covers the screen.
-	/// </summary>
-	public float FadeAlpha { get; private set; }
-
 	private bool isFade = false;
 
 	public bool IsFade()
@@ -31,7 +26,8 @@ public class LoadingManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Darkens over half the time, calls _change while covered, then clears over the other half.
+	/// Waits half the time (the screen darkens), calls _change while covered, then waits the other
+	/// half (the screen clears).
 	/// </summary>
 	public void StartFade(FADE_TYPE _type, float _time, System.Action _change)
 	{
@@ -43,17 +39,13 @@ public class LoadingManager : MonoBehaviour
 	{
 		for (float t = 0f; t < _halfTime; t += Time.deltaTime)
 		{
-			FadeAlpha = t / _halfTime;
 			yield return null;
 		}
-		FadeAlpha = 1f;
 		_change();
 		for (float t = 0f; t < _halfTime; t += Time.deltaTime)
 		{
-			FadeAlpha = 1f - t / _halfTime;
 			yield return null;
 		}
-		FadeAlpha = 0f;
 		isFade = false;
 	}
 }
