@@ -11,10 +11,6 @@ public class Scene_SchoolEditSelect : MonoBehaviour
 {
 	// 自分の学校の数
 	private const int SCHOOL_NUM = 4;
-	// 選択学校番号の枠: the school being edited, which plays as team 0 (Scene_SchoolEdit and the match read
-	// SchoolData.GetSelectSchoolNo(2)), and the 2P's school of a two-player match (team 1)
-	private const int SELECT_SCHOOL_EDIT = 2;
-	private const int SELECT_SCHOOL_2P = 1;
 
 	// 選択中のプレイヤー(0:1P 1:2P)
 	private int selectPlayerNo = 0;
@@ -66,7 +62,7 @@ public class Scene_SchoolEditSelect : MonoBehaviour
 			return;
 		}
 
-		SchoolData.SetSelectSchoolNo(selectPlayerNo == 0 ? SELECT_SCHOOL_EDIT : SELECT_SCHOOL_2P, _no);
+		SchoolData.SetSelectSchoolNo(selectPlayerNo == 0 ? SchoolData.SELECT_SCHOOL_EDIT : SchoolData.SELECT_SCHOOL_2P, _no);
 		if (GameSaveData.CheckSelectMainGameMode(GameSaveData.MainGameMode.SCHOOL_EDIT))
 		{
 			SingletonCustom<SceneManager>.Instance.NextScene(SceneManager.SceneType.SCHOOL_EDIT, LoadingManager.FADE_TYPE.OUT);

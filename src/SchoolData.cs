@@ -77,10 +77,11 @@ public static class SchoolData
 	private const int FIRST_HAVE_NUM = 4;
 
 	/// <summary>
-	/// 選択中の自校の枠 (GetSelectSchoolNo)
+	/// 選択中の自校の枠 (GetSelectSchoolNo): the 2P's school of a two-player match (team 1), and the
+	/// school being edited, which plays as team 0
 	/// </summary>
-	private const int SELECT_SCHOOL_2P = 1;
-	private const int SELECT_SCHOOL_EDIT = 2;
+	public const int SELECT_SCHOOL_2P = 1;
+	public const int SELECT_SCHOOL_EDIT = 2;
 
 	private const string PREF_SCHOOL_DATA = "SD_SCHOOL_DATA_";
 	private const string PREF_SELECT_SCHOOL_NO = "SD_SELECT_SCHOOL_NO_";
