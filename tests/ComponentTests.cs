@@ -158,7 +158,7 @@ public class ComponentTests : GameTest
 			StandInPlayer.MoveMouse(new Vector3(1500, 600));
 			StandInPlayer.PressKey(KeyCode.Mouse0);
 			Frames(1);
-			for (float x = 0; Mathf.Abs(x) < Mathf.Abs(_dx); x += Mathf.Sign(_dx) * 30)
+			for (float x = 0; Mathf.Abs(x) < Mathf.Abs(_dx); x += Math.Sign(_dx) * 30)
 			{
 				StandInPlayer.MoveMouse(new Vector3(1500 + x, 600));
 				Frames(1);
