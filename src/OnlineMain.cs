@@ -798,7 +798,7 @@ public class OnlineMain : MonoBehaviour
                             sceneOnline.myData.tactics,
                             sceneOnline.myData.totalWin,
                             sceneOnline.myData.totalLose,
-                            sceneOnline.myData.totalLose,
+                            sceneOnline.myData.totalDraw,
                             SchoolData.DataType.NETWORK_PROFILE
                         );
 
