@@ -1653,7 +1653,7 @@ public class CharacterScript : MonoBehaviour
 		}
 		if (!MCM.IsPlayer(_chara.teamNo))
 		{
-			steelPer *= CpuAi.GetStolenPerMag(teamNo);
+			steelPer *= CpuAi.GetStolenPerMag(_chara.teamNo);
 		}
 		if (GetStaminaPer() <= 0f)
 		{
@@ -2168,7 +2168,7 @@ public class CharacterScript : MonoBehaviour
 							return false;
 						}
 					}
-					else if (CAC.FM.CheckInThreePointLine(this))
+					else if (CAC.FM.CheckInThreePointLine(this, false))
 					{
 						if (FM.GetDistanceBallFromOpponentGoal(teamNo) <= CAC.Ball.BallSize())
 						{
