@@ -234,7 +234,8 @@ public class MatchTests : GameTest
 		TipOff();
 		Run(0.5f);
 
-		Object.FindObjectOfType<Scene_MainGame>().ClickPauseButton();
+		StandInPlayer.ApplicationPause(true);	// the app goes to the background: the match pauses
+		StandInPlayer.ApplicationPause(false);
 		PauseManager pause = Object.FindObjectOfType<PauseManager>();
 		Assert.True(pause.IsShow());
 		Assert.Equal(SchoolData.GetCommonSchoolName(1), pause.transform.Find("schoolNameText1").GetComponent<TMPro.TextMeshPro>().text);

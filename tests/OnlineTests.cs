@@ -82,8 +82,10 @@ public class OnlineTests : GameTest
 		NCMBObject row = Mine();
 		DateTime before = (DateTime)row[NN.FIELD_LOGIN_TIME];
 		row[NN.FIELD_TOTAL_WIN] = 65;
+		row[NN.FIELD_TOTAL_DRAW] = 4;
 		row[NN.FIELD_BATTLE_CHALLENGED] = 7;
 		Save(row);
+		PlayerPrefs.SetInt(OnlineMain.DEFINE_BEFORE_DRAW, 4);	// the draws were seen before
 		int points = GameSaveData.GetHavePoint(), statusPoints = GameSaveData.GetTeamStatusPoint();
 
 		Scene_Online scene = Open();
@@ -100,6 +102,8 @@ public class OnlineTests : GameTest
 		// the matches played against me while away: 65 wins, counted up to 20, at 50 points
 		Assert.Equal(points + 20 * 50, GameSaveData.GetHavePoint());
 		Assert.Equal(65, PlayerPrefs.GetInt(OnlineMain.DEFINE_BEFORE_WIN));
+		// the server profile kept beside the local teams has my record, draws included
+		Assert.Equal(4, SchoolData.GetSchoolData(0, SchoolData.DataType.NETWORK_PROFILE).gameRecordDraw);
 	}
 
 	// The device last played last week: my row there has 9 wins (first), another player's 5; the

@@ -132,6 +132,12 @@ namespace UnityEngine
 			}
 		}
 
+		/// Sends OnApplicationPause to every live behaviour, as the player does when the app goes to the background and back.
+		public static void ApplicationPause(bool paused)
+		{
+			foreach (MonoBehaviour b in Behaviours()) if (b.isActiveAndEnabled) Send(b, "OnApplicationPause", new object[] { paused });
+		}
+
 		static void RunStarts()
 		{
 			foreach (MonoBehaviour b in Behaviours())
