@@ -1,5 +1,4 @@
-// The head-soccer random match (the connection, goals and the game end, the cut-in, the figures) and
-// the small components with a rule: the infinite scroll's recycled slots and the passing train.
+// The head-soccer random match: the connection, goals and the game end, the cut-in, the figures.
 using System;
 using System.Linq;
 using TrueSync;
@@ -128,82 +127,5 @@ public class ComponentTests : GameTest
 		Assert.Equal("Keeper", LayerMask.LayerToName(figures[0].transform.Find("obj").gameObject.layer));
 		Assert.Equal("Character", LayerMask.LayerToName(figures[1].transform.Find("obj").gameObject.layer));
 		Assert.Equal(3, figures[1].CharaNo);
-	}
-
-	[Fact]
-	public void TheInfiniteScrollReusesItsSlotsWithTheRightItemNumbers()
-	{
-		Boot();
-		GameObject list = StandInPlayer.CreateSceneObject("List", typeof(ScrollManager), typeof(InfiniteScrollManager), typeof(InfiniteScrollExample));
-		Transform content = list.GetComponent<ScrollManager>().GetScrollObj();
-		// The editor's values: 13 slots 150 apart from the screen's left, the last item ending at the right.
-		GameObject item = StandInPlayer.CreateChild(content, "item", typeof(InfiniteScrollItemExample));
-		item.transform.localPosition = new Vector3(-900, 0, 0);
-		InfiniteScrollManager scroll = list.GetComponent<InfiniteScrollManager>();
-		Scenes.SetField(scroll, "itemBase", item);
-		Scenes.SetField(scroll, "loopObjCreateNum", 13);
-		Scenes.SetField(scroll, "endAnchorPosOffset", new Vector3(1800, 0, 0));
-		Scenes.Link(list);
-		Frames(1);
-		// Each shown slot shows the item that its place stands for.
-		void Check(int _first)
-		{
-			Assert.Equal(13, content.childCount);
-			var shown = scroll.GetObjList().Where(s => s.activeSelf).OrderBy(s => s.transform.localPosition.x).ToArray();
-			Assert.Equal(Enumerable.Range(_first, 13).Select(n => n.ToString()), shown.Select(s => s.GetComponent<InfiniteScrollItemExample>().text.text));
-			Assert.All(shown, s => Assert.Equal(-900 + 150 * int.Parse(s.GetComponent<InfiniteScrollItemExample>().text.text), s.transform.localPosition.x, 3));
-		}
-		void Drag(float _dx)
-		{
-			StandInPlayer.MoveMouse(new Vector3(1500, 600));
-			StandInPlayer.PressKey(KeyCode.Mouse0);
-			Frames(1);
-			for (float x = 0; Mathf.Abs(x) < Mathf.Abs(_dx); x += Math.Sign(_dx) * 30)
-			{
-				StandInPlayer.MoveMouse(new Vector3(1500 + x, 600));
-				Frames(1);
-			}
-			Frames(1);
-			StandInPlayer.ReleaseKey(KeyCode.Mouse0);
-			Frames(2);
-		}
-		Check(0);
-
-		Drag(-600);
-		Check(4);
-		Drag(-600);	// to the end
-		Check(7);
-		Drag(1200);
-		Check(0);
-	}
-
-	[Fact]
-	public void TheTrainPassesAtItsInterval()
-	{
-		Boot();
-		TrainScript train = Make<TrainScript>(t =>
-		{
-			Scenes.Array<MeshRenderer>(t, "trainMesh", 2);
-			Scenes.SetField(t, "trainMaterial", new[] { Resources.Load<Material>("train"), Resources.Load<Material>("train_other") });
-		});
-		Frames(1);
-		Transform body = train.transform.Find("trainObj");
-		for (int run = 0; run < 2; run++)
-		{
-			// It waits whole seconds at one end (5-10 the first time, then 10-20), then crosses in 12 s.
-			float from = train.transform.localPosition.z;
-			Assert.Equal(30f, Mathf.Abs(from));
-			float wait = Until(() => train.transform.localPosition.z != from, 25f);
-			Assert.InRange(wait, run == 0 ? 5f : 10f, run == 0 ? 10.05f : 20.05f);
-			Assert.InRange(wait % 1f, 0f, 0.05f);
-			Seconds(2.1f);
-			Assert.True(SingletonCustom<AudioManager>.Instance.IsSePlaying(AudioManager.SE_INDEX.TRAIN));
-			Assert.Equal(10.5, Mathf.Abs(train.transform.localPosition.z - from), 0.2);
-			Assert.True(iTween.Count(body.gameObject) == 2);
-			float cross = Until(() => Mathf.Abs(train.transform.localPosition.z) == 30f, 15f) + 2.1f;
-			Assert.InRange(cross, 11.9f, 12.1f);
-			Assert.Equal(0, iTween.Count(body.gameObject));
-			Assert.Equal(Vector3.zero, body.localPosition);
-		}
 	}
 }

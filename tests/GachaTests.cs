@@ -12,7 +12,6 @@ public class GachaTests : GameTest
 	/// button; the screen waits for a press.
 	static Scene_Gacha OpenGacha(int points)
 	{
-		GachaScene.Prepare();
 		Boot();
 		Object.FindObjectOfType<LoginBonus>().ClickCloseBtn();
 		GameSaveData.AddHavePoint(points - GameSaveData.GetHavePoint());
@@ -26,9 +25,9 @@ public class GachaTests : GameTest
 	/// Runs the reveal until the result's buttons answer.
 	static GachaResult Reveal(Scene_Gacha gacha)
 	{
-		GachaResult result = GachaScene.Get<GachaResult>(gacha, "result");
-		for (int i = 0; i < 60 && GachaScene.Get<bool>(result, "waitFlg"); i++) Seconds(0.5f);
-		Assert.False(GachaScene.Get<bool>(result, "waitFlg"));
+		GachaResult result = Get<GachaResult>(gacha, "result");
+		for (int i = 0; i < 60 && Get<bool>(result, "waitFlg"); i++) Seconds(0.5f);
+		Assert.False(Get<bool>(result, "waitFlg"));
 		return result;
 	}
 
@@ -57,13 +56,13 @@ public class GachaTests : GameTest
 		int item = gacha.getItemNo;
 		Assert.Equal(1, HeldOf(ItemType.ITEM, item));
 		Assert.Equal(heldBefore + 1, HeldTotal());
-		GachaResult result = GachaScene.Get<GachaResult>(gacha, "result");
-		Assert.False(GachaScene.Get<GameObject>(result, "active").activeSelf);
+		GachaResult result = Get<GachaResult>(gacha, "result");
+		Assert.False(Get<GameObject>(result, "active").activeSelf);
 
 		Reveal(gacha);
-		Assert.True(GachaScene.Get<GameObject>(result, "active").activeSelf);
-		Assert.Equal(SingletonCustom<ItemListManager>.Instance.GetData(item).name, GachaScene.Get<TMPro.TextMeshPro>(result, "itemNameText").text);
-		Assert.NotNull(GachaScene.Get<Transform[]>(result, "rootObjOperation")[0].Find("Item" + item.ToString("D2") + "(Clone)"));
+		Assert.True(Get<GameObject>(result, "active").activeSelf);
+		Assert.Equal(SingletonCustom<ItemListManager>.Instance.GetData(item).name, Get<TMPro.TextMeshPro>(result, "itemNameText").text);
+		Assert.NotNull(Get<Transform[]>(result, "rootObjOperation")[0].Find("Item" + item.ToString("D2") + "(Clone)"));
 
 		// retry: a new gacha screen waits for a press; its draw leads to the title button
 		result.ClickRetryBtn();
@@ -91,7 +90,7 @@ public class GachaTests : GameTest
 		Assert.Equal(300, GameSaveData.GetHavePoint());
 		Assert.Equal(heldBefore + 5, HeldTotal());
 		GachaResult result = Reveal(gacha);
-		Transform[] list = GachaScene.Get<Transform>(result, "fiveAnchor").Cast<Transform>().Where(t => t.name.StartsWith("rootObjOperation")).ToArray();
+		Transform[] list = Get<Transform>(result, "fiveAnchor").Cast<Transform>().Where(t => t.name.StartsWith("rootObjOperation")).ToArray();
 		Assert.Equal(Scene_Gacha.FIVE, list.Length);
 		Assert.Contains(ItemType.UNIFORM, Enumerable.Range(0, Scene_Gacha.FIVE).Select(gacha.GetGet5ItemType));
 		for (int i = 0; i < Scene_Gacha.FIVE; i++)
@@ -120,7 +119,7 @@ public class GachaTests : GameTest
 		dialog.ClickButton(0);
 		Assert.Equal(550, GameSaveData.GetHavePoint());
 		Seconds(1);
-		Assert.Equal("550", GachaScene.Get<TMPro.TextMeshPro>(GachaScene.Get<HavePointDisplay>(gacha, "havePointDisplay"), "havePointText").text);
+		Assert.Equal("550", Get<TMPro.TextMeshPro>(Get<HavePointDisplay>(gacha, "havePointDisplay"), "havePointText").text);
 
 		gacha.ClickGacha1Btn();
 		Assert.Equal(50, GameSaveData.GetHavePoint());
@@ -192,7 +191,7 @@ public class GachaTests : GameTest
 		Scene_Gacha gacha = OpenGacha(2200);
 		Random.InitState(5);	// five items: rare, rare, normal, super rare, super rare
 		gacha.ClickGacha5Btn();
-		ParticleSystem[] effects = GachaScene.Get<ParticleSystem[]>(GachaScene.Get<GachaResult>(gacha, "result"), "openEffect");
+		ParticleSystem[] effects = Get<ParticleSystem[]>(Get<GachaResult>(gacha, "result"), "openEffect");
 		var played = new List<(int capsule, int effect)>();
 		bool[] was = new bool[effects.Length];
 		for (int f = 0; f < 40 * 60; f++)

@@ -2,6 +2,7 @@
 // as the host registers them. The world is one static player, so tests run one at a time.
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -11,8 +12,13 @@ public abstract class GameTest : IDisposable
 {
 	protected readonly string dataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 
+	// what the game logs: a test fails on an exception that a message threw
+	readonly StringWriter log = new StringWriter();
+	readonly TextWriter output = Console.Out;
+
 	protected GameTest()
 	{
+		Console.SetOut(log);
 		StandInPlayer.Reset(dataPath);
 		Scenes.Register();
 	}
@@ -21,6 +27,10 @@ public abstract class GameTest : IDisposable
 	{
 		StandInPlayer.Reset(Path.GetTempPath());
 		Directory.Delete(dataPath, true);
+		Console.SetOut(output);
+		string text = log.ToString();
+		int exception = text.IndexOf("[Exception]");
+		Assert.True(exception < 0, exception < 0 ? "" : text.Substring(exception, Math.Min(3000, text.Length - exception)));
 	}
 
 	/// Loads Scene_Loading as the start does and runs frames until SceneManager's first screen is up.
@@ -37,6 +47,10 @@ public abstract class GameTest : IDisposable
 	}
 
 	protected static void Seconds(float seconds) => StandInPlayer.Run(seconds);
+
+	/// A serialized or private field the screen reads (what it shows).
+	protected static T Get<T>(object target, string field) =>
+		(T)target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(target);
 
 	/// A press of the back key, seen by the next frame.
 	protected static void BackKey()

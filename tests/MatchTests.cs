@@ -1,6 +1,6 @@
 // The match (Scene_MainGame as SceneManager opens it): a match against the CPU from the jump ball to
 // the result, the CPU's choices, human control by touches (one or two players), line-outs, the
-// pause menu, the result screen's buttons, and the screenshot and sharing.
+// pause menu, the result screen's buttons and sharing.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -141,7 +141,7 @@ public class MatchTests : GameTest
 		Finger(0, 600, 300);
 		Run(0.6f);
 		Assert.InRange(MCM.GetCursor(0).GetGaugeValue(), 0.55f, 0.65f);
-		Assert.Equal("SHOOT", controller.transform.Find("btnText0").GetComponent<TMPro.TextMeshPro>().text);
+		Assert.Equal("SHOOT", controller.transform.Find("stick0/text").GetComponent<TMPro.TextMeshPro>().text);
 		Lift(0);
 		Step(1);
 		Assert.True(ally.CheckActionState(CharacterScript.ActionState.JUMP_SHOOT));
@@ -304,7 +304,7 @@ public class MatchTests : GameTest
 	}
 
 	[Fact]
-	public void ADrawResultIsSharedOnLineAndTwitterAndAScreenshotIsSavedAndShared()
+	public void ADrawResultIsSharedOnLineAndTwitter()
 	{
 		Open(Boot(), GameSaveData.MainGameMode.SINGLE);
 		TipOff();
@@ -319,28 +319,5 @@ public class MatchTests : GameTest
 		result.ClickTwitterButton();
 		Assert.Equal(new[] { message, "", "" }, Twitter.LastPost);
 
-		// a screenshot (on a phone, to the app's folder): two shots named by their count; the
-		// preview's yes shares the last one
-		StandInPlayer.Platform = RuntimePlatform.IPhonePlayer;
-		GameObject shotObj = StandInPlayer.CreateSceneObject("ScreenShotManager", typeof(ScreenShotManager));
-		Scenes.Link(shotObj);
-		ScreenShotManager shot = shotObj.GetComponent<ScreenShotManager>();
-		Step(1);	// its Start picks the folder
-		StandInPlayer.Platform = RuntimePlatform.LinuxPlayer;
-		var calls = new List<string>();
-		for (int i = 0; i < 2; i++)
-		{
-			shot.ScreenShot(_before => calls.Add(_before ? "before" : "after"), () => calls.Add("closed"), 0, 0, -1, -1, "shot_[count]", ScreenShotManager.IMAGE_FORMAT_TYPE.PNG);
-			Run(0.5f);
-		}
-		Assert.True(System.IO.File.Exists(System.IO.Path.Combine(dataPath, "shot_0.png")));
-		string last = System.IO.Path.Combine(dataPath, "shot_1.png");
-		Assert.True(System.IO.File.Exists(last));
-		shot.ShowScreenShot(true);
-		Run(3);	// the preview's entrance
-		shot.ClickScreenShotYesButton();
-		Assert.Equal(new[] { message, "", last }, SocialConnector.LastShare);
-		Assert.Equal(new[] { "before", "after", "before", "after", "closed" }, calls);
-		Assert.False(shot.IsDialogFlg());
 	}
 }

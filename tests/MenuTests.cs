@@ -1,4 +1,5 @@
 // The title and the menu screens, through the game's own handlers and SceneManager's routes.
+using System.Linq;
 using TMPro;
 using UnityEngine;
 using Xunit;
@@ -9,80 +10,12 @@ public class MenuTests : GameTest
 {
 	SceneManager scenes;
 
-	/// The menu screens' prefabs as the editor made them: the arrays and parts their code reads.
-	public MenuTests() => Prepare();
-
-	static void Prepare()
-	{
-		var time = Prefab<Scene_MatchTimeSelect>();
-		Scenes.Array<TextMeshPro>(time, "enemyPowerBtnTextMeshPro", 5);
-		Scenes.Array<GameObject>(time, "powerButton", 5);
-
-		foreach (SchoolSelectBtn b in Scenes.Array<SchoolSelectBtn>(Prefab<Scene_SchoolEditSelect>(), "schoolSelectBtn", 4))
-		{
-			Body(b);
-			Scenes.Array<GameObject>(b, "joinObj", 3);
-			Part<tk2dButtonController>(b, "frame");
-			Part<tk2dButtonController>(b, "selectBtn");
-		}
-
-		// The school edit: the plate prefab with its own name field, and the school's name field.
-		var edit = Prefab<Scene_SchoolEdit>();
-		Part<InputFieldCustom>(edit, "schoolName");
-		Part<CharacterDataPlate>(edit, "characterDataPlatePref");
-		Scenes.Array<GameObject>(edit, "schoolNamePulldownList", 2);
-		Body(edit);
-		Scenes.Link(edit.gameObject);
-
-		var uniform = Prefab<Scene_UniformSelect>();
-		Scenes.Link(uniform.gameObject);
-		Body(uniform.GetComponentInChildren<UniformSelectBtn>());
-		Body(uniform.GetComponentInChildren<UniformSelectManager>());
-
-		var formation = Prefab<Scene_FormationSelect>();
-		Scenes.Link(formation.gameObject);
-		Scenes.Array<tk2dSprite>(formation.GetComponentInChildren<FormationSelectManager>(), "playerObj", 5);
-
-		Scenes.Array<TeamStatusParamGauge>(Prefab<Scene_TeamStatus>(), "teamStatusParamGauge", 4);
-		var events = Prefab<Scene_EventSelect>();
-		Scenes.Array<GameObject>(events, "tournamentDataObj", 2);
-		Scenes.Array<TextMeshPro>(events, "jointText", 2);
-		// The apology dialog: closed until its Start opens it.
-		GameObject apology = Resources.Load<GameObject>("DL100000Dialog");
-		Scenes.Link(apology);
-		foreach (string part in new[] { "backGround", "dialog", "directionalLight" }) apology.transform.Find(part).gameObject.SetActive(false);
-	}
-
 	/// The game is started again (the preferences saved as the app saves them when it quits).
 	void Restart()
 	{
 		PlayerPrefs.Save();
 		StandInPlayer.Reset(dataPath);
 		Scenes.Register();
-		Prepare();
-	}
-
-	static T Prefab<T>() where T : Component => Resources.Load<GameObject>(typeof(T).Name).GetComponent<T>();
-
-	/// A part of its own (Link would share one of a type between the fields).
-	static T Part<T>(Component owner, string field) where T : Component
-	{
-		T part = StandInPlayer.CreateChild(owner.transform, field, typeof(T)).GetComponent<T>();
-		Scenes.SetField(owner, field, part);
-		Scenes.Link(part.gameObject);
-		return part;
-	}
-
-	/// The preview character's body: a head renderer (face and hair slots) and its mesh.
-	static void Body(Component owner)
-	{
-		GameObject head = StandInPlayer.CreateChild(owner.transform, "head", typeof(MeshRenderer), typeof(MeshFilter));
-		head.GetComponent<MeshRenderer>().materials = new Material[2];
-		Scenes.SetField(owner, "bodyParts", new CharacterScript.BodyParts
-		{
-			rendererList = new[] { head.GetComponent<MeshRenderer>() },
-			filterList = new[] { head.GetComponent<MeshFilter>() },
-		});
 	}
 
 	/// Boots to the title, closes the first day's login bonus and waits for the title's buttons.
@@ -231,6 +164,28 @@ public class MenuTests : GameTest
 		Fade();
 		Assert.Equal(Type.MAIN_GAME, scenes.GetNowScene());
 		Assert.Equal("南風学園", SchoolData.GetCommonSchoolName(0));
+	}
+
+	[Fact]
+	public void TheSchoolDetailsDialogShowsTheSchoolsNamePlayersAndStatusAndClosesByBackKey()
+	{
+		SchoolData.SetCharacterData(2, 4, "東山", 9, 0, SchoolData.DataType.OWN, false);
+		Title();
+		Screen<Scene_Title>().ClickSchoolEditBtn();
+		Fade();
+		Screen<Scene_SchoolEditSelect>().ClickDetailsBtn(2);
+		Seconds(0.5f);
+		SchoolDetailsDialog dialog = SchoolDetailsDialog.Instance;
+		Assert.True(dialog.IsBtnActive());
+		Assert.Equal(SchoolData.GetSchoolName(2, SchoolData.SchoolNameType.NORMAL, SchoolData.DataType.OWN), Get<TextMeshPro>(dialog, "schoolName").text);
+		PositionCheckPlayerData player = Get<PositionCheckPlayerData[]>(dialog, "playerObj")[4];
+		Assert.Equal(("東山", "9"), (player.nameText.text, player.uniformNumberText.text));
+		Assert.Equal(SchoolData.GetTeamStatusData(2, SchoolData.DataType.OWN).statusParams, dialog.GetComponentsInChildren<TeamStatusParamGauge>().Select(g => g.GetGaugeScaleValue()));
+
+		BackKey();
+		Seconds(0.5f);
+		Assert.False(dialog.IsBtnActive());
+		Assert.Equal(Type.SCHOOL_EDIT_SELECT, scenes.GetNowScene());
 	}
 
 	[Fact]

@@ -16,14 +16,13 @@ public class MiniGameTests : GameTest
 	/// Boots to the title, closes the login bonus and opens the mini game by the title's button.
 	void OpenMiniGame()
 	{
-		MiniGameScene.Prepare();
 		Boot();
 		Object.FindObjectOfType<LoginBonus>().ClickCloseBtn();
 		Object.FindObjectOfType<Scene_Title>().ClickPleasureBtn();
 		Seconds(1);
 		game = SingletonCustom<MiniGameManager>.Instance;
 		chara = SingletonCustom<MiniGameCharacter>.Instance;
-		ball = MiniGameScene.Get<MiniGameBall>(chara, "ball");
+		ball = Get<MiniGameBall>(chara, "ball");
 	}
 
 	/// The start button, then the wait until the ball may be thrown.
@@ -65,8 +64,8 @@ public class MiniGameTests : GameTest
 	{
 		OpenMiniGame();
 		Assert.Equal(State.START_DIALOG, game.GetGameState());
-		Assert.True(MiniGameScene.Get<GameObject>(game, "startDialog").activeSelf);
-		Assert.False(MiniGameScene.Get<GameObject>(game, "timeCheckDialog").activeSelf);
+		Assert.True(Get<GameObject>(game, "startDialog").activeSelf);
+		Assert.False(Get<GameObject>(game, "timeCheckDialog").activeSelf);
 		StartGame();
 		DateTime saved = DateTime.FromBinary(long.Parse(PlayerPrefs.GetString(MiniGameManager.PREF_MINIGAME_SAVE_TIME)));
 		Assert.InRange((DateTime.Now - saved).TotalSeconds, 0, 60);
@@ -99,10 +98,10 @@ public class MiniGameTests : GameTest
 
 		Object.FindObjectOfType<Scene_Title>().ClickPleasureBtn();
 		Seconds(1.5f);
-		GameObject gate = MiniGameScene.Get<GameObject>(game, "timeCheckDialog");
+		GameObject gate = Get<GameObject>(game, "timeCheckDialog");
 		Assert.Equal(State.START_DIALOG, game.GetGameState());
 		Assert.True(gate.activeSelf);
-		Assert.StartsWith("遊べるまであと04:59:", MiniGameScene.Get<TMPro.TextMeshPro>(game, "timeText").text);
+		Assert.StartsWith("遊べるまであと04:59:", Get<TMPro.TextMeshPro>(game, "timeText").text);
 
 		// five hours on: the start time lies that far back
 		PlayerPrefs.SetString(MiniGameManager.PREF_MINIGAME_SAVE_TIME, DateTime.Now.AddSeconds(-MiniGameManager.PREF_MINIGAME_TIME_SPAN - 1).ToBinary().ToString());
@@ -135,7 +134,7 @@ public class MiniGameTests : GameTest
 
 		// the ring shows its hit effect only for a fast hit above its height
 		MiniGameGoalRing ring = Object.FindObjectOfType<MiniGameGoalRing>();
-		Vector3 top = MiniGameScene.Get<Transform>(ring, "ringHeightAnchor").position;
+		Vector3 top = Get<Transform>(ring, "ringHeightAnchor").position;
 		foreach ((float y, float speed) in new[] { (0.1f, 5f), (0.1f, 3f), (-0.1f, 5f) })
 			ring.gameObject.SendMessage("OnCollisionEnter", new Collision { gameObject = ball.gameObject, relativeVelocity = new Vector3(0f, speed, 0f),
 				contacts = new[] { new ContactPoint { point = top + Vector3.up * y } } });

@@ -1,5 +1,5 @@
-// The online tests' shared set-up: the online screen's prefab as the editor made it, the server's
-// rows written through the NCMB stand-in, and a NiftyNetwork call run until its callback.
+// The online tests' shared set-up: opening the online screen, the server's rows written through
+// the NCMB stand-in, and a NiftyNetwork call run until its callback.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,47 +12,10 @@ public static class OnlineScene
 {
 	public static NN Net => SingletonCustom<NN>.Instance;
 
-	/// Prepares the Scene_Online template before SceneManager opens it: the two data and user-card
-	/// pairs, the map's prefecture anchors, the dialogs' panels by their enums, the list/ranking
-	/// templates (under an inactive holder, as prefab assets the code clones), the character parts.
-	static Scene_Online Prepare()
-	{
-		GameObject root = Resources.Load<GameObject>("Scene_Online");
-		Scene_Online scene = root.GetComponent<Scene_Online>();
-		OnlineUserData[] data = root.GetComponents<OnlineUserData>();
-		scene.myData = data[0];
-		scene.rivalData = data[1];
-		OnlineMain main = root.GetComponentInChildren<OnlineMain>();
-		foreach (string user in new[] { "myUser", "rivalUser" })
-		{
-			OnlineUser card = Child<OnlineUser>(root.transform, user);
-			Scenes.SetField(card, "bodyParts", Body(card));
-			StandInPlayer.CreateChild(card.frame.transform, "pivot");	// the card's look, moved between the lobby and the versus frames
-			Scenes.SetField(main, user, card);
-		}
-		Scenes.Array<Transform>(Child<OnlineJapan>(root.transform, "japan"), "addressAnchor", OnlineUserData.AddressList.Length);
-		GameObject templates = StandInPlayer.CreateChild(root.transform, "templates");
-		templates.SetActive(false);
-		Child<OnlineProfileList>(templates.transform, "OnlineProfileList");
-		Child<OnlineAchieveList>(templates.transform, "OnlineAchieveList");
-		Child<OnlineDailyRanking>(templates.transform, "OnlineDailyRanking");
-		Scenes.Array<GameObject>(root.GetComponent<OnlineBattleDialog>(), "dialog", 4);
-		Scenes.Array<GameObject>(root.GetComponent<OnlineAccessFailedDialog>(), "dialog", 3);
-		Scenes.Array<GameObject>(root.GetComponent<OnlineHelpDialog>(), "dialog", 2);
-		Scenes.Array<GameObject>(root.GetComponent<OnlineEditableDialog>(), "dialog", 1);
-		foreach (Component c in new Component[] { root.GetComponentInChildren<OnlineProfileUser>(), root.GetComponent<OnlineRewardManager>() })
-			Scenes.SetField(c, "bodyParts", Body(c));
-		Scenes.Link(root);
-		// the profile's year box takes whole numbers
-		root.GetComponentInChildren<UnityEngine.UI.InputField>(true).characterValidation = UnityEngine.UI.InputField.CharacterValidation.Integer;
-		return scene;
-	}
-
 	/// Opens the online screen as the title, the event screen or the match's return does, and runs
 	/// frames until its server calls are answered.
 	public static Scene_Online Open()
 	{
-		if (Resources.Load<GameObject>("Scene_Online").GetComponent<Scene_Online>().myData == null) Prepare();
 		SingletonCustom<SceneManager>.Instance.NextScene(SceneManager.SceneType.ONLINE_BATTLE);
 		StandInPlayer.Step();
 		Settle();
@@ -73,17 +36,6 @@ public static class OnlineScene
 		scene.GetComponentInChildren<OnlineProfile>().ClickDecide();
 		Settle();
 		return scene;
-	}
-
-	static T Child<T>(Transform _parent, string _name) where T : Component =>
-		StandInPlayer.CreateChild(_parent, _name, typeof(T)).GetComponent<T>();
-
-	// a character's head (face and hair materials) and body, and the face mesh
-	static CharacterScript.BodyParts Body(Component _owner)
-	{
-		var body = new CharacterScript.BodyParts { rendererList = new[] { Child<MeshRenderer>(_owner.transform, "head"), Child<MeshRenderer>(_owner.transform, "body") }, filterList = new[] { Child<MeshFilter>(_owner.transform, "face") } };
-		body.rendererList[0].materials = new[] { Resources.Load<Material>("face"), Resources.Load<Material>("hair") };
-		return body;
 	}
 
 	//--------------------------------------------------------------

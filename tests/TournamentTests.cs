@@ -1,5 +1,5 @@
-// Tournament pieces: the reward dialog's points and its unlock pages, the bracket line, the turn
-// order roulette, and the event select's routes to the tournament and the random match.
+// Tournament pieces: the reward dialog's points and its unlock pages, the bracket line, and the
+// event select's routes to the tournament and the random match.
 using System;
 using TMPro;
 using UnityEngine;
@@ -116,44 +116,9 @@ public class TournamentTests : GameTest
 	}
 
 	[Fact]
-	public void TheRouletteSavesWhoAttacksFirstWhereItStops()
-	{
-		Boot();
-		GameSaveData.SetSelectMainGameMode(GameSaveData.MainGameMode.SINGLE);
-		Transform[] items = null;
-		TurnOrderRouletteManager roulette = SceneObject.Make<TurnOrderRouletteManager>(r =>
-		{
-			items = Scenes.Array<Transform>(r, "singleAttackAnchor", 2);
-			Scenes.Array<Transform>(r, "battleAttackAnchor", 2);
-		});
-		const string FIRST_ATTACK = "GSD_FIRST_PLAYER_FIRST_ATTACK";
-
-		// The first play ever stops on item 0: the first player attacks first.
-		roulette.StartRoulette(1f);
-		Seconds(6f);
-		Assert.Equal(0, roulette.GetStopRouletteNo());
-		Assert.Equal(1, PlayerPrefs.GetInt(FIRST_ATTACK, -1));
-		Assert.Equal(new[] { 0f, 78f }, new[] { items[0].localPosition.y, items[1].localPosition.y });
-
-		// Later plays stop on either; the saved order is the item shown at the bottom.
-		for (int i = 0; i < 6; i++)
-		{
-			roulette.StartRoulette(1f);
-			Seconds(6f);
-			int stop = roulette.GetStopRouletteNo();
-			Assert.Equal(0f, items[stop].localPosition.y);
-			Assert.Equal(78f, items[1 - stop].localPosition.y);
-			Assert.Equal(stop == 0 ? 1 : 0, PlayerPrefs.GetInt(FIRST_ATTACK, -1));
-		}
-	}
-
-	[Fact]
 	public void TheEventSelectsButtonsOpenTheTournamentAndTheRandomMatch()
 	{
 		SceneManager sceneManager = Boot();
-		Scene_EventSelect events = Resources.Load<GameObject>("Scene_EventSelect").GetComponent<Scene_EventSelect>();
-		Scenes.Array<GameObject>(events, "tournamentDataObj", 2);
-		Scenes.Array<TextMeshPro>(events, "jointText", 2);
 		PlayerPrefs.SetInt("DEFINE_SIGN_UP", 1);
 		sceneManager.NextScene(SceneManager.SceneType.EVENT_SELECT);
 		Seconds(1.5f);

@@ -71,6 +71,15 @@ namespace UnityEngine
 		/// A scene object with the components given; unassigned engine-type references get blank placeholders.
 		public static GameObject CreateSceneObject(string name, params Type[] components) => CreateChild(null, name, components);
 
+		/// A scene object as the scene file holds it: built with its placeholders, given its values by setUp, then woken.
+		public static GameObject CreateSceneObject(string name, Action<GameObject> setUp, params Type[] components)
+		{
+			GameObject go = Resources.BuildAsset(name, components);
+			setUp(go);
+			PlaceInScene(go, null);
+			return go;
+		}
+
 		/// The same under a parent: in the scene (woken) when the parent is, else part of the parent's prefab.
 		public static GameObject CreateChild(Transform parent, string name, params Type[] components)
 		{

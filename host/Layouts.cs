@@ -1,0 +1,369 @@
+// What the Unity editor set in the game's prefabs, as the host builds it when it registers the
+// scenes: each serialized array sized as the code indexes it, the parts and anchors the code
+// reaches, the court, the dialogs' panels and the templates the code clones, in their plainest form.
+using System;
+using System.Linq;
+using System.Reflection;
+using TMPro;
+using UnityEngine;
+
+public static partial class Scenes
+{
+	public const float HALF_X = 7.5f, HALF_Z = 14f, HOOP_Y = 3.05f, BALL_RADIUS = 0.12f;
+
+	/// Builds every prefab's layout (before SceneManager instantiates one).
+	static void PreparePrefabs()
+	{
+		PrepareTitle();
+		PrepareMenus();
+		PrepareMatch();
+		PrepareGacha();
+		PrepareMiniGame();
+		PrepareOnline();
+	}
+
+	static T Prefab<T>() where T : Component => Resources.Load<GameObject>(typeof(T).Name).GetComponent<T>();
+
+	/// The title screen's prefab: its anchors and its own parts.
+	static void PrepareTitle()
+	{
+		Scene_Title scene = Prefab<Scene_Title>();
+		Array<Transform>(scene, "charaAnchor", 2);
+		Link(scene.gameObject);
+	}
+
+	//--------------------------------------------------------------
+	// the menus
+	//--------------------------------------------------------------
+
+	static void PrepareMenus()
+	{
+		var time = Prefab<Scene_MatchTimeSelect>();
+		Array<TextMeshPro>(time, "enemyPowerBtnTextMeshPro", 5);
+		Array<GameObject>(time, "powerButton", 5);
+
+		foreach (SchoolSelectBtn b in Array<SchoolSelectBtn>(Prefab<Scene_SchoolEditSelect>(), "schoolSelectBtn", 4))
+		{
+			Body(b);
+			Array<GameObject>(b, "joinObj", 3);
+			Part<tk2dButtonController>(b, "frame");
+			Part<tk2dButtonController>(b, "selectBtn");
+		}
+
+		// The school edit: the plate prefab with its own name field, and the school's name field.
+		var edit = Prefab<Scene_SchoolEdit>();
+		Part<InputFieldCustom>(edit, "schoolName");
+		Part<CharacterDataPlate>(edit, "characterDataPlatePref");
+		Array<GameObject>(edit, "schoolNamePulldownList", 2);
+		Body(edit);
+		Link(edit.gameObject);
+
+		var uniform = Prefab<Scene_UniformSelect>();
+		Link(uniform.gameObject);
+		Body(uniform.GetComponentInChildren<UniformSelectBtn>());
+		Body(uniform.GetComponentInChildren<UniformSelectManager>());
+
+		var formation = Prefab<Scene_FormationSelect>();
+		Link(formation.gameObject);
+		Array<tk2dSprite>(formation.GetComponentInChildren<FormationSelectManager>(), "playerObj", 5);
+
+		Array<TeamStatusParamGauge>(Prefab<Scene_TeamStatus>(), "teamStatusParamGauge", 4);
+		var events = Prefab<Scene_EventSelect>();
+		Array<GameObject>(events, "tournamentDataObj", 2);
+		Array<TextMeshPro>(events, "jointText", 2);
+		// The apology dialog: closed until its Start opens it.
+		GameObject apology = Resources.Load<GameObject>("DL100000Dialog");
+		Link(apology);
+		foreach (string part in new[] { "backGround", "dialog", "directionalLight" }) apology.transform.Find(part).gameObject.SetActive(false);
+	}
+
+	//--------------------------------------------------------------
+	// the match: the court (15 x 28, centre at the origin, team 0 defending the front end line at
+	// z -14), goals, ball, camera and desk, the cursors and the UI's arrays; the character; the
+	// quarter effects, the pause menu and the result screen
+	//--------------------------------------------------------------
+
+	static void PrepareMatch()
+	{
+		GameObject scene = Resources.Load<GameObject>("Scene_MainGame");
+		Transform root = scene.transform;
+		FieldManager field = scene.GetComponent<FieldManager>();
+
+		// the court's lines and areas; the floor that a landing ball hits
+		Transform[] team = { Child(root, "team0", 0, 0, -HALF_Z), Child(root, "team1", 0, 0, HALF_Z) };
+		team[1].localEulerAngles = new Vector3(0, 180, 0);
+		SetField(field, "teamAnchor", team);
+		object data = new FieldManager.FieldData
+		{
+			fieldAnchor = Child(root, "fieldAnchor", 0, 0, 0),
+			back = Child(root, "back", 0, 0, HALF_Z), front = Child(root, "front", 0, 0, -HALF_Z),
+			left = Child(root, "left", -HALF_X, 0, 0), right = Child(root, "right", HALF_X, 0, 0),
+		};
+		SetField(data, "centerCircle", Child(root, "centerCircle", 0, 0, 0));
+		SetField(data, "centerCircleRadius", 1.8f);
+		SetField(data, "threePointCircle", team.Select(t => Child(t, "threePointCircle", 0, 0, 1.6f)).ToArray());
+		SetField(data, "threePointCircleRadius", 6.75f);
+		SetField(data, "threePointSquare", team.Select(t => Child(t, "threePointSquare", 0, 0, 3f)).ToArray());
+		SetField(data, "threePointSquareSize", new Vector3(13.2f, 0, 3f));
+		SetField(data, "limitArea", team.Select(t => Child(t, "limitArea", 0, 0, 2.9f)).ToArray());
+		SetField(data, "limitAreaSize", new Vector3(4.9f, 0, 5.8f));
+		SetField(field, "fieldData", data);
+		SetField(field, "formationAnchorList", team.Select(t => new FieldManager.AnchorList
+			{ anchor = Enumerable.Range(0, 5).Select(n => Child(t, "formation" + n, 0, 0, 0)).ToArray() }).ToArray());
+		// jump ball: the jumpers face each other at the centre, the others stand back in their half
+		SetField(field, "jumpBallAnchorList", team.Select(t => new FieldManager.AnchorList
+			{ anchor = Enumerable.Range(0, 5).Select(n => Child(t, "jumpBall" + n, n == 0 ? 0 : (n % 2 == 0 ? 3 : -3), 0, HALF_Z - (n == 0 ? 0.6f : 1 + n))).ToArray() }).ToArray());
+		StandInPlayer.CreateChild(root, "court").tag = "Field";
+
+		// the goals at each end, their hoop 1.6 in from the end line
+		GoalScript[] goals = Array<GoalScript>(field, "goalList", 2);
+		for (int i = 0; i < 2; i++)
+		{
+			goals[i].transform.SetParent(team[i], false);
+			goals[i].transform.localPosition = new Vector3(0, HOOP_Y, 1.6f);
+			Array<MeshRenderer>(goals[i], "parts", 3);
+		}
+
+		// camera: rotation anchor > root > camera; the desk under the court
+		Transform rotationAnchor = Child(root, "rotationAnchor", 0, 0, 0);
+		Transform cameraRoot = Child(rotationAnchor, "cameraRoot", 0, 0, 0);
+		SetField(field, "cameradData", new FieldManager.CameradData
+			{ camera = StandInPlayer.CreateChild(cameraRoot, "camera", typeof(Camera)).GetComponent<Camera>(), rotationAnchor = rotationAnchor, root = cameraRoot });
+		SetField(field, "desk", StandInPlayer.CreateChild(root, "desk", typeof(BoxCollider), typeof(MeshRenderer)).GetComponent<BoxCollider>());
+
+		// the ball at the centre, above the jumpers' heads
+		GameObject ball = StandInPlayer.CreateChild(root, "ball", typeof(Rigidbody), typeof(SphereCollider), typeof(BallScript));
+		ball.tag = "Ball";
+		ball.transform.localPosition = new Vector3(0, 2.5f, 0);
+		ball.GetComponent<SphereCollider>().radius = BALL_RADIUS;
+		Link(ball);
+		SetField(scene.GetComponent<BallManager>(), "ball", ball.GetComponent<BallScript>());
+
+		MainCharacterManager chara = scene.GetComponent<MainCharacterManager>();
+		Array<CharacterCursor>(chara, "cursor", 2);
+		Array<CharacterCursor>(chara, "passCircle", 2);
+		Array<ParticleSystem>(scene.GetComponent<MainGameManager>(), "crackerEffect", 2);
+		CharacterNameManager names = scene.GetComponent<CharacterNameManager>();
+		Array<TextMeshPro>(names, "charaNameList0", 1);
+		Array<TextMeshPro>(names, "charaNameList1", 2);
+		Array<tk2dSlicedController>(names, "staminaGauge1", 2);
+		Sticks(scene.GetComponentInChildren<ControllerManager>());
+
+		GameUiManager ui = scene.GetComponentInChildren<GameUiManager>();
+		Link(ui.gameObject);
+		Array<GameObject>(ui, "playerMark", 2);
+		foreach (string f in new[] { "schoolNameText", "playerScore", "halfTimeSchoolNameText" }) Array<TextMeshPro>(ui, f, 2);
+		Array<Transform>(ui, "scoreAnchor", 2);
+		Array<tk2dSpriteController>(ui, "halfTimeScorePlayer0", 2);
+		Array<tk2dSpriteController>(ui, "halfTimeScorePlayer1", 2);
+		Array<Transform>(ui.GetComponentInChildren<CharaMarkArrowManager>(), "arrow", 2);
+		JumpBallHelpManager help = ui.GetComponentInChildren<JumpBallHelpManager>();
+		Array<GameObject>(help, "helpAnchor", 2);
+		Array<tk2dSpriteController>(help, "helpText", 2);
+		Array<tk2dSpriteController>(help, "helpArrow", 2);
+		Link(scene);
+
+		// a character: capsule collider on its body, nine body parts, its shadow
+		GameObject character = Resources.Load<GameObject>("Character");
+		Transform body = character.transform.Find("obj");
+		body.gameObject.AddComponent<CapsuleCollider>().height = 1.6f;
+		body.gameObject.tag = "Character";
+		Body(character.GetComponent<CharacterScript>());
+		Link(character);
+
+		// the quarter texts (one per quarter)
+		foreach (string name in new[] { "EndQuarterEffect", "StartQuarterEffect" })
+			Array<ParticleSystem>(Resources.Load<GameObject>(name).GetComponent<EndQuarterEffect>(), "text", 4);
+
+		// the pause menu and the result screen: the score digits and goal lists of both teams
+		foreach (MonoBehaviour menu in new MonoBehaviour[] { Resources.Load<GameObject>("PauseManager").GetComponent<PauseManager>(), Resources.Load<GameObject>("ResultManager").GetComponent<ResultManager>() })
+		{
+			Link(menu.gameObject);
+			foreach (string f in new[] { "schoolNameText", "goalCharaPositionList", "goalCharaNameList", "goalScoreList" }) Array<TextMeshPro>(menu, f, 2);
+			Array<Transform>(menu, "scoreAnchor", 2);
+			Array<tk2dSpriteController>(menu, "scorePlayer0", 2);
+			Array<tk2dSpriteController>(menu, "scorePlayer1", 2);
+		}
+		Array<Transform>(Resources.Load<GameObject>("ResultManager").GetComponent<ResultManager>(), "playerMark", 2);
+	}
+
+	//--------------------------------------------------------------
+	// the gacha: what Scene_Gacha, its capsules, the shooting character and GachaResult read
+	//--------------------------------------------------------------
+
+	static void PrepareGacha()
+	{
+		GameObject prefab = Resources.Load<GameObject>("Scene_Gacha");
+		Scene_Gacha scene = prefab.GetComponent<Scene_Gacha>();
+
+		// capsules: a body with its own Rigidbody and collider, the lids, two move anchors, the aura
+		// (its particles under it) and the shot effect
+		foreach (GachaCapsule capsule in Array<GachaCapsule>(scene, "capsuleObj", Scene_Gacha.FIVE))
+		{
+			capsule.Rigid = capsule.gameObject.AddComponent<Rigidbody>();
+			capsule.gameObject.AddComponent<SphereCollider>();
+			Get<GameObject>(capsule, "lowerLid").AddComponent<MeshRenderer>();
+			Array<Transform>(capsule, "moveAnchor", 2);
+			StandInPlayer.CreateChild(Array<ParticleSystem>(capsule, "rareEffect", 2)[0].transform, "aura");
+		}
+		Array<GameObject>(scene, "rareCutinMask", 2);
+		Array<TextMeshPro>(scene, "charaNameText", 2);
+		// each gacha button sits on its own anchor (which follows the name text)
+		foreach (tk2dButtonController button in Array<tk2dButtonController>(scene, "gachaBtnList", 2))
+			button.transform.SetParent(StandInPlayer.CreateChild(prefab.transform, "anchor_" + button.name).transform, false);
+		SetField(scene, "charaUniform", StandInPlayer.CreateChild(prefab.transform, "cutinChara", typeof(CharaUniform)).GetComponent<CharaUniform>());
+
+		// the result: item, uniform and formation roots; the item plate and the uniform and formation
+		// under their roots; the status panel holding its text and back; the formation's players
+		GameObject resultObj = StandInPlayer.CreateChild(prefab.transform, "result", typeof(GachaResult));
+		GachaResult result = resultObj.GetComponent<GachaResult>();
+		SetField(scene, "result", result);
+		Transform[] roots = Array<Transform>(result, "rootObjOperation", 3);
+		Transform plate = StandInPlayer.CreateChild(roots[0], "plateAnchor").transform;
+		Get<MeshRenderer>(result, "itemPlate").transform.SetParent(plate, false);
+		SetField(result, "uniformObj", StandInPlayer.CreateChild(roots[1], "uniform", typeof(CharaUniform)).GetComponent<CharaUniform>());
+		GameObject formation = Get<GameObject>(result, "formationFieldObj");
+		formation.transform.SetParent(roots[2], false);
+		Transform status = StandInPlayer.CreateChild(resultObj.transform, "status").transform;
+		Get<Component>(result, "itemStatusText").transform.SetParent(status, false);
+		Get<Component>(result, "itemStatusBack").transform.SetParent(status, false);
+		Array<ParticleSystem>(result, "openEffect", 3);
+		Array<tk2dSprite>(result, "rareStar", 3);
+		Array<GameObject>(result, "uniformPanels", Scene_Gacha.FIVE);
+		Array<GameObject>(result, "formationPanels", Scene_Gacha.FIVE);
+		foreach (PositionCheckPlayerData player in Array<PositionCheckPlayerData>(result, "playerObj", 5))
+			player.transform.SetParent(formation.transform, false);
+		Get<GameObject>(result, "active").SetActive(false);
+		Get<Transform>(result, "fiveAnchor").gameObject.SetActive(false);
+		Link(prefab);
+		Get<ObjectStress>(result, "pointGetBt").enabled = false;	// the point button stretches once shown
+
+		// the shooting character: a body with a Rigidbody, its nine parts, the ball it holds
+		GachaCharacter chara = prefab.GetComponentInChildren<GachaCharacter>(true);
+		chara.gameObject.AddComponent<Rigidbody>();
+		Get<Transform>(chara, "ballTrans").gameObject.AddComponent<Rigidbody>();
+		Body(chara);
+	}
+
+	//--------------------------------------------------------------
+	// the mini game: the camera on its own root, the controller's sticks, the shooting character's
+	// body and ball, and the court: the goal with its ring and target (tag Goal), the floor (tag Floor)
+	//--------------------------------------------------------------
+
+	static void PrepareMiniGame()
+	{
+		GameObject prefab = Resources.Load<GameObject>("Scene_MiniGame");
+		Transform root = prefab.transform;
+		prefab.GetComponent<MiniGameManager>().GetStageCamera().transform.SetParent(StandInPlayer.CreateChild(root, "cameraRoot").transform, false);
+		Sticks(prefab.GetComponent<ControllerManager>());
+
+		GameObject goal = StandInPlayer.CreateChild(root, "goal", typeof(GoalScript));
+		GameObject ring = StandInPlayer.CreateChild(goal.transform, "ring", typeof(MiniGameGoalRing));
+		GameObject target = StandInPlayer.CreateChild(ring.transform, "target", typeof(MiniGameTarget), typeof(BoxCollider));
+		target.tag = "Goal";
+		target.transform.localPosition = new Vector3(0f, 3f, 5f);
+		StandInPlayer.CreateChild(root, "floor", typeof(BoxCollider)).tag = "Floor";
+
+		MiniGameBall ball = StandInPlayer.CreateChild(root, "ball", typeof(MiniGameBall), typeof(Rigidbody), typeof(SphereCollider)).GetComponent<MiniGameBall>();
+		ball.gameObject.tag = "Ball";
+		SetField(ball, "targetCollider", new[] { target.GetComponent<BoxCollider>() });
+		SetField(ball, "reserveTargetCollider", new[] { StandInPlayer.CreateChild(ring.transform, "reserve", typeof(BoxCollider)).GetComponent<BoxCollider>() });
+
+		MiniGameCharacter chara = prefab.GetComponentInChildren<MiniGameCharacter>(true);
+		SetField(chara, "ball", ball);
+		Body(chara);
+		Link(prefab);
+	}
+
+	//--------------------------------------------------------------
+	// the online screen: the two data and user-card pairs, the map's prefecture anchors, the dialogs'
+	// panels by their enums, the list/ranking templates (under an inactive holder, as prefab assets
+	// the code clones), the character parts
+	//--------------------------------------------------------------
+
+	static void PrepareOnline()
+	{
+		GameObject root = Resources.Load<GameObject>("Scene_Online");
+		Scene_Online scene = root.GetComponent<Scene_Online>();
+		OnlineUserData[] data = root.GetComponents<OnlineUserData>();
+		scene.myData = data[0];
+		scene.rivalData = data[1];
+		OnlineMain main = root.GetComponentInChildren<OnlineMain>();
+		foreach (string user in new[] { "myUser", "rivalUser" })
+		{
+			OnlineUser card = Child<OnlineUser>(root.transform, user);
+			Body(card);
+			StandInPlayer.CreateChild(card.frame.transform, "pivot");	// the card's look, moved between the lobby and the versus frames
+			SetField(main, user, card);
+		}
+		Array<Transform>(Child<OnlineJapan>(root.transform, "japan"), "addressAnchor", OnlineUserData.AddressList.Length);
+		GameObject templates = StandInPlayer.CreateChild(root.transform, "templates");
+		templates.SetActive(false);
+		Child<OnlineProfileList>(templates.transform, "OnlineProfileList");
+		Child<OnlineAchieveList>(templates.transform, "OnlineAchieveList");
+		Child<OnlineDailyRanking>(templates.transform, "OnlineDailyRanking");
+		Array<GameObject>(root.GetComponent<OnlineBattleDialog>(), "dialog", 4);
+		Array<GameObject>(root.GetComponent<OnlineAccessFailedDialog>(), "dialog", 3);
+		Array<GameObject>(root.GetComponent<OnlineHelpDialog>(), "dialog", 2);
+		Array<GameObject>(root.GetComponent<OnlineEditableDialog>(), "dialog", 1);
+		Body(root.GetComponentInChildren<OnlineProfileUser>());
+		Body(root.GetComponent<OnlineRewardManager>());
+		Link(root);
+		// the profile's year box takes whole numbers
+		root.GetComponentInChildren<UnityEngine.UI.InputField>(true).characterValidation = UnityEngine.UI.InputField.CharacterValidation.Integer;
+	}
+
+	//--------------------------------------------------------------
+	// parts
+	//--------------------------------------------------------------
+
+	static Transform Child(Transform parent, string name, float x, float y, float z)
+	{
+		Transform t = StandInPlayer.CreateChild(parent, name).transform;
+		t.localPosition = new Vector3(x, y, z);
+		return t;
+	}
+
+	static T Child<T>(Transform parent, string name) where T : Component =>
+		StandInPlayer.CreateChild(parent, name, typeof(T)).GetComponent<T>();
+
+	/// A part of its own (Link would share one of a type between the fields).
+	static T Part<T>(Component owner, string field) where T : Component
+	{
+		T part = Child<T>(owner.transform, field);
+		SetField(owner, field, part);
+		Link(part.gameObject);
+		return part;
+	}
+
+	/// A character's body parts (the owner's own BodyParts struct): the body anchor (its "obj" if it
+	/// has one), the nine parts from the head (face and hair material slots), the face mesh.
+	static void Body(Component owner)
+	{
+		FieldInfo field = owner.GetType().GetField("bodyParts", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+		object parts = Activator.CreateInstance(field.FieldType);
+		Transform anchor = owner.transform.Find("obj") ?? owner.transform;
+		MeshRenderer[] renderers = Enumerable.Range(0, 9).Select(i => Child<MeshRenderer>(anchor, "part" + i)).ToArray();
+		renderers[0].materials = new[] { Resources.Load<Material>("face"), Resources.Load<Material>("hair") };
+		SetField(parts, "rendererList", renderers);
+		if (field.FieldType.GetField("filterList") != null) SetField(parts, "filterList", new[] { Child<MeshFilter>(anchor, "face") });
+		if (field.FieldType.GetField("bodyAnchor") != null) SetField(parts, "bodyAnchor", anchor.gameObject);
+		field.SetValue(owner, parts);
+	}
+
+	/// The controller's two sticks; no touch area, so every touch counts.
+	static void Sticks(ControllerManager controller)
+	{
+		SetField(controller, "touchArea", null);
+		SetField(controller, "stickObj", Enumerable.Range(0, 2).Select(i =>
+		{
+			Transform back = StandInPlayer.CreateChild(controller.transform, "stick" + i).transform;
+			return new ControllerManager.StickObj { back = back, stick = StandInPlayer.CreateChild(back, "stick").transform,
+				button = StandInPlayer.CreateChild(back, "button").transform, btnText = Child<TextMeshPro>(back, "text") };
+		}).ToArray());
+	}
+
+	/// A serialized or private field's value as the prefab holds it.
+	static T Get<T>(object target, string field) =>
+		(T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
+}
