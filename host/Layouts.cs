@@ -9,7 +9,10 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	public const float HALF_X = 7.5f, HALF_Z = 14f, HOOP_Y = 3.05f, BALL_RADIUS = 0.12f;
+	public const float HALF_X = 7.5f, HALF_Z = 14f, HOOP_Y = 3.05f, BALL_RADIUS = 0.12f, CHARA_HEIGHT = 1.6f;
+	/// The masses that the code's impulses are given for: a jump ball's toss, a pass or a shot of the
+	/// ball, a player's jump.
+	const float BALL_MASS = 0.13f, CHARA_MASS = 80f;
 
 	/// Builds every prefab's layout (before SceneManager instantiates one).
 	static void PreparePrefabs()
@@ -89,7 +92,7 @@ public static partial class Scenes
 		Transform root = scene.transform;
 		FieldManager field = scene.GetComponent<FieldManager>();
 
-		// the court's lines and areas; the floor that a landing ball hits
+		// the court's lines and areas
 		Transform[] team = { Child(root, "team0", 0, 0, -HALF_Z), Child(root, "team1", 0, 0, HALF_Z) };
 		team[1].localEulerAngles = new Vector3(0, 180, 0);
 		SetField(field, "teamAnchor", team);
@@ -113,29 +116,39 @@ public static partial class Scenes
 		// jump ball: the jumpers face each other at the centre, the others stand back in their half
 		SetField(field, "jumpBallAnchorList", team.Select(t => new FieldManager.AnchorList
 			{ anchor = Enumerable.Range(0, 5).Select(n => Child(t, "jumpBall" + n, n == 0 ? 0 : (n % 2 == 0 ? 3 : -3), 0, HALF_Z - (n == 0 ? 0.6f : 1 + n))).ToArray() }).ToArray());
-		StandInPlayer.CreateChild(root, "court").tag = "Field";
 
-		// the goals at each end, their hoop 1.6 in from the end line
+		// the goals at each end, their hoop 1.6 in from the end line: the trigger that a ball falls
+		// through, the board behind it
 		GoalScript[] goals = Array<GoalScript>(field, "goalList", 2);
 		for (int i = 0; i < 2; i++)
 		{
 			goals[i].transform.SetParent(team[i], false);
 			goals[i].transform.localPosition = new Vector3(0, HOOP_Y, 1.6f);
 			Array<MeshRenderer>(goals[i], "parts", 3);
+			BoxCollider hoop = Child<BoxCollider>(goals[i].transform, "hoop");
+			(hoop.isTrigger, hoop.size) = (true, new Vector3(0.6f, 0.3f, 0.6f));
+			Layer(hoop, "Goal", "Goal");
+			BoxCollider board = Get<BoxCollider>(goals[i], "backboardCollider");
+			board.transform.localPosition = new Vector3(0, 0.4f, -0.4f);
+			board.size = new Vector3(1.8f, 1.05f, 0.05f);
+			Layer(board, "Goal", "Backboard");
 		}
 
-		// camera: rotation anchor > root > camera; the desk under the court
+		// camera: rotation anchor > root > camera; the desk under the court, which a landing ball hits
 		Transform rotationAnchor = Child(root, "rotationAnchor", 0, 0, 0);
 		Transform cameraRoot = Child(rotationAnchor, "cameraRoot", 0, 0, 0);
 		SetField(field, "cameradData", new FieldManager.CameradData
 			{ camera = StandInPlayer.CreateChild(cameraRoot, "camera", typeof(Camera)).GetComponent<Camera>(), rotationAnchor = rotationAnchor, root = cameraRoot });
-		SetField(field, "desk", StandInPlayer.CreateChild(root, "desk", typeof(BoxCollider), typeof(MeshRenderer)).GetComponent<BoxCollider>());
+		BoxCollider desk = Get<BoxCollider>(field, "desk");
+		desk.gameObject.AddComponent<MeshRenderer>();
+		(desk.center, desk.size, desk.tag) = (new Vector3(0, -10, 0), new Vector3(200, 20, 200), "Field");
 
 		// the ball at the centre, above the jumpers' heads
 		GameObject ball = StandInPlayer.CreateChild(root, "ball", typeof(Rigidbody), typeof(SphereCollider), typeof(BallScript));
-		ball.tag = "Ball";
 		ball.transform.localPosition = new Vector3(0, 2.5f, 0);
 		ball.GetComponent<SphereCollider>().radius = BALL_RADIUS;
+		ball.GetComponent<Rigidbody>().mass = BALL_MASS;
+		Layer(ball.GetComponent<SphereCollider>(), "Ball", "Ball");
 		Link(ball);
 		SetField(scene.GetComponent<BallManager>(), "ball", ball.GetComponent<BallScript>());
 
@@ -163,11 +176,13 @@ public static partial class Scenes
 		Array<tk2dSpriteController>(help, "helpArrow", 2);
 		Link(scene);
 
-		// a character: capsule collider on its body, nine body parts, its shadow
+		// a character: its capsule from the feet on its body, nine body parts, its shadow
 		GameObject character = Resources.Load<GameObject>("Character");
 		Transform body = character.transform.Find("obj");
-		body.gameObject.AddComponent<CapsuleCollider>().height = 1.6f;
-		body.gameObject.tag = "Character";
+		CapsuleCollider capsule = body.gameObject.AddComponent<CapsuleCollider>();
+		(capsule.radius, capsule.height, capsule.center) = (0.3f, CHARA_HEIGHT, new Vector3(0, CHARA_HEIGHT / 2, 0));
+		character.tag = body.gameObject.tag = "Character";
+		character.GetComponent<Rigidbody>().mass = CHARA_MASS;
 		Body(character.GetComponent<CharacterScript>());
 		Link(character);
 
@@ -196,16 +211,22 @@ public static partial class Scenes
 		GameObject prefab = Resources.Load<GameObject>("Scene_Gacha");
 		Scene_Gacha scene = prefab.GetComponent<Scene_Gacha>();
 
-		// capsules: a body with its own Rigidbody and collider, the lids, two move anchors, the aura
-		// (its particles under it) and the shot effect
-		foreach (GachaCapsule capsule in Array<GachaCapsule>(scene, "capsuleObj", Scene_Gacha.FIVE))
+		// capsules: a ball with its own Rigidbody (held until shot) and collider, the lids, two move
+		// anchors, the aura (its particles under it) and the shot effect
+		GachaCapsule[] capsules = Array<GachaCapsule>(scene, "capsuleObj", Scene_Gacha.FIVE);
+		foreach (GachaCapsule capsule in capsules)
 		{
 			capsule.Rigid = capsule.gameObject.AddComponent<Rigidbody>();
-			capsule.gameObject.AddComponent<SphereCollider>();
+			(capsule.Rigid.mass, capsule.Rigid.isKinematic) = (BALL_MASS, true);
+			capsule.gameObject.AddComponent<SphereCollider>().radius = 0.15f;
+			capsule.tag = "Ball";
 			Get<GameObject>(capsule, "lowerLid").AddComponent<MeshRenderer>();
 			Array<Transform>(capsule, "moveAnchor", 2);
 			StandInPlayer.CreateChild(Array<ParticleSystem>(capsule, "rareEffect", 2)[0].transform, "aura");
 		}
+		// the floor that a shot capsule lands on
+		BoxCollider floor = Child<BoxCollider>(prefab.transform, "floor");
+		(floor.center, floor.size, floor.tag) = (new Vector3(0, -10, 0), new Vector3(200, 20, 200), "Field");
 		Array<GameObject>(scene, "rareCutinMask", 2);
 		Array<TextMeshPro>(scene, "charaNameText", 2);
 		// each gacha button sits on its own anchor (which follows the name text)
@@ -238,16 +259,32 @@ public static partial class Scenes
 		Link(prefab);
 		Get<ObjectStress>(result, "pointGetBt").enabled = false;	// the point button stretches once shown
 
-		// the shooting character: a body with a Rigidbody, its nine parts, the ball it holds
+		// the shooting character: a body that stands still until it jumps, its nine parts; the first
+		// capsule in its hands, the others in the row behind it
 		GachaCharacter chara = prefab.GetComponentInChildren<GachaCharacter>(true);
-		chara.gameObject.AddComponent<Rigidbody>();
-		Get<Transform>(chara, "ballTrans").gameObject.AddComponent<Rigidbody>();
+		Rigidbody body = chara.gameObject.AddComponent<Rigidbody>();
+		(body.isKinematic, body.mass) = (true, CHARA_MASS);
+		CapsuleCollider capsuleBody = chara.gameObject.AddComponent<CapsuleCollider>();
+		(capsuleBody.radius, capsuleBody.height, capsuleBody.center) = (0.3f, 1.2f, new Vector3(0f, 0.6f, 0f));
+		chara.tag = "Character";
 		Body(chara);
+		capsules[0].transform.SetParent(chara.transform, false);
+		capsules[0].transform.localPosition = new Vector3(0f, 1.3f, 0.35f);
+		SetField(chara, "ballTrans", capsules[0].transform);
+		Transform row = Get<Transform>(chara, "ballsParent");
+		row.SetParent(prefab.transform, false);
+		row.localPosition = new Vector3(0f, 1.6f, -0.875f);
+		for (int i = 1; i < capsules.Length; i++)
+		{
+			capsules[i].transform.SetParent(row, false);
+			capsules[i].transform.localPosition = new Vector3(0f, 0f, (1 - i) * 0.875f);
+		}
 	}
 
 	//--------------------------------------------------------------
 	// the mini game: the camera on its own root, the controller's sticks, the shooting character's
-	// body and ball, and the court: the goal with its ring and target (tag Goal), the floor (tag Floor)
+	// body and ball, and the court: the goal with its ring and target (tag Goal), the ground and
+	// the floor (tag Floor) over it
 	//--------------------------------------------------------------
 
 	static void PrepareMiniGame()
@@ -257,21 +294,40 @@ public static partial class Scenes
 		prefab.GetComponent<MiniGameManager>().GetStageCamera().transform.SetParent(StandInPlayer.CreateChild(root, "cameraRoot").transform, false);
 		Sticks(prefab.GetComponent<ControllerManager>());
 
+		// the goal 5 ahead of the character: the ring, its rim, the target (a trigger) 3 up in it
 		GameObject goal = StandInPlayer.CreateChild(root, "goal", typeof(GoalScript));
-		GameObject ring = StandInPlayer.CreateChild(goal.transform, "ring", typeof(MiniGameGoalRing));
+		goal.transform.localPosition = new Vector3(0f, 0f, 5f);
+		GameObject ring = StandInPlayer.CreateChild(goal.transform, "ring", typeof(MiniGameGoalRing), typeof(BoxCollider));
+		(ring.GetComponent<BoxCollider>().center, ring.GetComponent<BoxCollider>().size) = (new Vector3(0f, 3.4f, -0.65f), new Vector3(1.9f, 0.05f, 0.05f));
+		ring.tag = "GoalHoop";
+		Get<Transform>(ring.GetComponent<MiniGameGoalRing>(), "ringHeightAnchor").localPosition = new Vector3(0f, 3.4f, 0f);
 		GameObject target = StandInPlayer.CreateChild(ring.transform, "target", typeof(MiniGameTarget), typeof(BoxCollider));
+		target.GetComponent<BoxCollider>().isTrigger = true;
 		target.tag = "Goal";
-		target.transform.localPosition = new Vector3(0f, 3f, 5f);
-		StandInPlayer.CreateChild(root, "floor", typeof(BoxCollider)).tag = "Floor";
+		target.transform.localPosition = new Vector3(0f, 3f, 0f);
+		// the ground, and the floor (a trigger) that a landing ball enters
+		BoxCollider ground = Child<BoxCollider>(root, "ground");
+		(ground.center, ground.size) = (new Vector3(0f, -10f, 0f), new Vector3(200f, 20f, 200f));
+		BoxCollider floor = Child<BoxCollider>(root, "floor");
+		(floor.center, floor.size, floor.isTrigger, floor.tag) = (new Vector3(0f, -0.2f, 0f), new Vector3(200f, 0.6f, 200f), true, "Floor");
 
 		MiniGameBall ball = StandInPlayer.CreateChild(root, "ball", typeof(MiniGameBall), typeof(Rigidbody), typeof(SphereCollider)).GetComponent<MiniGameBall>();
-		ball.gameObject.tag = "Ball";
+		Layer(ball.GetComponent<SphereCollider>(), "Ball", "Ball");
+		ball.GetComponent<SphereCollider>().radius = BALL_RADIUS;
+		(ball.GetComponent<Rigidbody>().mass, ball.GetComponent<Rigidbody>().isKinematic) = (BALL_MASS, true);	// held until the shot
 		SetField(ball, "targetCollider", new[] { target.GetComponent<BoxCollider>() });
-		SetField(ball, "reserveTargetCollider", new[] { StandInPlayer.CreateChild(ring.transform, "reserve", typeof(BoxCollider)).GetComponent<BoxCollider>() });
+		BoxCollider reserve = Child<BoxCollider>(ring.transform, "reserve");
+		(reserve.isTrigger, reserve.transform.localPosition) = (true, new Vector3(0f, 3f, 0f));
+		SetField(ball, "reserveTargetCollider", new[] { reserve });
 
+		// the character stands still until it jumps; its body below the ball it holds up
 		MiniGameCharacter chara = prefab.GetComponentInChildren<MiniGameCharacter>(true);
 		SetField(chara, "ball", ball);
 		Body(chara);
+		(chara.GetComponent<Rigidbody>().isKinematic, chara.GetComponent<Rigidbody>().mass) = (true, CHARA_MASS);
+		CapsuleCollider capsule = chara.gameObject.AddComponent<CapsuleCollider>();
+		(capsule.radius, capsule.height, capsule.center) = (0.3f, 1.2f, new Vector3(0f, 0.6f, 0f));
+		chara.tag = "Character";
 		Link(prefab);
 	}
 
@@ -361,6 +417,12 @@ public static partial class Scenes
 			return new ControllerManager.StickObj { back = back, stick = StandInPlayer.CreateChild(back, "stick").transform,
 				button = StandInPlayer.CreateChild(back, "button").transform, btnText = Child<TextMeshPro>(back, "text") };
 		}).ToArray());
+	}
+
+	static void Layer(Component c, string layer, string tag)
+	{
+		c.gameObject.layer = LayerMask.NameToLayer(layer);
+		c.tag = tag;
 	}
 
 	/// A serialized or private field's value as the prefab holds it.

@@ -11,44 +11,48 @@ using State = MainGameManager.GameState;
 public class MatchTests : GameTest
 {
 	[Fact]
-	public void ASingleMatchAgainstTheCpuPlaysFromTheJumpBallToTheResult()
+	public void ASingleMatchFromTheMenusPlaysItselfThroughTheQuartersToTheResult()
 	{
-		SceneManager sceneManager = Open(Boot(), GameSaveData.MainGameMode.SINGLE);	// 3 minutes
+		// title -> single -> 3 minutes -> a school: the CPU plays both teams through the engine's contacts
+		SceneManager sceneManager = Boot();
+		Object.FindObjectOfType<LoginBonus>().ClickCloseBtn();
+		Object.FindObjectOfType<Scene_Title>().ClickSingleBtn();
+		SingletonCustom<Scene_Help>.Instance.ClickCloseBtn();
+		Run(0.6f);
+		Object.FindObjectOfType<Scene_MatchTimeSelect>().ClickMatchTimeBtn(0);
+		Run(0.6f);
+		Object.FindObjectOfType<Scene_SchoolEditSelect>().ClickSelectBtn(1);
+		Run(0.6f);
 		Assert.Equal(State.GAME_START_STANDBY, MGM.GetGameState());
-		TipOff();
-		Assert.Equal(State.IN_PLAY, MGM.GetGameState());
-		float tipOff = Time.time;
 
-		// a two-pointer by team 0 from inside the arc, a three-pointer by team 1 from outside it
-		CharacterScript shooter0 = Catch(Chara(0, 1));
-		ShootAndScore(shooter0, 1, 9);
-		Assert.Equal(State.GOAL, MGM.GetGameState());
-		Assert.True(Until(() => MGM.CheckInPlay(), 10));	// team 1 throws in from its end line
-		CharacterScript shooter1 = Catch(MCM.SearchMeNearest(MGM.GetThrower(), 1));
-		ShootAndScore(shooter1, 0, -4);
-		Assert.Equal(new[] { 2, 3 }, new[] { UI.GetTotalScore(0), UI.GetTotalScore(1) });
-		Assert.Equal((shooter0, 2), (MGM.GetGoalDataListTeam(0)[0].chara, MGM.GetGoalDataListTeam(0)[0].goalPoint));
-		Assert.Equal((shooter1, 3), (MGM.GetGoalDataListTeam(1)[0].chara, MGM.GetGoalDataListTeam(1)[0].goalPoint));
-
-		// the clock (running since the tip-off) runs four quarters of the chosen 3 minutes, with
-		// breaks and half time between
+		// the clock runs four quarters of the 3 minutes while the ball is in play, with breaks and
+		// half time between; the ball lands on the court, line-outs are called, passes caught, and
+		// each basket falls through a goal's trigger
 		var breaks = new List<State>();
-		float clock = Time.time - tipOff, last = MGM.GetGameTime();
+		int lineOuts = 0, catches = 0, goals = 0;
+		float clock = 0, last = MGM.GetGameTime();
+		State before = MGM.GetGameState();
+		BallManager.BallState ball = SingletonCustom<BallManager>.Instance.GetBallState();
 		ResultManager result = null;
-		Play(() =>
+		Until(() =>
 		{
 			if (MGM.GetGameTime() < last) clock += Time.deltaTime;
 			last = MGM.GetGameTime();
-			if (MGM.GetGameState() is State.INTERVAL or State.HALF_TIME or State.GAME_END && breaks.LastOrDefault() != MGM.GetGameState()) breaks.Add(MGM.GetGameState());
+			State now = MGM.GetGameState();
+			if (now != before && now is State.INTERVAL or State.HALF_TIME or State.GAME_END) breaks.Add(now);
+			if (now != before && before == State.IN_PLAY && now == State.THROW_IN) lineOuts++;
+			if (now != before && now == State.GOAL) goals++;
+			if (ball == BallManager.BallState.FREE && SingletonCustom<BallManager>.Instance.CheckBallState(BallManager.BallState.KEEP)) catches++;
+			(before, ball) = (now, SingletonCustom<BallManager>.Instance.GetBallState());
 			return (result = Object.FindObjectOfType<ResultManager>()) != null;
-		}, 250);
+		}, 900);
 		Assert.Equal(new[] { State.INTERVAL, State.HALF_TIME, State.INTERVAL, State.GAME_END }, breaks);
 		Assert.InRange(clock, 179f, 181f);
-		Assert.Equal("4Q", UI.transform.Find("quarterNo").GetComponent<TMPro.TextMeshPro>().text);
-
-		// 2 - 3: the result screen shows a loss
+		Assert.True(lineOuts > 0 && catches > 0 && goals > 0, (lineOuts, catches, goals).ToString());
+		int[] score = { UI.GetTotalScore(0), UI.GetTotalScore(1) };
+		Assert.Equal(score, new[] { 0, 1 }.Select(t => MGM.GetGoalDataListTeam(t).Sum(g => g.goalPoint)));
 		Assert.Equal(SceneManager.SceneType.MAIN_GAME, sceneManager.GetNowScene());
-		Assert.Equal("Lose", ResultEffect(result));
+		Assert.Equal(score[0] > score[1] ? "Win" : score[0] < score[1] ? "Lose" : "Draw", ResultEffect(result));
 	}
 
 	[Fact]
@@ -110,7 +114,7 @@ public class MatchTests : GameTest
 		Tossed();
 		Tap(0, 600, 300);
 		Assert.True(Chara(0, 0).CheckActionState(CharacterScript.ActionState.JUMP_BALL_JUMP));
-		Touch(Chara(0, 0));
+		TipOff();
 		Assert.Equal(State.IN_PLAY, MGM.GetGameState());
 
 		// the stick (a drag on the left half): straight up the screen at full length, the holder
@@ -160,11 +164,11 @@ public class MatchTests : GameTest
 		Tossed();
 		Run(0.5f);
 		Assert.False(Chara(0, 0).CheckActionState(CharacterScript.ActionState.JUMP_BALL_JUMP) || Chara(1, 0).CheckActionState(CharacterScript.ActionState.JUMP_BALL_JUMP));
-		Assert.True(Until(Falling, 1));
 		Tap(1, 200, 1000);
 		Assert.True(Chara(1, 0).CheckActionState(CharacterScript.ActionState.JUMP_BALL_JUMP));
 		Assert.True(Chara(0, 0).CheckActionState(CharacterScript.ActionState.JUMP_BALL_JUMPER));
-		Touch(Chara(1, 0));
+		TipOff();
+		Assert.Equal(State.IN_PLAY, MGM.GetGameState());
 
 		// both sticks at once: player 0 drags up the screen, player 1 down it (its own forward);
 		// team 1's holder runs towards team 0's end
@@ -188,43 +192,32 @@ public class MatchTests : GameTest
 		Open(Boot(), GameSaveData.MainGameMode.SINGLE);
 		TipOff();
 
-		// team 0's holder at the right sideline passes straight out of the court
-		CharacterScript holder = Catch(Chara(0, 2));
+		// team 1's holder at the right sideline passes straight out of the court: the ball lands
+		// outside the line
+		CharacterScript holder = Catch(Chara(1, 2));
 		holder.transform.position = new Vector3(HALF_X - 0.3f, 0, 3);
 		holder.transform.rotation = Quaternion.Euler(0, 90, 0);
 		MCM.ThrowBall(0f, holder, null);
-		Assert.True(Until(() => MGM.CheckGameState(State.THROW_IN), 2));
+		Assert.True(Until(() => MGM.CheckGameState(State.THROW_IN), 3));
 
-		// team 1 throws in from just outside the line where the ball went out; the clock stops
+		// the player's team throws in from just outside the line where the ball went out, facing
+		// into the court; the clock stops, and the thrower waits for the player's tap until the 5 s
+		// limit runs out
 		CharacterScript thrower = MGM.GetThrower();
-		Assert.Equal((1, 1), (MGM.GetSetPlayTeamNo(), thrower.TeamNo));
+		Assert.Equal((0, 0), (MGM.GetSetPlayTeamNo(), thrower.TeamNo));
 		Assert.True(MGM.GetSetPlayPos().x > HALF_X);
 		Step(1);
 		Assert.NotNull(Object.FindObjectOfType<ThrowInEffect>());
 		float clock = MGM.GetGameTime();
 		Assert.True(Until(() => MCM.GetHaveBallChara() == thrower && thrower.CheckActionState(CharacterScript.ActionState.THROW_IN), 5));
-		Assert.Equal(270, Mathf.RoundToInt(thrower.transform.eulerAngles.y));	// facing into the court
-		Assert.True(Until(() => MGM.CheckInPlay(), 5));
-		Run(0.5f);
+		Assert.Equal(270, Mathf.RoundToInt(thrower.transform.eulerAngles.y));
+		Run(4.5f);
+		Assert.Equal((State.THROW_IN, thrower, clock), (MGM.GetGameState(), MCM.GetHaveBallChara(), MGM.GetGameTime()));
+		Assert.True(Until(() => MGM.CheckInPlay(), 1));
 		Assert.Equal(clock, MGM.GetGameTime());
 
 		// the clock starts again when a player touches the ball
-		CharacterScript receiver = Catch(MCM.SearchMeNearest(thrower, 1));
-		Run(0.5f);
-		Assert.True(MGM.GetGameTime() < clock);
-
-		// team 1 puts it out over the left sideline: the player's team throws in, the thrower
-		// waiting for the player's tap until the 5 s limit runs out
-		receiver.transform.position = new Vector3(-HALF_X + 0.3f, 0, -3);
-		receiver.transform.rotation = Quaternion.Euler(0, -90, 0);
-		MCM.ThrowBall(0f, receiver, null);
-		Assert.True(Until(() => MGM.CheckGameState(State.THROW_IN), 2));
-		thrower = MGM.GetThrower();
-		Assert.Equal((0, 0), (MGM.GetSetPlayTeamNo(), thrower.TeamNo));
-		Assert.True(Until(() => MCM.GetHaveBallChara() == thrower, 5));
-		Run(4.5f);
-		Assert.Equal((State.THROW_IN, thrower), (MGM.GetGameState(), MCM.GetHaveBallChara()));
-		Assert.True(Until(() => MGM.CheckInPlay(), 1));
+		Assert.True(Until(() => MGM.GetGameTime() < clock, 5));
 	}
 
 	[Fact]
@@ -269,19 +262,24 @@ public class MatchTests : GameTest
 	}
 
 	[Fact]
-	public void TheResultScreenRetriesAndReturnsToTheTitleAndPromptsAReviewOnTheSecondWin()
+	public void TheResultScreenSharesRetriesAndReturnsToTheTitleAndPromptsAReviewOnTheSecondWin()
 	{
 		SceneManager sceneManager = Open(Boot(), GameSaveData.MainGameMode.SINGLE);
 		for (int match = 1; match <= 2; match++)
 		{
-			// a win: one basket for team 0
-			TipOff();
-			ShootAndScore(Catch(Chara(0, 1)), 0, 9);
-			ResultManager result = PlayToResult();
+			// a win: team 0 scores with each loose ball it is given
+			ResultManager result = WinToResult();
 			Assert.Equal("Win", ResultEffect(result));
 			Run(0.5f);	// the buttons wait half a second
 			if (match == 1)
 			{
+				string message = Define.SHARE_TEXT + Define.URL_ANDROID_STORE;
+				result.ClickLineButton();
+				Assert.StartsWith("http://line.naver.jp/R/msg/text/?", StandInPlayer.LastOpenedUrl);
+				Assert.Equal(message, System.Net.WebUtility.UrlDecode(StandInPlayer.LastOpenedUrl.Split('?')[1]));
+				result.ClickTwitterButton();
+				Assert.Equal(new[] { message, "", "" }, Twitter.LastPost);
+
 				Assert.False(SingletonCustom<DM>.Instance.IsOpen());
 				result.ClickRetryButton();
 				Run(1);
@@ -301,23 +299,5 @@ public class MatchTests : GameTest
 			Run(1);
 			Assert.Equal(SceneManager.SceneType.TITLE, sceneManager.GetNowScene());
 		}
-	}
-
-	[Fact]
-	public void ADrawResultIsSharedOnLineAndTwitter()
-	{
-		Open(Boot(), GameSaveData.MainGameMode.SINGLE);
-		TipOff();
-		ResultManager result = PlayToResult();	// 0 - 0
-		Assert.Equal("Draw", ResultEffect(result));
-		Run(0.5f);
-
-		string message = Define.SHARE_TEXT + Define.URL_ANDROID_STORE;
-		result.ClickLineButton();
-		Assert.StartsWith("http://line.naver.jp/R/msg/text/?", StandInPlayer.LastOpenedUrl);
-		Assert.Equal(message, System.Net.WebUtility.UrlDecode(StandInPlayer.LastOpenedUrl.Split('?')[1]));
-		result.ClickTwitterButton();
-		Assert.Equal(new[] { message, "", "" }, Twitter.LastPost);
-
 	}
 }

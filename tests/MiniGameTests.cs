@@ -33,28 +33,39 @@ public class MiniGameTests : GameTest
 		Assert.Equal(State.BALL_PITCH, game.GetGameState());
 	}
 
-	/// A touch held on the right of the screen fills the gauge; its release jumps, and the ball
-	/// leaves the hands at the top of the jump.
-	void Shoot()
+	/// A touch held on the right of the screen fills the gauge (the seconds held of 1); it is let go
+	/// when the swinging cursor points straight ahead. The release jumps, and the ball leaves the
+	/// hands at the top of the jump.
+	void Shoot(float hold)
 	{
+		float swing = Get<float>(chara, "cursorRotTime"), straight = Mathf.Ceil((swing + hold * 0.3f) / 0.5f) * 0.5f;
+		Seconds((straight - swing) / 0.3f - hold);
 		StandInPlayer.MoveMouse(new Vector3(600f, 300f, 0f));
 		StandInPlayer.PressKey(KeyCode.Mouse0);
-		Seconds(1.2f);
+		Seconds(hold);
 		StandInPlayer.ReleaseKey(KeyCode.Mouse0);
 		Frames(1);
 		Assert.Same(chara.transform, ball.transform.parent);
-		for (int i = 0; i < 100 && ball.transform.parent == chara.transform; i++) Seconds(0.5f);
+		for (int i = 0; i < 100 && ball.transform.parent == chara.transform; i++) Frames(1);
 		Assert.Same(chara.transform.parent, ball.transform.parent);
 		Assert.False(ball.GetRigid().isKinematic);
 	}
 
-	/// The engine's trigger message from the ball's entering a collider; the ball at the offset given
-	/// from it, moving upwards or downwards.
+	/// The ball put into a collider from outside it, at the offset given, moving up or down.
 	void Enter(Collider collider, float offsetY, float velocityY)
 	{
+		ball.transform.position = new Vector3(0f, 50f, 0f);
+		Frames(1);
 		ball.transform.position = collider.transform.position + Vector3.up * offsetY;
 		ball.GetRigid().velocity = new Vector3(0f, velocityY, 1f);
-		ball.gameObject.SendMessage("OnTriggerEnter", collider);
+		Frames(1);
+	}
+
+	/// Runs frames until the condition holds (at most 5 s).
+	static bool Until(Func<bool> condition)
+	{
+		for (int i = 0; i < 300 && !condition(); i++) Frames(1);
+		return condition();
 	}
 
 	static T Find<T>(string name) where T : Component => Object.FindObjectsOfType<T>().First(c => c.name == name);
@@ -71,15 +82,13 @@ public class MiniGameTests : GameTest
 		Assert.InRange((DateTime.Now - saved).TotalSeconds, 0, 60);
 		Assert.True(chara.IsKickStart);
 
-		Shoot();
+		// a shot of two thirds of the gauge falls into the target, then lands
+		Shoot(0.65f);
 		MiniGameTarget target = Object.FindObjectOfType<MiniGameTarget>();
-		Enter(target.GetComponent<BoxCollider>(), 0.3f, -2f);
-		Assert.True(target.IsDrop);
+		Assert.True(Until(() => target.IsDrop));
 		Assert.Equal(State.BALL_PITCH, game.GetGameState());
-
-		Enter(Find<BoxCollider>("floor"), 0.1f, -2f);
-		Frames(1);
-		Assert.Equal(State.RESULT, game.GetGameState());
+		Assert.True(Until(() => game.GetGameState() == State.RESULT));
+		Assert.True(ball.transform.position.z > 4f && ball.transform.position.y < 0.2f);
 		Assert.True(game.IsResult());
 		Assert.True(game.IsStopGame());
 		Assert.False(chara.IsKickStart);
@@ -90,8 +99,8 @@ public class MiniGameTests : GameTest
 	{
 		OpenMiniGame();
 		StartGame();
-		Shoot();
-		Enter(Find<BoxCollider>("floor"), 0.1f, -2f);
+		Shoot(0.3f);
+		Assert.True(Until(() => game.GetGameState() == State.RESULT));
 		game.ClickTitleButton();
 		Seconds(1);
 		Assert.Equal(SceneManager.SceneType.TITLE, SingletonCustom<SceneManager>.Instance.GetNowScene());
@@ -108,7 +117,7 @@ public class MiniGameTests : GameTest
 		Seconds(1.1f);
 		Assert.False(gate.activeSelf);
 		StartGame();
-		Shoot();
+		Shoot(0.3f);
 	}
 
 	[Fact]
@@ -132,13 +141,18 @@ public class MiniGameTests : GameTest
 		Assert.Equal(-2f, ball.GetRigid().velocity.y);
 		Assert.False(target.IsDrop);
 
-		// the ring shows its hit effect only for a fast hit above its height
-		MiniGameGoalRing ring = Object.FindObjectOfType<MiniGameGoalRing>();
-		Vector3 top = Get<Transform>(ring, "ringHeightAnchor").position;
-		foreach ((float y, float speed) in new[] { (0.1f, 5f), (0.1f, 3f), (-0.1f, 5f) })
-			ring.gameObject.SendMessage("OnCollisionEnter", new Collision { gameObject = ball.gameObject, relativeVelocity = new Vector3(0f, speed, 0f),
-				contacts = new[] { new ContactPoint { point = top + Vector3.up * y } } });
-		Frames(1);
+		// the ring shows its hit effect only for a fast hit (of the shot ball) on top of its rim: from
+		// above at 5 and at 3, from below at 5
+		Shoot(0.3f);
+		Vector3 rim = Object.FindObjectOfType<MiniGameGoalRing>().GetComponent<BoxCollider>().center + new Vector3(0f, 0f, 5f);
+		foreach ((float y, float speed) in new[] { (0.2f, -5f), (0.2f, -3f), (-0.2f, 5f) })
+		{
+			ball.transform.position = new Vector3(0f, 50f, 0f);
+			Frames(1);
+			ball.transform.position = rim + Vector3.up * y;
+			ball.GetRigid().velocity = new Vector3(0f, speed, 0f);
+			Frames(2);
+		}
 		Assert.Single(Object.FindObjectsOfType<Transform>(), t => t.name == "hitEffect(Clone)");
 	}
 

@@ -22,9 +22,6 @@ namespace UnityEngine
 		public static string LastOpenedUrl;
 		public static bool QuitRequested;
 
-		/// Runs once per fixed step, after the FixedUpdate messages (the physics stand-ins hook in here).
-		public static event Action<float> PhysicsStep;
-
 		static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<(MonoBehaviour owner, string method, float time)> invokes = new List<(MonoBehaviour, string, float)>();
@@ -62,7 +59,7 @@ namespace UnityEngine
 			Directory.CreateDirectory(dataPath);
 			PlayerPrefs.Unload();
 			Resources.Unload();
-			PhysicsStep = null;
+			Physics.Reset();
 		}
 
 		/// Registers what a scene holds: Application.LoadLevel(name) runs build after the old scene is gone.
@@ -118,7 +115,7 @@ namespace UnityEngine
 
 			RunStarts();
 			ForEachBehaviour("FixedUpdate");
-			Guard(() => PhysicsStep?.Invoke(deltaTime));
+			Guard(() => Physics.Step(deltaTime));
 			RunStarts();
 			ForEachBehaviour("Update");
 			RunInvokes();
