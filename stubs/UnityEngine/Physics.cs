@@ -195,12 +195,11 @@ namespace UnityEngine
 		}
 	}
 
-	/// What OnCollisionEnter/Stay/Exit receive: the other object (its body's, if it has one), its
-	/// collider, the contact point and the speed of the other against this one.
+	/// What OnCollisionEnter/Stay/Exit receive: the other object (its body's, if it has one), the
+	/// contact point and the speed of the other against this one.
 	public class Collision
 	{
 		public GameObject gameObject { get; set; }
-		public Collider collider { get; set; }
 		public Transform transform => gameObject.transform;
 		public ContactPoint[] contacts { get; set; } = new ContactPoint[0];
 		public Vector3 relativeVelocity { get; set; }
@@ -214,8 +213,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider { get; set; }
-		public Vector3 point { get; set; }
-		public float distance { get; set; }
 	}
 
 	/// The collision world: after the bodies move each physics step, the overlapping pairs of active
@@ -294,8 +291,8 @@ namespace UnityEngine
 		static void Collisions(Collider a, Collider b, string message, Vector3 point, Vector3 va, Vector3 vb)
 		{
 			var contacts = new[] { new ContactPoint { point = point } };
-			Send(a, message, new Collision { gameObject = Owner(b), collider = b, contacts = contacts, relativeVelocity = vb - va });
-			Send(b, message, new Collision { gameObject = Owner(a), collider = a, contacts = contacts, relativeVelocity = va - vb });
+			Send(a, message, new Collision { gameObject = Owner(b), contacts = contacts, relativeVelocity = vb - va });
+			Send(b, message, new Collision { gameObject = Owner(a), contacts = contacts, relativeVelocity = va - vb });
 		}
 
 		static GameObject Owner(Collider c) => (c.Body ?? (Component)c).gameObject;
@@ -462,8 +459,8 @@ namespace UnityEngine
 		{
 			hitInfo = default;
 			Vector3 dir = direction.normalized;
-			Shape[] shapes = InMask(layerMask).Select(c => c.Shape()).ToArray();
 			Collider[] cols = InMask(layerMask).ToArray();
+			Shape[] shapes = cols.Select(c => c.Shape()).ToArray();
 			var ahead = Enumerable.Range(0, cols.Length).Where(i => Distance(origin, shapes[i]) > radius).ToArray();
 			for (float travelled = 0; travelled <= maxDistance;)
 			{
@@ -478,7 +475,7 @@ namespace UnityEngine
 				if (nearest < 0) return false;
 				if (step < 1e-3f)
 				{
-					hitInfo = new RaycastHit { collider = cols[nearest], point = Closest(shapes[nearest], p), distance = travelled };
+					hitInfo = new RaycastHit { collider = cols[nearest] };
 					return true;
 				}
 				travelled += step;
