@@ -23,6 +23,7 @@ public static partial class Scenes
 		PrepareGacha();
 		PrepareMiniGame();
 		PrepareOnline();
+		PrepareItemSelectAndPositionTypeCheck();
 	}
 
 	static T Prefab<T>() where T : Component => Resources.Load<GameObject>(typeof(T).Name).GetComponent<T>();
@@ -78,6 +79,16 @@ public static partial class Scenes
 		GameObject apology = Resources.Load<GameObject>("DL100000Dialog");
 		Link(apology);
 		foreach (string part in new[] { "backGround", "dialog", "directionalLight" }) apology.transform.Find(part).gameObject.SetActive(false);
+	}
+
+	/// The school edit's item select (the item button template with its text, the none button) and
+	/// position type check (the five players).
+	static void PrepareItemSelectAndPositionTypeCheck()
+	{
+		var item = Prefab<Scene_ItemSelect>();
+		Child<TextMeshPro>(Part<tk2dButtonController>(item, "selectItemBtnPref").transform, "text");
+		Part<tk2dButtonController>(item, "noneBtn");
+		Array<PositionCheckPlayerData>(Prefab<Scene_PositionTypeCheck>(), "playerObj", 5);
 	}
 
 	//--------------------------------------------------------------

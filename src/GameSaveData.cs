@@ -148,6 +148,11 @@ public static class GameSaveData
 		return LoadNumList(_key).FindAll(num => num > 0).Count;
 	}
 
+	public static int GetItemHaveNum(int _no)
+	{
+		return GetHaveNum(PREF_ITEM_HAVE_NUM, _no);
+	}
+
 	public static void AddItemHaveNum(int _no, int _num, bool _isSave = true)
 	{
 		AddHaveNum(PREF_ITEM_HAVE_NUM, _no, _num, _isSave);
@@ -226,6 +231,10 @@ public static class GameSaveData
 	/// </summary>
 	public static int GetUniformUseNumList(int _no) { return uniformUseNumList.FindAll(no => no == _no).Count; }
 	public static int GetFormationUseNumList(int _no) { return formationUseNumList.FindAll(no => no == _no).Count; }
+	/// <summary>
+	/// 使用している選手の数
+	/// </summary>
+	public static int GetItemUseNumList(int _no) { return itemUseNumList.FindAll(no => no == _no).Count; }
 
 	//--------------------------------------------------------------
 	// 選択 (per player slot outside the school edit: -1 single play, 0/1 the players)
