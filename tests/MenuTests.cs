@@ -314,6 +314,60 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
+	public void ItemPickGoesToThePlayerAndIsSavedOneHeldByAllCopiesIsRefused()
+	{
+		// As the gacha gives them: two of item 4, one of item 3, which a player of school 2 holds.
+		GameSaveData.AddItemHaveNum(4, 2);
+		GameSaveData.AddItemHaveNum(3, 1);
+		SchoolData.SetCharacterData(2, 0, "西田", 4, 3, SchoolData.DataType.OWN, false);
+		Scene_SchoolEdit edit = SchoolEdit(1);
+		Plates(edit)[2].ClickItemBtn();
+		Fade();
+		var select = Screen<Scene_ItemSelect>();
+		var items = select.transform.Find("itemBtnCreateAnchor").GetComponentsInChildren<tk2dButtonController>();
+		Assert.Equal(new[] { "スポーツドリンク 残り0", "ヘアバンド 残り2" }, items.Select(b => b.GetComponentInChildren<TextMeshPro>().text));
+		Assert.Equal("noneBtn", Get<Transform>(select, "selectItemFrame").parent.name);
+
+		Refused(items[0].OnClick, "他の選手がすべて");
+		items[1].OnClick();
+		Fade();
+		Assert.Equal(Type.SCHOOL_EDIT, scenes.GetNowScene());
+		Assert.Equal(4, Plates(edit)[2].GetCharacterData().itemNo);
+		Decide(edit);
+		Assert.Equal(4, SchoolData.GetCharacterItemNo(1, 2, SchoolData.DataType.OWN));
+
+		// Opened by the match time select's decide, the back key returns there.
+		Restart();
+		MatchTime(false).ClickDecisionBtn();
+		Fade();
+		Assert.Equal(Type.ITEM_SELECT, scenes.GetNowScene());
+		BackKey();
+		Fade();
+		Assert.Equal(Type.MATCH_TIME_SELECT, scenes.GetNowScene());
+	}
+
+	[Fact]
+	public void PositionTypeCheckShowsTheFivePlayersTypesAndReturnsThemUnchanged()
+	{
+		Scene_SchoolEdit edit = SchoolEdit(1);
+		// two players swapped, not yet saved
+		Plates(edit)[0].ClickPositionTypeBtn();
+		Plates(edit)[3].ClickPositionTypeBtn();
+		Seconds(1.2f);
+		string[] names = Plates(edit).Select(p => p.GetCharacterData().name).ToArray();
+		edit.ClickPositionTypeCheckBtn();
+		Fade();
+		var players = Get<PositionCheckPlayerData[]>(Screen<Scene_PositionTypeCheck>(), "playerObj");
+		Assert.Equal(names, players.Select(p => p.nameText.text));
+		Assert.Equal(new[] { "pg", "sg", "sf", "pf", "c" }.Select(t => "formation_player_" + t), players.Select(p => p.playerTex.CurrentSpriteName));
+
+		BackKey();
+		Fade();
+		Assert.Equal(Type.SCHOOL_EDIT, scenes.GetNowScene());
+		Assert.Equal(names, Plates(edit).Select(p => p.GetCharacterData().name));
+	}
+
+	[Fact]
 	public void EventSelectShowsTheTournamentStateAndSignUpGatesTheTournament()
 	{
 		Title();
