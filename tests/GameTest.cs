@@ -1,4 +1,5 @@
-// Base of the tests: each test gets a fresh stand-in world with its own data folder, and the scenes
+// Base of the tests: each test gets a fresh stand-in world with its own data folder and NCMB server
+// folder beside it (a second device's data folder there uses the same server), and the scenes
 // as the host registers them. The world is one static player, so tests run one at a time.
 using System;
 using System.IO;
@@ -10,7 +11,7 @@ using Xunit;
 
 public abstract class GameTest : IDisposable
 {
-	protected readonly string dataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+	protected readonly string dataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"), "device");
 
 	// what the game logs: a test fails on an exception that a message threw
 	readonly StringWriter log = new StringWriter();
@@ -19,6 +20,7 @@ public abstract class GameTest : IDisposable
 	protected GameTest()
 	{
 		Console.SetOut(log);
+		Environment.SetEnvironmentVariable("NCMB_DATA_DIR", Path.Combine(Path.GetDirectoryName(dataPath), "ncmb"));
 		StandInPlayer.Reset(dataPath);
 		Scenes.Register();
 	}
@@ -26,7 +28,7 @@ public abstract class GameTest : IDisposable
 	public void Dispose()
 	{
 		StandInPlayer.Reset(Path.GetTempPath());
-		Directory.Delete(dataPath, true);
+		Directory.Delete(Path.GetDirectoryName(dataPath), true);
 		Console.SetOut(output);
 		string text = log.ToString();
 		int exception = text.IndexOf("[Exception]");

@@ -1,6 +1,7 @@
 // Stand-in for the NCMB mobile backend itself, run in-process: the rows of every class, kept in ncmb.json
-// under Application.persistentDataPath (read on first use after StandInPlayer.Reset, written on each save),
-// with the server's own rows (seed.json, shipped with the game) for the classes the file doesn't hold yet.
+// in the server's own folder, NCMB_DATA_DIR, else "ncmb" beside Application.persistentDataPath, so that two
+// data folders (two devices) use one server (read on first use after StandInPlayer.Reset, written on each
+// save), with the server's own rows (seed.json, shipped with the game) for the classes the file doesn't hold yet.
 // Answers go back on the main thread a frame or more after the request, run by a hidden responder object.
 using System;
 using System.Collections;
@@ -23,7 +24,17 @@ namespace NCMB
 		static Dictionary<string, List<Dictionary<string, object>>> classes;
 		static NCMBResponder responder;
 
-		static string FilePath => Path.Combine(Application.persistentDataPath, "ncmb.json");
+		static string DataDir
+		{
+			get
+			{
+				string dir = Environment.GetEnvironmentVariable("NCMB_DATA_DIR");
+				if (!string.IsNullOrEmpty(dir)) return dir;
+				return Path.Combine(Path.GetDirectoryName(Path.TrimEndingDirectorySeparator(Path.GetFullPath(Application.persistentDataPath))), "ncmb");
+			}
+		}
+
+		static string FilePath => Path.Combine(DataDir, "ncmb.json");
 
 		//--------------------------------------------------------------
 		// 読み込み・書き込み
@@ -41,7 +52,7 @@ namespace NCMB
 			return rows;
 		}
 
-		// the responder goes with StandInPlayer.Reset: the store is read again from the new data folder
+		// the responder goes with StandInPlayer.Reset: the store is read again from the server's folder
 		static void Open()
 		{
 			if (responder != null) return;
@@ -57,7 +68,7 @@ namespace NCMB
 
 		public static void Write()
 		{
-			Directory.CreateDirectory(Application.persistentDataPath);
+			Directory.CreateDirectory(DataDir);
 			using (var stream = new MemoryStream())
 			{
 				using (var w = new Utf8JsonWriter(stream, new JsonWriterOptions { Indented = true }))
