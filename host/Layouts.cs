@@ -363,6 +363,7 @@ public static partial class Scenes
 		Array<GameObject>(root.GetComponent<OnlineHelpDialog>(), "dialog", 2);
 		Array<GameObject>(root.GetComponent<OnlineEditableDialog>(), "dialog", 1);
 		Body(root.GetComponentInChildren<OnlineProfileUser>());
+		Part<InputFieldCustom>(root.GetComponentInChildren<OnlineProfile>(), "takeOverIdInput");	// the take-over id's field
 		Body(root.GetComponent<OnlineRewardManager>());
 		Link(root);
 		// the profile's year box takes whole numbers

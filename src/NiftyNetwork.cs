@@ -638,6 +638,10 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
             {
                 ban = System.Convert.ToInt32(_obj[NiftyNetwork.FIELD_BAN]);
             }
+            if (_obj.ContainsKey(NiftyNetwork.FIELD_TAKEOVER_ID))
+            {
+                takeoverId = System.Convert.ToString(_obj[NiftyNetwork.FIELD_TAKEOVER_ID]);
+            }
         }
     }
 
@@ -1788,6 +1792,8 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
                         AccessEnd(RESULT.FALSE);
                         return;
                     }
+                    // 引き継ぎIDは引き継ぎで変わるUserDataのもの
+                    myData.takeoverId = System.Convert.ToString(objectList2[0][FIELD_TAKEOVER_ID]);
 
                     // 値を変更
                     objectList2[0][FIELD_SCHOOL_ID] = objectList[0][FIELD_SCHOOL_ID];

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 //--------------------------------------------------------------
 //
@@ -6,6 +7,7 @@ using UnityEngine;
 // [OnlineProfile.cs]
 //	全国遠征のプロフィール画面
 //	自分のデータを表示・編集し、サーバーに登録(初回)・更新する
+//	登録前の端末は引き継ぎIDで学校を引き継ぐ
 //
 //--------------------------------------------------------------
 public class OnlineProfile : MonoBehaviour
@@ -13,6 +15,11 @@ public class OnlineProfile : MonoBehaviour
 	[SerializeField] Scene_Online sceneOnline;
 	[SerializeField] OnlineProfileUser onlineProfileUser;
 	[SerializeField] GameObject Frame;
+	/// <summary>
+	/// 引き継ぎIDの入力欄(登録前)と自分の引き継ぎID(登録後)
+	/// </summary>
+	[SerializeField] InputFieldCustom takeOverIdInput;
+	[SerializeField] Text textTakeOverId;
 
 	/// <summary>
 	/// 操作できるか(リスト・ダイアログ・報酬表示中は操作できない)
@@ -23,6 +30,19 @@ public class OnlineProfile : MonoBehaviour
 	/// </summary>
 	private bool editOkFlg;
 
+	void Awake()
+	{
+		// 入力した引き継ぎIDは引き継ぎボタン(ClickTakeOver)が読む
+		takeOverIdInput.OnInputStart = () => { };
+		takeOverIdInput.OnInputComplete = (string _text) => { };
+	}
+
+	void Update()
+	{
+		// 全入力欄の無効フラグ(表示中の画面が毎フレーム設定する)
+		InputFieldCustom.AllDisableFlg = !interactableFlg || !IsActive();
+	}
+
 	//--------------------------------------------------------------
 	// 表示
 	//--------------------------------------------------------------
@@ -30,7 +50,8 @@ public class OnlineProfile : MonoBehaviour
 	/// Shows the profile in the editor. A player who has not signed up yet gets the team sent on the
 	/// national expedition (the first own school marked for it) and the values last chosen on this
 	/// screen (OnlineProfileUser's PREF_TEMP keys). The address can be edited before the sign-up and,
-	/// after it, until the server's editable time.
+	/// after it, until the server's editable time. Before the sign-up the take-over id can be typed;
+	/// after it the player's own take-over id (read at the login) is shown.
 	/// </summary>
 	public void Show()
 	{
@@ -42,6 +63,8 @@ public class OnlineProfile : MonoBehaviour
 		OnlineUserData data = sceneOnline.myData;
 		bool signUpFlg = PlayerPrefs.GetInt(NiftyNetwork.DEFINE_SIGN_UP, 0) == 1;
 		editOkFlg = !signUpFlg || network.GetClock() < network.myData.editableTime;
+		takeOverIdInput.gameObject.SetActive(!signUpFlg);
+		textTakeOverId.text = signUpFlg ? network.myData.takeoverId : string.Empty;
 
 		if (!signUpFlg)
 		{
@@ -136,6 +159,57 @@ public class OnlineProfile : MonoBehaviour
 
 		onlineProfileUser.SetMyData();
 		UpdateData(false);
+	}
+
+	/// <summary>
+	/// 引き継ぎボタン: the school of the take-over id typed becomes this device's (NiftyNetwork.ChangeId)
+	/// and the lobby shows it. An id that is all blanks is not sent; an id the server doesn't know, or a
+	/// failed access, shows the failure dialog and the profile stays.
+	/// </summary>
+	public void ClickTakeOver()
+	{
+		NiftyNetwork network = SingletonCustom<NiftyNetwork>.Instance;
+		if (!interactableFlg || network.GetAccessFlg())
+		{
+			return;
+		}
+		SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.BUTTON_COMMON);
+
+		if (takeOverIdInput.CheckBlankOnly(takeOverIdInput.Text))
+		{
+			SingletonCustom<DM>.Instance.OpenDialog(DM.PARAM_LIST.DIALOG_TEXT, "引き継ぎIDを" + System.Environment.NewLine + "入力してください");
+			return;
+		}
+
+		network.CallTakeOver(takeOverIdInput.Text, (NiftyNetwork.ReturnData _data) =>
+		{
+			if (_data.result != NiftyNetwork.RESULT.SUCCESS)
+			{
+				sceneOnline.accessFailedDialog.Show(OnlineAccessFailedDialog.FAILED_TYPE.NONE);
+				return;
+			}
+
+			// 引き継いだ学校のデータ
+			OnlineUserData data = sceneOnline.myData;
+			data.name = network.myData.schoolName;
+			data.address = network.myData.address;
+			data.uniformNo = network.myData.uniformNo;
+			data.formationNo = network.myData.formationNo;
+			data.genderNo = network.myData.genderNo;
+			data.foundationDay = network.myData.foundationDay;
+			data.teamData = network.myData.teamData;
+			data.totalWin = network.myData.totalWin;
+			data.totalLose = network.myData.totalLose;
+			data.totalDraw = network.myData.totalDraw;
+			data.weeklyWin = network.myWeeklyData.weeklyWin;
+			data.weeklyLose = network.myWeeklyData.weeklyLose;
+			data.tactics = network.myData.tactics;
+			data.achieve1 = network.myData.achieve1;
+			data.achieve2 = network.myData.achieve2;
+			data.achieveLink = network.myData.achieveLink;
+			data.noBattle = network.myData.noBattle;
+			sceneOnline.ToMain(0.5f);
+		});
 	}
 
 	/// <summary>

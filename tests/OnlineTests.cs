@@ -2,6 +2,7 @@
 // and status, sign-up, the lobby's login, the profile, take-over, rivals, battle results, the weekly
 // ranking and its rewards, tournament opponents, and the failures the screens handle.
 using System;
+using System.IO;
 using System.Linq;
 using NCMB;
 using UnityEngine;
@@ -206,30 +207,63 @@ public class OnlineTests : GameTest
 	}
 
 	[Fact]
-	public void TakeOverOnANewDeviceFindsTheRowsByTheTakeOverId()
+	public void ANewDeviceTakesTheSchoolOverByTheIdItsProfileShows()
 	{
 		Boot();
-		SignUp();
-		string id = Net.GetSchoolId(), takeOverId = PlayerPrefs.GetString(NN.DEFINE_TAKEOVER_ID);
-		// a new device: the same server, no saved data
-		PlayerPrefs.DeleteAll();
-		PlayerPrefs.Save();
-		StandInPlayer.Reset(dataPath);
+		Scene_Online scene = SignUp();
+		// the old device: its school has played under another name; its profile shows the take-over id
+		string id = Net.GetSchoolId();
+		NCMBObject row = Mine("UserData");
+		row[NN.FIELD_SCHOOL_NAME] = "北風学園";
+		row[NN.FIELD_TOTAL_WIN] = 7;
+		row[NN.FIELD_TOTAL_LOSE] = 2;
+		row[NN.FIELD_TOTAL_DRAW] = 1;
+		Save(row);
+		scene.GetComponentInChildren<OnlineMain>().SendMessage("ClickProfile");
+		Seconds(1);
+		string takeOverId = Get<UnityEngine.UI.Text>(scene.GetComponentInChildren<OnlineProfile>(), "textTakeOverId").text;
+		Assert.Equal(PlayerPrefs.GetString(NN.DEFINE_TAKEOVER_ID), takeOverId);
+
+		// a new device: a fresh data folder beside the first, the same server
+		StandInPlayer.Reset(Path.Combine(Path.GetDirectoryName(dataPath), "new"));
 		Scenes.Register();
 		Boot();
-		Assert.NotEqual(id, Net.GetSchoolId());
+		scene = Open();
+		OnlineProfile profile = scene.GetComponentInChildren<OnlineProfile>();
+		InputFieldCustom input = Get<InputFieldCustom>(profile, "takeOverIdInput");
+		void TakeOver(string _typed)
+		{
+			input.OpenKeyboard();
+			input.CloseKeyboard(_typed);
+			profile.ClickTakeOver();
+			Settle();
+		}
 
-		Assert.Equal(NN.RESULT.NOT_FOUND, Call(c => Net.CallTakeOver("unknown", c)).result);
-		Assert.Equal(NN.RESULT.SUCCESS, Call(c => Net.CallTakeOver(takeOverId, c)).result);
+		// a blank id is refused; an unknown one fails and the profile stays
+		TakeOver(" ");
+		Assert.True(SingletonCustom<DM>.Instance.IsOpen());
+		SingletonCustom<DM>.Instance.ClickButton(0);
+		TakeOver("unknown");
+		Assert.Same(scene.accessFailedDialog, SingletonCustom<SceneManager>.Instance.GetNowLayerCloseCallBack().Target);
+		Assert.Equal(0, PlayerPrefs.GetInt(NN.DEFINE_SIGN_UP));
+		scene.accessFailedDialog.ClickHide();
+		Seconds(1);
+		Assert.Equal(Scene_Online.STATE_TYPE.PROFILE, scene.StateType);
 
-		Assert.Equal(id, Net.GetSchoolId());
+		TakeOver(takeOverId);
+
+		Assert.Equal(Scene_Online.STATE_TYPE.MAIN, scene.StateType);
+		OnlineUser card = Get<OnlineUser>(scene.GetComponentInChildren<OnlineMain>(), "myUser");
+		Assert.Equal("北風学園", Get<TextMesh>(card, "textName").text);
+		Assert.Equal("7勝2敗" + Environment.NewLine + "1引き分け", Get<TMPro.TextMeshPro>(card, "textTotalBattle").text);
 		Assert.Equal(id, PlayerPrefs.GetString(NN.DEFINE_SCHOOL_ID));
 		Assert.Equal(1, PlayerPrefs.GetInt(NN.DEFINE_SIGN_UP));
-		Assert.Equal(NN.RESULT.SUCCESS, Call(Net.CallLogin).result);
-		Assert.Equal(SchoolData.GetSchoolName(0), Net.myData.schoolName);
 		// the server holds the id that this device keeps for the next take-over, the old one no more
 		Assert.Equal(PlayerPrefs.GetString(NN.DEFINE_TAKEOVER_ID), Mine("UserData")[NN.FIELD_TAKEOVER_ID]);
 		Assert.Equal(NN.RESULT.NOT_FOUND, Call(c => Net.CallTakeOver(takeOverId, c)).result);
+		// the next entry logs in; the profile shows the id that takes the school over now
+		scene = Open();
+		Assert.Equal(PlayerPrefs.GetString(NN.DEFINE_TAKEOVER_ID), Get<UnityEngine.UI.Text>(scene.GetComponentInChildren<OnlineProfile>(), "textTakeOverId").text);
 	}
 
 	// a uniform that doesn't clash with mine
