@@ -34,6 +34,15 @@ public class Scene_RandomMatch : MonoBehaviour
 	}
 
 	//----------------------------------
+	// 開始：部屋でのこの端末の番号で接続を始める(相手探しはPhotonのサーバー)
+	//----------------------------------
+	private void Start()
+	{
+		playerNum = PhotonNetwork.isMasterClient ? GoalBehavior.PlayerNum.PLAYER_1 : GoalBehavior.PlayerNum.PLAYER_2;
+		GetComponent<ConnectManager_Head>().Open();
+	}
+
+	//----------------------------------
 	// 有効化時
 	//----------------------------------
 	private void OnEnable()
