@@ -92,6 +92,10 @@ public class GoalBehavior : TrueSyncBehaviour {
 				SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.CHEER_DEPRESS);
 			}
 			gameEndHandler.goalEffectTime = 3f;
+			// The goal that reaches winScore ends the match (after the goal effect).
+			if (score == gameEndHandler.winScore) {
+				gameEndHandler.GoalScored(this, false);
+			}
 		}
 
 	}
