@@ -370,6 +370,62 @@ public static partial class Scenes
 	}
 
 	//--------------------------------------------------------------
+	// the head-soccer level (Scene_Soccer, which PhotonNetwork.LoadLevel loads), seen from the side
+	// along x on a floor: player 1's goal at the left end and player 2's at the right (the triggers
+	// that the ball enters), each player's figure before its goal in its uniform, the ball dropped at
+	// the centre; the game end, to one goal as nothing puts the ball back; the cut-ins, the audience;
+	// the level's own uniform list
+	//--------------------------------------------------------------
+
+	static void BuildSoccer()
+	{
+		const float GOAL_X = 8f, PLAYER_X = 3f;
+		BuildUniformList();
+		StandInPlayer.CreateSceneObject("Field", field =>
+		{
+			Transform root = field.transform;
+			BoxCollider floor = Child<BoxCollider>(root, "floor");
+			(floor.center, floor.size) = (new Vector3(0, -10, 0), new Vector3(200, 20, 200));
+			field.GetComponent<GameEndHandler>().winScore = 1;
+			Array<Transform>(field.GetComponent<AudienceManager_Head>(), "people", 5);
+			CutIn_Head[] cutIns = new CutIn_Head[2];
+			for (int i = 0; i < 2; i++)
+			{
+				float side = i == 0 ? -1 : 1;
+				GoalBehavior goal = Child<GoalBehavior>(root, "goal" + i);
+				goal.playerNum = (GoalBehavior.PlayerNum)(i + 1);
+				goal.transform.localPosition = new Vector3(side * GOAL_X, 0, 0);
+				BoxCollider mouth = goal.gameObject.AddComponent<BoxCollider>();
+				(mouth.isTrigger, mouth.center, mouth.size) = (true, new Vector3(0, 1.25f, 0), new Vector3(1, 2.5f, 2));
+				Layer(mouth, "Goal", "Goal");
+
+				Character_Head player = Child<Character_Head>(root, "player" + i);
+				player.transform.localPosition = new Vector3(side * PLAYER_X, 0, 0);
+				CapsuleCollider capsule = Get<Transform>(player, "obj").gameObject.AddComponent<CapsuleCollider>();
+				(capsule.radius, capsule.height, capsule.center) = (0.4f, CHARA_HEIGHT, new Vector3(0, CHARA_HEIGHT / 2, 0));
+				Body(player);
+				player.Init(i, 0, null, GameDataParams.PositionType.PG);
+				player.ChangeUniform(i, i == 0 ? HeadSoccerManager.UNIFORM_NUM_1 : HeadSoccerManager.UNIFORM_NUM_2);
+
+				// the cut-in's figure rises from below, stops at the middle, leaves upwards
+				cutIns[i] = Child<CutIn_Head>(root, "cutIn" + i);
+				cutIns[i].Player1Flg = i == 0;
+				Part<CharaUniform>(cutIns[i], "charauniform");
+				cutIns[i].startPos.transform.localPosition = new Vector3(0, -10, 0);
+				cutIns[i].slowPos.transform.localPosition = new Vector3(0, -2, 0);
+				cutIns[i].endPos.transform.localPosition = new Vector3(0, 20, 0);
+			}
+			SetField(field.GetComponent<CutInManager_Head>(), "cutIn", cutIns);
+
+			GameObject ball = StandInPlayer.CreateChild(root, "ball", typeof(Rigidbody), typeof(SphereCollider), typeof(BallBehavior));
+			ball.transform.localPosition = new Vector3(0, 5, 0);
+			ball.GetComponent<SphereCollider>().radius = 0.3f;
+			Layer(ball.GetComponent<SphereCollider>(), "Ball", "ball");
+			Link(field);
+		}, typeof(GameEndHandler), typeof(AudienceManager_Head), typeof(CutInManager_Head));
+	}
+
+	//--------------------------------------------------------------
 	// parts
 	//--------------------------------------------------------------
 
