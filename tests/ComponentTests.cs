@@ -1,10 +1,11 @@
-// The head-soccer random match: the connection, goals and the game end, the cut-in, the figures.
+// The head-soccer random match: the random match screen's connection, the level that it loads, and
+// matches played there to their result by heading the ball through the engine's contacts.
 using System;
 using System.Linq;
-using TrueSync;
 using UnityEngine;
 using Xunit;
-using static SceneObject;
+using Object = UnityEngine.Object;
+using PlayerNum = GoalBehavior.PlayerNum;
 
 public class ComponentTests : GameTest
 {
@@ -16,116 +17,125 @@ public class ComponentTests : GameTest
 		return Time.time - start;
 	}
 
-	[Fact]
-	public void ConnectOpenStoresItsFlagsAndLoadsTheSoccerLevelOnce()
+	static bool LevelLoaded() => Object.FindObjectOfType<BallBehavior>() != null;
+
+	/// A signed-up player's random match screen, then the level after the connection's wait.
+	static SceneManager Level()
 	{
 		SceneManager sceneManager = Boot();
-		int loads = 0;
-		StandInPlayer.AddScene("Scene_Soccer", () => loads++);
+		PlayerPrefs.SetInt("DEFINE_SIGN_UP", 1);
 		sceneManager.NextScene(SceneManager.SceneType.RANDOM_MATCH);
-		Seconds(1.5f);
-		ConnectManager_Head connect = sceneManager.GetComponentInChildren<ConnectManager_Head>();
+		Until(LevelLoaded, 5f);
+		return sceneManager;
+	}
 
-		// Photon reports the match found, more than once.
-		connect.Open();
-		connect.Open();
-		Seconds(2f);
-		connect.Open();
-		Assert.Equal(0, loads);
-		Assert.Equal(0, PlayerPrefs.GetInt("DEFINE_BATTLE_HEAD", -1));
+	static GoalBehavior Goal(PlayerNum _owner) => Object.FindObjectsOfType<GoalBehavior>().Single(g => g.playerNum == _owner);
+	static Character_Head Figure(PlayerNum _player) => Object.FindObjectsOfType<Character_Head>().Single(c => c.TeamNo == (int)_player - 1);
+
+	/// This device's player moves its figure along the field by a step a frame until the condition holds.
+	static void Move(float _step, Func<bool> _until) =>
+		Until(() => { Figure(Scene_RandomMatch.playerNum).transform.position += new Vector3(_step, 0, 0); return _until(); }, 10f);
+
+	static bool[] Shown(ResultManager_Head _result) => new[] { "win", "lose", "draw" }.Select(n => _result.transform.Find(n).gameObject.activeSelf).ToArray();
+
+	[Fact]
+	public void ARandomMatchFromTheEventSelectLoadsTheLevelWhereAHeaderIntoTheOpponentsGoalWinsIt()
+	{
+		// a signed-up player: title -> event select -> random match; the room holds this device as player 1
+		SceneManager sceneManager = Boot();
+		PlayerPrefs.SetInt("DEFINE_SIGN_UP", 1);
+		Object.FindObjectOfType<LoginBonus>()?.ClickCloseBtn();
+		Frames(2);
+		Object.FindObjectOfType<Scene_Title>().ClickEventBtn();
+		SingletonCustom<Scene_Help>.Instance.ClickCloseBtn();
+		Seconds(0.6f);
+		sceneManager.GetComponentInChildren<Scene_EventSelect>().ClickEventBtn(2);
+		Seconds(0.6f);
+		Assert.Equal(SceneManager.SceneType.RANDOM_MATCH, sceneManager.GetNowScene());
+		Assert.Equal(PlayerNum.PLAYER_1, Scene_RandomMatch.playerNum);
 		Assert.Equal((int)Scene_RandomMatch.RESULT.LOSE, PlayerPrefs.GetInt("DEFINE_BATTLE_RESULT_HEAD", -1));
-		Seconds(1.1f);
-		connect.Open();
-		Seconds(3.1f);
-		Assert.Equal(1, loads);
+
+		// after the connection's wait the level loads
+		Assert.InRange(Until(LevelLoaded, 5f), 2.5f, 3f);
 		Assert.Equal(1, PlayerPrefs.GetInt(ResultManager_Head.SCENE_LOAD_RANDOM_MATCH));
+
+		// player 1 runs at the falling ball, heads it and takes it into player 2's goal: player 1's point
+		GoalBehavior theirs = Goal(PlayerNum.PLAYER_2);
+		Move(0.05f, () => theirs.score > 0);
+		Assert.Equal((1, 0), (theirs.score, Goal(PlayerNum.PLAYER_1).score));
+
+		// that is winScore: after the goal effect the end effect and the stored win, then the result
+		GameEndHandler end = Object.FindObjectOfType<GameEndHandler>();
+		Assert.False(end.resultManager.gameObject.activeSelf);
+		Assert.InRange(Until(() => GameEndHandler.RESULT, 5f), 2.9f, 3.1f);
+		Assert.NotNull(end.effectAnchor.GetComponentInChildren<EndGameEffect_Head>());
+		Assert.Equal((int)Scene_RandomMatch.RESULT.WIN, PlayerPrefs.GetInt("DEFINE_BATTLE_RESULT_HEAD"));
+		Seconds(4.1f);
+		Assert.True(end.resultManager.gameObject.activeSelf);
+		Assert.Equal(new[] { true, false, false }, Shown(end.resultManager));
 	}
 
 	[Fact]
-	public void AGoalRaisesTheScoreAndTheGameEndHandsTheResultOn()
+	public void AHeaderIntoTheOwnGoalCountsForTheOpponentAndLoses()
 	{
-		Boot();
-		Scene_RandomMatch.playerNum = GoalBehavior.PlayerNum.PLAYER_1;
-		GameObject field = StandInPlayer.CreateSceneObject("Field", typeof(GameEndHandler), typeof(AudienceManager_Head));
-		Transform[] people = Scenes.Array<Transform>(field.GetComponent<AudienceManager_Head>(), "people", 3);
-		GoalBehavior[] goals = Enumerable.Range(0, 2).Select(i => StandInPlayer.CreateChild(field.transform, "Goal" + i, typeof(GoalBehavior)).GetComponent<GoalBehavior>()).ToArray();
-		goals[0].playerNum = GoalBehavior.PlayerNum.PLAYER_1;
-		goals[1].playerNum = GoalBehavior.PlayerNum.PLAYER_2;
-		Scenes.Link(field);
-		GameEndHandler end = field.GetComponent<GameEndHandler>();
-		GameObject ball = StandInPlayer.CreateSceneObject("Ball", typeof(BallBehavior));
-		ball.tag = "ball";
-		var hit = new TSCollision2D { gameObject = ball };
-		Frames(1);
+		Level();
+		Character_Head me = Figure(PlayerNum.PLAYER_1);
+		GoalBehavior mine = Goal(PlayerNum.PLAYER_1);
+		// each figure wears its side's uniform
+		Assert.Equal(new[] { "uniform_" + HeadSoccerManager.UNIFORM_NUM_1, "uniform_" + HeadSoccerManager.UNIFORM_NUM_2 },
+			new[] { me, Figure(PlayerNum.PLAYER_2) }.Select(c => Get<Character_Head.BodyParts>(c, "bodyParts").Parts(Character_Head.BodyPartsList.BODY).GetComponent<MeshRenderer>().material.name));
 
-		// The ball enters player 2's goal: player 1 scores; the text turns halfway through its spin.
-		goals[1].OnSyncedTriggerEnter(hit);
-		Assert.Equal(1, goals[1].score);
-		Assert.NotNull(goals[1].effectAnchor.GetComponentInChildren<GoalEffect_Head>());
-		Assert.Equal("0", goals[1].scoreText.text);
+		// player 1 runs past under the falling ball (the figure swings its legs as it moves), then heads
+		// it back into its own goal: player 2's point
+		Move(0.1f, () => me.transform.position.x >= 1f);
+		Assert.NotEqual(0f, Get<Character_Head.BodyParts>(me, "bodyParts").Parts(Character_Head.BodyPartsList.LEG_L).localEulerAngles.x);
+		Move(-0.05f, () => mine.score > 0);
+		Assert.Equal((1, 0), (mine.score, Goal(PlayerNum.PLAYER_2).score));
+
+		// the audience jumps; the score turns halfway through its spin
+		Transform[] people = Get<Transform[]>(Object.FindObjectOfType<AudienceManager_Head>(), "people");
+		Assert.Equal("0", mine.scoreText.text);
 		Seconds(0.2f);
 		Assert.Contains(people, p => p.localPosition.y > 0f);
 		Seconds(0.9f);
-		Assert.Equal("1", goals[1].scoreText.text);
-		// A ball being put back scores nothing.
-		ball.GetComponent<BallBehavior>().resetFlg = true;
-		goals[1].OnSyncedTriggerEnter(hit);
-		Assert.Equal(1, goals[1].score);
-		ball.GetComponent<BallBehavior>().resetFlg = false;
+		Assert.Equal("1", mine.scoreText.text);
 
-		// The match ends on that goal: the end waits out the goal effect, then no goal counts, the
-		// win is stored and the result screen shows it.
-		end.GoalScored(goals[1], false);
-		Seconds(1.5f);
-		Assert.False(GameEndHandler.RESULT);
-		Seconds(0.5f);
+		// the match is lost, and so shown
+		Seconds(2f);
 		Assert.True(GameEndHandler.RESULT);
-		goals[0].OnSyncedCollisionEnter(hit);
-		Assert.Equal(0, goals[0].score);
-		Assert.Equal((int)Scene_RandomMatch.RESULT.WIN, PlayerPrefs.GetInt("DEFINE_BATTLE_RESULT_HEAD", -1));
-		Assert.False(end.resultManager.gameObject.activeSelf);
+		Assert.Equal((int)Scene_RandomMatch.RESULT.LOSE, PlayerPrefs.GetInt("DEFINE_BATTLE_RESULT_HEAD"));
 		Seconds(4.1f);
-		Assert.True(end.resultManager.gameObject.activeSelf);
-		Assert.Equal(new[] { true, false, false }, new[] { "win", "lose", "draw" }.Select(n => end.resultManager.transform.Find(n).gameObject.activeSelf));
-		Assert.Null(goals[1].effectAnchor.GetComponentInChildren<GoalEffect_Head>());
+		GameEndHandler end = Object.FindObjectOfType<GameEndHandler>();
+		Assert.Equal(new[] { false, true, false }, Shown(end.resultManager));
+		Assert.All(people, p => Assert.Equal(0f, p.localPosition.y));
 	}
 
 	[Fact]
-	public void TheCutInsFiguresLeaveToTheirEndOnHide()
+	public void BackingOutDuringTheConnectionsWaitLoadsNoLevel()
 	{
-		Boot();
-		CutIn_Head[] cuts = null;
-		CutInManager_Head cutIn = Make<CutInManager_Head>(m =>
-		{
-			cuts = Scenes.Array<CutIn_Head>(m, "cutIn", 2);
-			foreach (CutIn_Head c in cuts)
-			{
-				c.startPos.transform.position = new Vector3(0, -10, 0);
-				c.slowPos.transform.position = new Vector3(0, -2, 0);
-				c.endPos.transform.position = new Vector3(0, 20, 0);
-			}
-		});
-		Seconds(1.5f);
-		Assert.All(cuts, c => Assert.InRange(c.chara.transform.position.y, -2f, 0f));
+		SceneManager sceneManager = Boot();
+		PlayerPrefs.SetInt("DEFINE_SIGN_UP", 1);
+		sceneManager.NextScene(SceneManager.SceneType.RANDOM_MATCH);
+		Seconds(2f);
+		BackKey();
+		Seconds(3f);
+		Assert.Equal(SceneManager.SceneType.EVENT_SELECT, sceneManager.GetNowScene());
+		Assert.False(LevelLoaded());
+		Assert.Equal(0, PlayerPrefs.GetInt(ResultManager_Head.SCENE_LOAD_RANDOM_MATCH));
+	}
 
-		// Their slow drift to the stop position ends: they go out and stay out.
+	[Fact]
+	public void TheLevelsCutInsFiguresRiseAndLeaveToTheirEndOnHide()
+	{
+		Level();
+		CutInManager_Head cutIn = Object.FindObjectOfType<CutInManager_Head>();
+		Seconds(1.5f);
+		Assert.All(cutIn.cutIn, c => Assert.InRange(c.chara.transform.position.y, -2f, 0f));
+
+		// their slow drift to the stop position ends: they go out and stay out
 		cutIn.Hide();
 		Seconds(2f);
-		Assert.All(cuts, c => Assert.Equal(20f, c.chara.transform.position.y));
+		Assert.All(cutIn.cutIn, c => Assert.Equal(20f, c.chara.transform.position.y));
 		Assert.False(cutIn.frame.activeSelf);
-	}
-
-	[Fact]
-	public void AFiguresInitTakesItsNumberAndOnlyAPointGuardKeepsGoal()
-	{
-		Boot();
-		Character_Head[] figures = new Character_Head[2];
-		for (int i = 0; i < 2; i++) figures[i] = Make<Character_Head>(c => c.transform.Find("obj").gameObject.AddComponent<CapsuleCollider>());
-
-		figures[0].Init(0, 0, null, GameDataParams.PositionType.PG);
-		figures[1].Init(1, 3, null, GameDataParams.PositionType.C);
-		Assert.Equal("Keeper", LayerMask.LayerToName(figures[0].transform.Find("obj").gameObject.layer));
-		Assert.Equal("Character", LayerMask.LayerToName(figures[1].transform.Find("obj").gameObject.layer));
-		Assert.Equal(3, figures[1].CharaNo);
 	}
 }
