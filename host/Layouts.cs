@@ -23,6 +23,7 @@ public static partial class Scenes
 		PrepareGacha();
 		PrepareMiniGame();
 		PrepareOnline();
+		PrepareTournament();
 	}
 
 	static T Prefab<T>() where T : Component => Resources.Load<GameObject>(typeof(T).Name).GetComponent<T>();
@@ -367,6 +368,73 @@ public static partial class Scenes
 		Link(root);
 		// the profile's year box takes whole numbers
 		root.GetComponentInChildren<UnityEngine.UI.InputField>(true).characterValidation = UnityEngine.UI.InputField.CharacterValidation.Integer;
+	}
+
+	//--------------------------------------------------------------
+	// the tournament screen: the eight schools down the bracket and a line per match (each side's
+	// branch to the match, the branch on to the next round, the lines that grow over the winner's,
+	// the scores); the reward dialog's panels, pages and unlocked uniforms; the failure dialog's pages
+	//--------------------------------------------------------------
+
+	static void PrepareTournament()
+	{
+		GameObject root = Resources.Load<GameObject>("Scene_Tournament");
+		Scene_Tournament scene = root.GetComponent<Scene_Tournament>();
+		const float ROUND_W = 60f, SCHOOL_H = 40f, LINE_H = 4f;
+		TextMeshPro[] names = Array<TextMeshPro>(scene, "schoolNameText", 8);
+		for (int i = 0; i < names.Length; i++) names[i].transform.localPosition = new Vector3(-ROUND_W, -i * SCHOOL_H, 0f);
+		// match k of round r is between the blocks of 2^r schools from school 2^(r+1)·k; its lines join
+		// in the middle of the two
+		TournamentLine[] lines = Enumerable.Range(0, 7).Select(m => Child<TournamentLine>(root.transform, "tournamentLine" + m)).ToArray();
+		SetField(scene, "tournamentLine", lines);
+		for (int m = 0; m < lines.Length; m++)
+		{
+			int r = m < 4 ? 0 : m < 6 ? 1 : 2, size = 1 << r, first = (m - (8 - (8 >> r))) * size * 2;
+			float x = r * ROUND_W, middle = -(first + size - 0.5f) * SCHOOL_H;
+			tk2dSlicedController[] side = Array<tk2dSlicedController>(lines[m], "firstLine", 2), toMiddle = Array<tk2dSlicedController>(lines[m], "secondLine", 2);
+			TextMeshPro[] points = Array<TextMeshPro>(lines[m], "pointText", 2);
+			for (int j = 0; j < 2; j++)
+			{
+				float y = -(first + j * size + (size - 1) / 2f) * SCHOOL_H;
+				(side[j].transform.localPosition, side[j].Dimensions) = (new Vector3(x, y, 0f), new Vector2(ROUND_W / 2, LINE_H));
+				(toMiddle[j].transform.localPosition, toMiddle[j].Dimensions) = (new Vector3(x + ROUND_W / 2, y, 0f), new Vector2(Mathf.Abs(middle - y), LINE_H));
+				toMiddle[j].transform.localEulerAngles = new Vector3(0f, 0f, j == 0 ? -90f : 90f);
+				points[j].transform.localPosition = new Vector3(x + ROUND_W / 4, y + 3 * LINE_H, 0f);
+			}
+			tk2dSlicedController on = Child<tk2dSlicedController>(lines[m].transform, "thirdLine");
+			SetField(lines[m], "thirdLine", on);
+			(on.transform.localPosition, on.Dimensions) = (new Vector3(x + ROUND_W / 2, middle, 0f), new Vector2(ROUND_W / 2, LINE_H));
+			foreach (tk2dSlicedController grow in Array<tk2dSlicedController>(lines[m], "animationLine", 3)) grow.transform.localPosition = new Vector3(0f, 0f, -1f);
+		}
+
+		// the reward dialog: closed panels and pages, the light and the page switch off; the two
+		// unlocked uniforms, each shown twice, on a body of nine parts (the head with its face and hair)
+		TournamentRewardDialog reward = root.GetComponentInChildren<TournamentRewardDialog>();
+		SetField(scene, "rewardDialog", reward);
+		foreach (GameObject panel in Array<GameObject>(reward, "dialogList", 4)) panel.SetActive(false);
+		Array<TextMeshPro>(reward, "pointText", 2);
+		Array<TextMeshPro>(reward, "tournamentVictoryNumText", 1);
+		SetField(reward, "pageObjList", Enumerable.Range(0, 2).Select(p => new TournamentRewardDialog.PageObj { page = Enumerable.Range(0, 2).Select(i =>
+		{
+			GameObject page = StandInPlayer.CreateChild(reward.transform, "page" + p + i);
+			page.SetActive(false);
+			return page;
+		}).ToArray() }).ToArray());
+		Get<GameObject>(reward, "pageChange").SetActive(false);
+		Get<Light>(reward, "light").gameObject.SetActive(false);
+		foreach (string set in new[] { "", "2" })
+			SetField(reward, "bodyParts" + set, Array<CharaUniform>(reward, "charaUniforms" + set, 2).Select(uniform =>
+			{
+				SetField(uniform, "rootBone", uniform.transform);
+				MeshRenderer[] parts = Enumerable.Range(0, 9).Select(i => Child<MeshRenderer>(uniform.transform, "part" + i)).ToArray();
+				parts[0].materials = new[] { Resources.Load<Material>("face"), Resources.Load<Material>("hair") };
+				return new CharacterScript.BodyParts { rendererList = parts };
+			}).ToArray());
+
+		// the failure dialog (closing it leaves the screen as it is: no online screen to send to the title)
+		OnlineAccessFailedDialog failed = root.GetComponentInChildren<OnlineAccessFailedDialog>();
+		SetField(scene, "accessFailedDialog", failed);
+		Array<GameObject>(failed, "dialog", 3);
 	}
 
 	//--------------------------------------------------------------

@@ -67,6 +67,7 @@ public static class GameSaveData
 	private const string PREF_TOURNAMENT_VICTORY_NUM = "GSD_TOURNAMENT_VICTORY_NUM";
 	private const string PREF_TOURNAMENT_CONTINUITY_VICTORY_NUM = "GSD_TOURNAMENT_CONTINUITY_VICTORY_NUM";
 	private const string PREF_TOURNAMENT_CONTINUITY_VICTORY_BEST_NUM = "GSD_TOURNAMENT_CONTINUITY_VICTORY_BEST_NUM";
+	private const string PREF_TOURNAMENT_SCORE = "GSD_TOURNAMENT_SCORE";
 	/// <summary>
 	/// The result of the last network match as ResultManager stores it (0 win, 1 lose, 2 draw).
 	/// </summary>
@@ -88,7 +89,7 @@ public static class GameSaveData
 	/// <summary>
 	/// 大会の回戦数 (8 schools: the player and 7 opponents)
 	/// </summary>
-	private const int TOURNAMENT_ROUND_NUM = 3;
+	public const int TOURNAMENT_ROUND_NUM = 3;
 	/// <summary>
 	/// 大会の開催日 (土日)
 	/// </summary>
@@ -403,12 +404,12 @@ public static class GameSaveData
 		return SchoolData.IsSchoolData(0, SchoolData.DataType.TOURNAMENT_OWN);
 	}
 
-	private static TournamentType GetTournamentType()
+	public static TournamentType GetTournamentType()
 	{
 		return (TournamentType)PlayerPrefs.GetInt(PREF_TOURNAMENT_TYPE, (int)TournamentType.PREFECTURAL_COMPE);
 	}
 
-	private static int GetTournamentRound()
+	public static int GetTournamentRound()
 	{
 		return PlayerPrefs.GetInt(PREF_TOURNAMENT_ROUND, 0);
 	}
@@ -473,6 +474,7 @@ public static class GameSaveData
 
 		if (_round < 0) _round = GetTournamentRound();
 		if (_type == TournamentType.MAX) _type = GetTournamentType();
+		PlayerPrefs.SetString(PREF_TOURNAMENT_SCORE + _round, _point + "," + _enemyPoint);
 		string continuityKey = PREF_TOURNAMENT_CONTINUITY_VICTORY_NUM + (int)_type;
 
 		if (_point < _enemyPoint)
@@ -517,6 +519,23 @@ public static class GameSaveData
 		}
 
 		Save(_isSave);
+	}
+
+	/// <summary>
+	/// 回戦の得点 {自校, 相手} (null: not played). Kept beside the round until ResetTournamentScore.
+	/// </summary>
+	public static int[] GetTournamentScore(int _round)
+	{
+		string score = PlayerPrefs.GetString(PREF_TOURNAMENT_SCORE + _round, "");
+		return score.Length > 0 ? System.Array.ConvertAll(score.Split(','), int.Parse) : null;
+	}
+
+	/// <summary>
+	/// 組み合わせが決まった: the last tournament's scores are dropped
+	/// </summary>
+	public static void ResetTournamentScore()
+	{
+		for (int i = 0; i < TOURNAMENT_ROUND_NUM; i++) PlayerPrefs.DeleteKey(PREF_TOURNAMENT_SCORE + i);
 	}
 
 	/// <summary>

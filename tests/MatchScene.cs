@@ -84,17 +84,17 @@ public static class MatchScene
 		Until(() => MGM.CheckGameState(MainGameManager.GameState.GOAL), 1);
 	}
 
-	/// Runs until the result screen opens, team 0 taking each loose ball in play and scoring with it
-	/// while it does not lead by three baskets.
-	public static ResultManager WinToResult()
+	/// Runs until the result screen opens, the team given (team 0 unless said) taking each loose ball
+	/// in play and scoring with it while it does not lead by three baskets.
+	public static ResultManager WinToResult(int team = 0)
 	{
 		BallManager bm = SingletonCustom<BallManager>.Instance;
 		Until(() =>
 		{
-			if (MGM.CheckInPlay() && bm.CheckBallState(BallManager.BallState.FREE) && bm.GetStateTime() > 0.25f && UI.GetTotalScore(0) < UI.GetTotalScore(1) + 6)
+			if (MGM.CheckInPlay() && bm.CheckBallState(BallManager.BallState.FREE) && bm.GetStateTime() > 0.25f && UI.GetTotalScore(team) < UI.GetTotalScore(1 - team) + 6)
 			{
-				CharacterScript holder = Catch(MCM.CharaList[0].charas.OrderBy(c => (c.GetPos() - Ball.transform.position).magnitude).First());
-				if (holder != null && holder.TeamNo == 0) ShootAndScore(holder, 0, 9);
+				CharacterScript holder = Catch(MCM.CharaList[team].charas.OrderBy(c => (c.GetPos() - Ball.transform.position).magnitude).First());
+				if (holder != null && holder.TeamNo == team) ShootAndScore(holder, 0, team == 0 ? 9 : -9);
 			}
 			return UnityEngine.Object.FindObjectOfType<ResultManager>() != null;
 		}, 900);

@@ -1,5 +1,6 @@
 // Stand-in for NCMB.NCMBObject: one row of a class of the backend, its fields, Increment and SaveAsync
-// (a new object is inserted with objectId/createDate/updateDate, a found one updates its stored row).
+// (a new object is inserted with objectId/createDate/updateDate, a found one updates its stored row;
+// the dates are the server clock's, StandInPlayer.ServerTime when a test sets it).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -77,7 +78,7 @@ namespace NCMB
 			NCMBStore.Request(() =>
 			{
 				List<Dictionary<string, object>> rows = NCMBStore.Rows(className);
-				DateTime now = DateTime.UtcNow;
+				DateTime now = UnityEngine.StandInPlayer.ServerTime ?? DateTime.UtcNow;
 				Dictionary<string, object> row;
 				if (objectId == null)
 				{

@@ -18,6 +18,8 @@ namespace UnityEngine
 		public static RuntimePlatform Platform = RuntimePlatform.LinuxPlayer;
 		public static SystemLanguage Language = SystemLanguage.Japanese;
 		public static NetworkReachability Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		/// The in-process NCMB server's clock (UTC) as a test sets it; null: the machine's.
+		public static DateTime? ServerTime;
 		public static string DataPath { get; private set; } = Path.Combine(Path.GetTempPath(), "stand-in-player");
 		public static string LastOpenedUrl;
 		public static bool QuitRequested;
@@ -55,6 +57,7 @@ namespace UnityEngine
 			Input.Clear();
 			LastOpenedUrl = null;
 			QuitRequested = false;
+			ServerTime = null;
 			DataPath = dataPath;
 			Directory.CreateDirectory(dataPath);
 			PlayerPrefs.Unload();
