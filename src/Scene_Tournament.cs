@@ -236,32 +236,6 @@ public class Scene_Tournament : MonoBehaviour
 	// ボタン
 	//----------------------------------
 	/// <summary>
-	/// ユニフォーム選択へ
-	/// </summary>
-	public void ClickUniformBtn()
-	{
-		if (!IsActive())
-		{
-			return;
-		}
-		SingletonCustom<SceneManager>.Instance.NextScene(SceneManager.SceneType.UNIFORM_SELECT, LoadingManager.FADE_TYPE.OUT);
-		SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.BUTTON_COMMON);
-	}
-
-	/// <summary>
-	/// フォーメーション選択へ
-	/// </summary>
-	public void ClickFormationBtn()
-	{
-		if (!IsActive())
-		{
-			return;
-		}
-		SingletonCustom<SceneManager>.Instance.NextScene(SceneManager.SceneType.FORMATION_SELECT, LoadingManager.FADE_TYPE.OUT);
-		SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.BUTTON_COMMON);
-	}
-
-	/// <summary>
 	/// 試合へ: the round's opponent into BATTLE_OPPONENT 0 (its tactics for the CPU), then the match
 	/// </summary>
 	public void ClickMatchBtn()
