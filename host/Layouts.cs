@@ -71,6 +71,7 @@ public static partial class Scenes
 		var formation = Prefab<Scene_FormationSelect>();
 		Link(formation.gameObject);
 		Array<tk2dSprite>(formation.GetComponentInChildren<FormationSelectManager>(), "playerObj", 5);
+		FieldAnchors(formation.GetComponentInChildren<FormationSelectManager>());
 
 		Array<TeamStatusParamGauge>(Prefab<Scene_TeamStatus>(), "teamStatusParamGauge", 4);
 		var events = Prefab<Scene_EventSelect>();
@@ -90,6 +91,7 @@ public static partial class Scenes
 		Child<TextMeshPro>(Part<tk2dButtonController>(item, "selectItemBtnPref").transform, "text");
 		Part<tk2dButtonController>(item, "noneBtn");
 		Array<PositionCheckPlayerData>(Prefab<Scene_PositionTypeCheck>(), "playerObj", 5);
+		FieldAnchors(Prefab<Scene_PositionTypeCheck>());
 	}
 
 	//--------------------------------------------------------------
@@ -266,6 +268,7 @@ public static partial class Scenes
 		Array<GameObject>(result, "formationPanels", Scene_Gacha.FIVE);
 		foreach (PositionCheckPlayerData player in Array<PositionCheckPlayerData>(result, "playerObj", 5))
 			player.transform.SetParent(formation.transform, false);
+		FieldAnchors(result, formation.transform);
 		Get<GameObject>(result, "active").SetActive(false);
 		Get<Transform>(result, "fiveAnchor").gameObject.SetActive(false);
 		Link(prefab);
@@ -553,6 +556,18 @@ public static partial class Scenes
 			return new ControllerManager.StickObj { back = back, stick = StandInPlayer.CreateChild(back, "stick").transform,
 				button = StandInPlayer.CreateChild(back, "button").transform, btnText = Child<TextMeshPro>(back, "text") };
 		}).ToArray());
+	}
+
+	/// A formation display's field: its lower-left and upper-right corner anchors (under the players'
+	/// parent), between which the players stand.
+	static void FieldAnchors(Component display, Transform field = null)
+	{
+		foreach ((string anchor, float corner) in new[] { ("fieldLowerLeftAnchor", -2f), ("fieldUpperRightAnchor", 2f) })
+		{
+			Transform t = Get<Transform>(display, anchor);
+			t.SetParent(field ?? display.transform, false);
+			t.localPosition = new Vector3(corner, corner, 0f);
+		}
 	}
 
 	static void Layer(Component c, string layer, string tag)

@@ -360,6 +360,11 @@ public class MenuTests : GameTest
 		var players = Get<PositionCheckPlayerData[]>(Screen<Scene_PositionTypeCheck>(), "playerObj");
 		Assert.Equal(names, players.Select(p => p.nameText.text));
 		Assert.Equal(new[] { "pg", "sg", "sf", "pf", "c" }.Select(t => "formation_player_" + t), players.Select(p => p.playerTex.CurrentSpriteName));
+		// spread on the field as the formation places them: five points, in the order of its pos on each axis
+		PlayerData[] formation = SingletonCustom<FormationListManager>.Instance.GetPlayerData(GameSaveData.GetSchoolEditSelectFormationNo());
+		Assert.Equal(5, players.Select(p => p.transform.localPosition).Distinct().Count());
+		foreach (System.Func<Vector3, float> axis in new System.Func<Vector3, float>[] { v => v.x, v => v.y })
+			Assert.Equal(Enumerable.Range(0, 5).OrderBy(i => axis(formation[i].pos)), Enumerable.Range(0, 5).OrderBy(i => axis(players[i].transform.localPosition)));
 
 		BackKey();
 		Fade();
