@@ -109,6 +109,7 @@ public class AudioManager : SingletonCustom<AudioManager> {
         {
             mType = AUDIO_TYPE.SE;
             mSeIndex = _index;
+            mLoopFlg = _loop;
             mActive = _active;
             mWaitTime = _waitTime;
             mSetTime = _setTime;
@@ -118,6 +119,7 @@ public class AudioManager : SingletonCustom<AudioManager> {
         {
             mType = AUDIO_TYPE.BGM;
             mBgmIndex = _index;
+            mLoopFlg = _loop;
             mActive = _active;
             mWaitTime = _waitTime;
             mSetTime = _setTime;
@@ -125,8 +127,9 @@ public class AudioManager : SingletonCustom<AudioManager> {
         }
         public void tagVoicePlayList(VOICE_GIRL_INDEX _index, bool _active = true, float _waitTime = 0f, bool _loop = false, float _setTime = 0f, float _volume = 1f)
         {
-            mType = AUDIO_TYPE.BGM;
+            mType = AUDIO_TYPE.VOICE_GIRL;
             mVoiceGirlIndex = _index;
+            mLoopFlg = _loop;
             mActive = _active;
             mWaitTime = _waitTime;
             mSetTime = _setTime;
@@ -134,8 +137,9 @@ public class AudioManager : SingletonCustom<AudioManager> {
         }
         public void tagVoicePlayList(VOICE_BOY_INDEX _index, bool _active = true, float _waitTime = 0f, bool _loop = false, float _setTime = 0f, float _volume = 1f)
         {
-            mType = AUDIO_TYPE.BGM;
+            mType = AUDIO_TYPE.VOICE_BOY;
             mVoiceBoyIndex = _index;
+            mLoopFlg = _loop;
             mActive = _active;
             mWaitTime = _waitTime;
             mSetTime = _setTime;
