@@ -436,7 +436,7 @@ public class CharacterScript : MonoBehaviour
 		// 75% of the drain rate.
 		if (staminaRecoveryTime <= 0f)
 		{
-			staminaValue += staminaDecreaseSpeed * STAMINA_RECOVRY_MAG[2] * Time.deltaTime;
+			staminaValue = Mathf.Min(staminaValue + staminaDecreaseSpeed * STAMINA_RECOVRY_MAG[2] * Time.deltaTime, staminaValueMax);
 		}
 		else
 		{

@@ -153,6 +153,22 @@ public class MatchTests : GameTest
 	}
 
 	[Fact]
+	public void AStandingPlayerRecoversStaminaOnlyUpToTheFullSoRunningTiresItAtOnce()
+	{
+		Open(Boot(), GameSaveData.MainGameMode.SINGLE);
+		TipOff();
+		// the human's holder stands for a second, then runs on the stick for half a second
+		CharacterScript holder = Catch(Chara(0, 2));
+		Run(1);
+		Finger(0, 150, 300);
+		Step(2);
+		Finger(0, 150, 400);
+		Run(0.5f);
+		Assert.Equal(holder, MCM.GetControlChara(0));
+		Assert.True(holder.GetStaminaPer() < 1);
+	}
+
+	[Fact]
 	public void AMultiMatchReadsTheSecondPlayerFromTheUpperHalfOfTheScreen()
 	{
 		Open(Boot(), GameSaveData.MainGameMode.MULTI);
