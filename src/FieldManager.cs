@@ -738,9 +738,8 @@ public class FieldManager : SingletonCustom<FieldManager> {
     /// <param name="_teamNo"></param>
     /// <returns></returns>
     public Transform GetMyBackboard(int _teamNo) {
-        // This returns the same TargetAnchor as GetMyGoal, not the backboard collider that the
-        // opponent version uses.
-        return goalList[_teamNo].TargetAnchor;
+        // This returns the backboard collider, as the opponent version does.
+        return goalList[_teamNo].GetBackboardCollider().transform;
     }
     /// <summary>
     /// 自チームのゴールのアンカーを返す
