@@ -141,6 +141,7 @@ public class InfiniteScrollManager : MonoBehaviour
                 calcVec3.z = 0f;
                 scrollObjList[i] = Instantiate(scrollObjList[0], scrollObjList[0].transform.position + calcVec3, Quaternion.identity, scrollManager.GetScrollObj());
             }
+            scrollObjList[i].gameObject.SetActive(scrollObjNoList[i] < scrollItemNum);
             UpdateItemData(i, scrollObjList[i], scrollObjNoList[i] < scrollItemNum);
         }
 
