@@ -40,10 +40,10 @@ public class GoalEffect : MonoBehaviour
 
     public void Play(CharacterScript _shootChara, bool _own = false, bool _threePoint = false)
     {
-        // For an own goal _shootChara is never read, so null is accepted only in that case.
-        if (_own)
+        // With an own goal or no recorded shooter (null), no shooter's details are shown.
+        if (_own || _shootChara == null)
         {
-            ownGoal.gameObject.SetActive(true);
+            ownGoal.gameObject.SetActive(_own);
             shootCharaAnchor.SetActive(false);
         }
         else

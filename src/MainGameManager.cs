@@ -664,14 +664,14 @@ public class MainGameManager : SingletonCustom<MainGameManager>
         // flag is true when the ball went into the scoring team's basket from the other team's
         // throw (an own goal). It is then scored as 2 points with no three-pointer, credited to
         // CharaNo 0, and given the opponent-style effect and voices.
-        bool flag = this.goalTeam != lastThrowChara.TeamNo;
+        bool flag = lastThrowChara != (UnityEngine.Object)null && this.goalTeam != lastThrowChara.TeamNo;
         if (flag)
         {
             this.AddGoalDataListTeam(this.goalTeam, 0, true);
         }
         else
         {
-            this.AddGoalDataListTeam(this.goalTeam, lastThrowChara.CharaNo, false);
+            this.AddGoalDataListTeam(this.goalTeam, lastThrowChara != (UnityEngine.Object)null ? lastThrowChara.CharaNo : 0, false);
         }
         GARLARIA.BM.SetBallState(BallManager.BallState.GOAL);
         SingletonCustom<AudienceManager>.Instance.ChangePeopleAnim(AudienceManager.AnimType.VERY_EXCITE);
