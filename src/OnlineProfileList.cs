@@ -102,7 +102,7 @@ public class OnlineProfileList : MonoBehaviour
 		dialog.transform.localScale
 			= new Vector3(0, dialog.transform.localScale.y, dialog.transform.localScale.z);
 		iTween.ScaleTo(dialog,
-					   iTween.Hash("x", 0.5f,
+					   iTween.Hash("x", 1,
 								   "time", 0.2f, "islocal", true,
 								   "easetype", iTween.EaseType.easeOutQuad));
 
