@@ -125,9 +125,12 @@ public class OnlineProfileUser : MonoBehaviour
 	/// </summary>
 	void Update()
 	{
-		// int.Parse throws on empty or non-numeric text, including a value with the "年" suffix
-		// written by CommitInvoke and SetFoundationDay.
-		workFoundationDay = int.Parse(textfoundationDay.text);
+		// Empty text, as when the box is cleared, keeps the last value read.
+		int parsedFoundationDay;
+		if (int.TryParse(textfoundationDay.text, out parsedFoundationDay))
+		{
+			workFoundationDay = parsedFoundationDay;
+		}
 
 		// A minus sign typed into the box is dropped by writing back the absolute value.
 		if (workFoundationDay < 0)

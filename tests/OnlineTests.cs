@@ -55,6 +55,8 @@ public class OnlineTests : GameTest
 		Scene_Online scene = Open();
 		Assert.Equal(Scene_Online.STATE_TYPE.PROFILE, scene.StateType);
 		Assert.Equal(SchoolData.GetSchoolName(0), scene.myData.name);	// the school sent on the expedition
+		Get<UnityEngine.UI.InputField>(scene.GetComponentInChildren<OnlineProfileUser>(), "textfoundationDay").text = "";	// the year box emptied keeps the year
+		Frames(1);
 
 		scene.GetComponentInChildren<OnlineProfile>().ClickDecide();
 		Settle();
