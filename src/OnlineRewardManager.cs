@@ -97,13 +97,14 @@ public class OnlineRewardManager : MonoBehaviour
 			charaObj.SetUniform(mGetRewardEraserNo);
 			//備稀のマテリアルを変更する.
 			int roopMax = 0;
-			// If no slot is used for national expedition, roopMax ends at 4 and that slot's gender
-			// is read.
+			// If no slot is used for national expedition, the first slot's gender is read.
 			for(roopMax = 0; roopMax < 4; roopMax++)
 			{
 				if(SchoolData.IsUseNationalExpedition(roopMax, SchoolData.DataType.OWN))
 					break;
 			}
+			if(roopMax >= 4)
+				roopMax = 0;
 			bool isFemale = SchoolData.GetGenderType(roopMax, SchoolData.DataType.OWN) == SchoolData.GenderType.FEMALE;
 
 			for(int i = 0; i<bodyParts.rendererList.Length; i++)
