@@ -442,6 +442,9 @@ public class Scene_FormationSelect : MonoBehaviour {
 			AdManager.Instance.ShowNativeAd( 0, true );
 			// The match starts from StartCallBack once the native ad load reports back.
 			AdManager.Instance.NativeLoadStart( StartCallBack );
+		}else{
+			// Per-player mode keeps the selection and goes back the same way as return.
+			SingletonCustom<SceneManager>.Instance.NextScene( SceneManager.SceneType.ITEM_SELECT, LoadingManager.FADE_TYPE.OUT );
 		}
 		
 		SingletonCustom<AudioManager>.Instance.SePlay( AudioManager.SE_INDEX.BUTTON_COMMON );
