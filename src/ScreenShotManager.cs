@@ -68,8 +68,8 @@ public class ScreenShotManager : SingletonCustom<ScreenShotManager>
     {
         textureRect.width = Screen.width;
         textureRect.height = Screen.height;
-        // Full-screen placeholder texture. Every capture replaces it with a new texture of the
-        // current rect size.
+        // Full-screen placeholder texture. A capture reuses it when the rect size matches, and
+        // otherwise replaces it with a new texture of the current rect size.
         screenShotTex = new Texture2D((int)(textureRect.width), (int)(textureRect.height), TextureFormat.RGB24, false);
         Initialize();
     }
@@ -138,6 +138,10 @@ public class ScreenShotManager : SingletonCustom<ScreenShotManager>
     {
         imageFormat = IMAGE_FORMAT_LIST[(int)_imageFormatType];
         texturePath = Path.Combine(saveDir, GetTextureName());
+        if (tex == null || tex.width != (int)(textureRect.width) || tex.height != (int)(textureRect.height))
+        {
+            tex = new Texture2D((int)(textureRect.width), (int)(textureRect.height), TextureFormat.RGB24, false);
+        }
         screenShotTex = tex;
         StartCoroutine(CaptureScreen_GetTexture(texturePath, Directory.Exists(saveDir), imageFormat));
         return texturePath;
@@ -214,7 +218,14 @@ public class ScreenShotManager : SingletonCustom<ScreenShotManager>
         yield return new WaitForEndOfFrame();
 
         // 画面のキャプチャを取る。
-        screenShotTex = new Texture2D((int)(textureRect.width), (int)(textureRect.height), TextureFormat.RGB24, false);
+        if (screenShotTex == null || screenShotTex.width != (int)(textureRect.width) || screenShotTex.height != (int)(textureRect.height))
+        {
+            if (screenShotTex != null)
+            {
+                Destroy(screenShotTex);
+            }
+            screenShotTex = new Texture2D((int)(textureRect.width), (int)(textureRect.height), TextureFormat.RGB24, false);
+        }
         screenShotTex.ReadPixels(textureRect, 0, 0);
         screenShotTex.Apply();
 
