@@ -123,7 +123,7 @@ public class MainGameManager : SingletonCustom<MainGameManager>
         this.gameTimeText.text = "10:00";
         this.gameTimeCorr = this.GAME_TIME_TOTAL / this.settingGameTime;
         this.SettingGameTime();
-        Debug.Log((object)(GameSaveData.GetSelectMatchTimeNum(false).ToString() + "分設定 : gameTimeCorr = " + this.gameTimeCorr));
+        Debug.Log(GameSaveData.GetSelectMatchTimeNum(false).ToString() + "分設定 : gameTimeCorr = " + this.gameTimeCorr);
         // -1 means no period restart yet. The first alternation in StateIntervalWait turns it into
         // 0.
         this.gameStartTeamNo = -1;
@@ -202,8 +202,8 @@ public class MainGameManager : SingletonCustom<MainGameManager>
             this.gameStateMethodDebug = "Null";
         if (!Input.GetKeyDown(KeyCode.D))
             return;
-        if (this.thrower != (UnityEngine.Object)null)
-            this.throwerCharaNameDebug = "Team = " + (object)this.thrower.TeamNo + " : chara = " + (object)this.thrower.CharaNo;
+        if (this.thrower != null)
+            this.throwerCharaNameDebug = "Team = " + this.thrower.TeamNo + " : chara = " + this.thrower.CharaNo;
         else
             this.throwerCharaNameDebug = "なし";
     }
@@ -218,7 +218,7 @@ public class MainGameManager : SingletonCustom<MainGameManager>
         this.restartTime = 0.0f;
         // With no recorded last touch, possession simply flips from the previous set-play team.
         // Otherwise it goes to the team that did not touch the ball last.
-        if (GARLARIA.BM.GetBall().GetLastHitChara() == (UnityEngine.Object)null)
+        if (GARLARIA.BM.GetBall().GetLastHitChara() == null)
         {
             this.setPlayTeamNo = this.setPlayTeamNo != 0 ? 0 : 1;
         }
@@ -252,7 +252,7 @@ public class MainGameManager : SingletonCustom<MainGameManager>
         this.restartTime = 0.0f;
         // Same possession rule as OutGoalLine. Only IsGoalLineThrowIn and how the spot is chosen
         // differ.
-        if (GARLARIA.BM.GetBall().GetLastHitChara() == (UnityEngine.Object)null)
+        if (GARLARIA.BM.GetBall().GetLastHitChara() == null)
         {
             this.setPlayTeamNo = this.setPlayTeamNo != 0 ? 0 : 1;
         }
@@ -278,7 +278,7 @@ public class MainGameManager : SingletonCustom<MainGameManager>
 
     private void StartGameStart()
     {
-        Debug.Log((object)("ゲーム開始"));
+        Debug.Log("ゲーム開始");
         GARLARIA.MCM.SettingGameStart();
         this.SettingGameTime();
         this.isStopChara = true;
@@ -298,7 +298,7 @@ public class MainGameManager : SingletonCustom<MainGameManager>
             return;
         this.restartTime = 0.0f;
         this.gameState = MainGameManager.GameState.GAME_START;
-        Debug.Log((object)"ゲームスタート準備完了");
+        Debug.Log("ゲームスタート準備完了");
         GARLARIA.MCM.ShowCursor(true);
         GameObject gameObject = Object.Instantiate(Resources.Load("KickOffEffect"), this.effectAnchor.position, Quaternion.identity, this.effectAnchor) as GameObject;
         this.gameStartEffect = gameObject.GetComponent<KickOffEffect>();
@@ -320,7 +320,7 @@ public class MainGameManager : SingletonCustom<MainGameManager>
 
     private System.Collections.IEnumerator _BallToss(float _delay)
     {
-        yield return (object)new WaitForSeconds(_delay);
+        yield return new WaitForSeconds(_delay);
         GARLARIA.Ball.JumpBallToss();
         this.isStopChara = false;
         yield break;
@@ -332,7 +332,7 @@ public class MainGameManager : SingletonCustom<MainGameManager>
     /// </summary>
     private void StateGameStartWait()
     {
-        if (!((UnityEngine.Object)this.gameStartEffect == (UnityEngine.Object)null))
+        if (!(this.gameStartEffect == null))
             return;
         this.isShowSetPlayEffect = false;
     }
@@ -343,7 +343,7 @@ public class MainGameManager : SingletonCustom<MainGameManager>
     /// </summary>
     private void EndQuarter()
     {
-        Debug.Log((object)("第" + (object)this.quarterNo + "クォーター終了"));
+        Debug.Log("第" + this.quarterNo + "クォーター終了");
         this.restartTime = 0.0f;
         this.isStopChara = true;
         this.isStopTime = true;
@@ -356,7 +356,7 @@ public class MainGameManager : SingletonCustom<MainGameManager>
     {
         // Waits until the goal effect and throw-in effect are destroyed and the ball has landed,
         // so a last-second shot can finish and be scored before the interval starts.
-        if ((UnityEngine.Object)this.goalEffect != (UnityEngine.Object)null || (UnityEngine.Object)this.throwInEffect != (UnityEngine.Object)null || GARLARIA.BM.GetBall().IsAir)
+        if (this.goalEffect != null || this.throwInEffect != null || GARLARIA.BM.GetBall().IsAir)
             return;
         SingletonCustom<AudienceManager>.Instance.ChangePeopleAnim(AudienceManager.AnimType.NORMAL);
         this.gameStateWait = MainGameManager.GameState.NONE;
@@ -387,7 +387,7 @@ public class MainGameManager : SingletonCustom<MainGameManager>
         if ((double)this.restartTime < 1.0)
             return;
         this.restartTime = 0.0f;
-        Debug.Log((object)"インターバル");
+        Debug.Log("インターバル");
         this.isStopChara = false;
         this.isAutoMove = true;
         this.ReturnCharaBench();
@@ -431,7 +431,7 @@ public class MainGameManager : SingletonCustom<MainGameManager>
 
     private void EndFirstHalf()
     {
-        Debug.Log((object)("前半終了 : 第" + (object)this.quarterNo + "クォーター終了"));
+        Debug.Log("前半終了 : 第" + this.quarterNo + "クォーター終了");
         this.PlayHalfTimeSe();
         this.restartTime = 0.0f;
         this.isStopChara = true;
@@ -442,7 +442,7 @@ public class MainGameManager : SingletonCustom<MainGameManager>
 
     private void StateEndFirstHalfWait()
     {
-        if ((UnityEngine.Object)this.goalEffect != (UnityEngine.Object)null || (UnityEngine.Object)this.throwInEffect != (UnityEngine.Object)null || GARLARIA.BM.GetBall().IsAir)
+        if (this.goalEffect != null || this.throwInEffect != null || GARLARIA.BM.GetBall().IsAir)
             return;
         SingletonCustom<AudienceManager>.Instance.ChangePeopleAnim(AudienceManager.AnimType.NORMAL);
         this.gameStateWait = MainGameManager.GameState.NONE;
@@ -468,7 +468,7 @@ public class MainGameManager : SingletonCustom<MainGameManager>
         if ((double)this.restartTime < 1.5)
             return;
         this.restartTime = 0.0f;
-        Debug.Log((object)"ハーフタイム表示");
+        Debug.Log("ハーフタイム表示");
         this.isStopChara = false;
         this.isAutoMove = true;
         this.ReturnCharaBench();
@@ -494,7 +494,7 @@ public class MainGameManager : SingletonCustom<MainGameManager>
         GARLARIA.FM.ReverseField();
         GARLARIA.FM.SetGoalAlpha(0, 1f);
         GARLARIA.FM.SetGoalAlpha(1, 0.5f);
-        Debug.Log((object)"反対側のコートに移動開始");
+        Debug.Log("反対側のコートに移動開始");
         for (int index1 = 0; index1 < GARLARIA.MCM.CharaList.Length; ++index1)
         {
             for (int index2 = 0; index2 < GARLARIA.MCM.CharaList[index1].charas.Length; ++index2)
@@ -556,7 +556,7 @@ public class MainGameManager : SingletonCustom<MainGameManager>
         if ((double)this.restartTime < 2.0)
             return;
         GARLARIA.GUM.SetQuarterNo(this.quarterNo);
-        Debug.Log((object)"カメラ反転完了");
+        Debug.Log("カメラ反転完了");
         GARLARIA.FM.ReverseField();
         this.isStopChara = false;
         this.restartTime = 0.0f;
@@ -578,7 +578,7 @@ public class MainGameManager : SingletonCustom<MainGameManager>
 
     private void EndGame()
     {
-        Debug.Log((object)"試合終了");
+        Debug.Log("試合終了");
         this.PlayGameFinishSe();
         this.isStopChara = true;
         this.isStopTime = true;
@@ -588,7 +588,7 @@ public class MainGameManager : SingletonCustom<MainGameManager>
 
     private void StateEndGameWait()
     {
-        if ((UnityEngine.Object)this.goalEffect != (UnityEngine.Object)null || (UnityEngine.Object)this.throwInEffect != (UnityEngine.Object)null || GARLARIA.BM.GetBall().IsAir)
+        if (this.goalEffect != null || this.throwInEffect != null || GARLARIA.BM.GetBall().IsAir)
             return;
         SingletonCustom<AudienceManager>.Instance.ChangePeopleAnim(AudienceManager.AnimType.NORMAL);
         this.gameStateWait = MainGameManager.GameState.NONE;
@@ -647,31 +647,31 @@ public class MainGameManager : SingletonCustom<MainGameManager>
         // the air.
         if (!this.CheckGameState(MainGameManager.GameState.IN_PLAY) && this.gameStateWait == MainGameManager.GameState.NONE)
             return;
-        Debug.Log((object)("チーム" + (object)_teamNo + "がゴール"));
+        Debug.Log("チーム" + _teamNo + "がゴール");
         GARLARIA.BM.Release((CharacterScript)null);
         this.goalTeam = _teamNo;
         // The team that was scored on takes the next throw-in from its end line.
         this.setPlayTeamNo = this.goalTeam != 0 ? 0 : 1;
         CharacterScript lastThrowChara = GARLARIA.BM.GetBall().GetLastThrowChara();
-        if (lastThrowChara == (UnityEngine.Object)null)
+        if (lastThrowChara == null)
         {
-            Debug.Log((object)"誰もシュートしていない");
+            Debug.Log("誰もシュートしていない");
         }
         else
         {
-            Debug.Log((object)("シュートした選手 : Team = " + (object)lastThrowChara.TeamNo + " No." + (object)lastThrowChara.CharaNo));
+            Debug.Log("シュートした選手 : Team = " + lastThrowChara.TeamNo + " No." + lastThrowChara.CharaNo);
         }
         // flag is true when the ball went into the scoring team's basket from the other team's
         // throw (an own goal). It is then scored as 2 points with no three-pointer, credited to
         // CharaNo 0, and given the opponent-style effect and voices.
-        bool flag = lastThrowChara != (UnityEngine.Object)null && this.goalTeam != lastThrowChara.TeamNo;
+        bool flag = lastThrowChara != null && this.goalTeam != lastThrowChara.TeamNo;
         if (flag)
         {
             this.AddGoalDataListTeam(this.goalTeam, 0, true);
         }
         else
         {
-            this.AddGoalDataListTeam(this.goalTeam, lastThrowChara != (UnityEngine.Object)null ? lastThrowChara.CharaNo : 0, false);
+            this.AddGoalDataListTeam(this.goalTeam, lastThrowChara != null ? lastThrowChara.CharaNo : 0, false);
         }
         GARLARIA.BM.SetBallState(BallManager.BallState.GOAL);
         SingletonCustom<AudienceManager>.Instance.ChangePeopleAnim(AudienceManager.AnimType.VERY_EXCITE);
@@ -785,7 +785,7 @@ public class MainGameManager : SingletonCustom<MainGameManager>
         // it.
         if (this.quarterNo == 3 && (double)this.gameTime <= 120.0)
         {
-            Debug.Log((object)"第４クォーターかつ、残り２分以内の場合時間をとめる");
+            Debug.Log("第４クォーターかつ、残り２分以内の場合時間をとめる");
             this.isStopTime = true;
         }
         this.isAutoMove = true;
@@ -955,7 +955,7 @@ public class MainGameManager : SingletonCustom<MainGameManager>
         }
         else if (!this.thrower.IsMovePos)
         {
-            Debug.Log((object)"移動終了した場合");
+            Debug.Log("移動終了した場合");
             for (int index1 = 0; index1 < GARLARIA.MCM.CharaList.Length; ++index1)
             {
                 for (int index2 = 0; index2 < GARLARIA.MCM.CharaList[index1].charas.Length; ++index2)
@@ -1132,7 +1132,7 @@ public class MainGameManager : SingletonCustom<MainGameManager>
 
     private void MultiReverseEffect(GameObject _effect, int _teamNo)
     {
-        if (!GameSaveData.CheckSelectMainGameMode(GameSaveData.MainGameMode.MULTI) || _teamNo != 1 || !((UnityEngine.Object)_effect != (UnityEngine.Object)null))
+        if (!GameSaveData.CheckSelectMainGameMode(GameSaveData.MainGameMode.MULTI) || _teamNo != 1 || !(_effect != null))
             return;
         _effect.transform.SetLocalEulerAnglesZ(180f);
     }
@@ -1167,12 +1167,12 @@ public class MainGameManager : SingletonCustom<MainGameManager>
 
     public bool CheckThrower(CharacterScript _chara)
     {
-        return (UnityEngine.Object)this.thrower == (UnityEngine.Object)_chara;
+        return this.thrower == _chara;
     }
 
     public bool CheckBallGoToGet(CharacterScript _chara)
     {
-        return (UnityEngine.Object)this.ballGoToGet == (UnityEngine.Object)_chara;
+        return this.ballGoToGet == _chara;
     }
 
     public MainGameManager.GameState GetGameState()
