@@ -366,12 +366,12 @@ public class MainGameManager : SingletonCustom<MainGameManager>
         // switch gives team 0, then 1, then 0.
         this.setPlayTeamNo = this.gameStartTeamNo = this.gameStartTeamNo != 0 ? 0 : 1;
         GARLARIA.BM.Release((CharacterScript)null);
-        for (int index1 = 0; index1 < GARLARIA.MCM.CharaList.Length; ++index1)
+        for (int team = 0; team < GARLARIA.MCM.CharaList.Length; ++team)
         {
-            for (int index2 = 0; index2 < GARLARIA.MCM.CharaList[index1].charas.Length; ++index2)
+            for (int no = 0; no < GARLARIA.MCM.CharaList[team].charas.Length; ++no)
             {
-                GARLARIA.MCM.CharaList[index1].charas[index2].SetAction((MoveAction)null, true, false);
-                GARLARIA.MCM.CharaList[index1].charas[index2].SetActionState(CharacterScript.ActionState.STANDARD);
+                GARLARIA.MCM.CharaList[team].charas[no].SetAction((MoveAction)null, true, false);
+                GARLARIA.MCM.CharaList[team].charas[no].SetActionState(CharacterScript.ActionState.STANDARD);
             }
         }
         // quarterNo is raised only after PlayEndQuarterEffect, so the end effect and voice use the
@@ -412,14 +412,14 @@ public class MainGameManager : SingletonCustom<MainGameManager>
         this.isShowSetPlayEffect = false;
         this.PlayStartQuarterEffect();
         this.gameState = MainGameManager.GameState.THROW_IN;
-        for (int index1 = 0; index1 < GARLARIA.MCM.CharaList.Length; ++index1)
+        for (int team = 0; team < GARLARIA.MCM.CharaList.Length; ++team)
         {
-            for (int index2 = 0; index2 < GARLARIA.MCM.CharaList[index1].charas.Length; ++index2)
+            for (int no = 0; no < GARLARIA.MCM.CharaList[team].charas.Length; ++no)
             {
-                GARLARIA.MCM.CharaList[index1].charas[index2].ShowCharacter(true);
-                GARLARIA.MCM.CharaList[index1].charas[index2].SetAction((MoveAction)null, true, false);
-                GARLARIA.MCM.CharaList[index1].charas[index2].SettingLayer("InvisibleChara");
-                GARLARIA.MCM.CharaList[index1].charas[index2].IgnoreObstacleTime = 2f;
+                GARLARIA.MCM.CharaList[team].charas[no].ShowCharacter(true);
+                GARLARIA.MCM.CharaList[team].charas[no].SetAction((MoveAction)null, true, false);
+                GARLARIA.MCM.CharaList[team].charas[no].SettingLayer("InvisibleChara");
+                GARLARIA.MCM.CharaList[team].charas[no].IgnoreObstacleTime = 2f;
             }
         }
         GARLARIA.MCM.ShowCursor(true);
@@ -495,21 +495,21 @@ public class MainGameManager : SingletonCustom<MainGameManager>
         GARLARIA.FM.SetGoalAlpha(0, 1f);
         GARLARIA.FM.SetGoalAlpha(1, 0.5f);
         Debug.Log("反対側のコートに移動開始");
-        for (int index1 = 0; index1 < GARLARIA.MCM.CharaList.Length; ++index1)
+        for (int team = 0; team < GARLARIA.MCM.CharaList.Length; ++team)
         {
-            for (int index2 = 0; index2 < GARLARIA.MCM.CharaList[index1].charas.Length; ++index2)
+            for (int no = 0; no < GARLARIA.MCM.CharaList[team].charas.Length; ++no)
             {
                 // Mirrors every character through the court centre: local x is negated, and z is
                 // reflected about the centre circle (z' = 2·centre − z). For centre 0 and z = 5
                 // this gives −5, so formations hold after the field is reversed.
-                GARLARIA.MCM.CharaList[index1].charas[index2].transform.SetLocalPositionX(-GARLARIA.MCM.CharaList[index1].charas[index2].transform.localPosition.x);
-                GARLARIA.MCM.CharaList[index1].charas[index2].transform.SetPositionZ(GARLARIA.MCM.CharaList[index1].charas[index2].transform.position.z + (SingletonCustom<FieldManager>.Instance.GetAnchors().CenterCircle.position.z - GARLARIA.MCM.CharaList[index1].charas[index2].transform.position.z) * 2f);
-                GARLARIA.MCM.CharaList[index1].charas[index2].UpdateShadowPos();
-                GARLARIA.MCM.CharaList[index1].charas[index2].ShowCharacter(true);
-                GARLARIA.MCM.CharaList[index1].charas[index2].SetAction((MoveAction)null, true, false);
-                GARLARIA.MCM.CharaList[index1].charas[index2].SettingLayer("InvisibleChara");
-                GARLARIA.MCM.CharaList[index1].charas[index2].IgnoreObstacleTime = 2f;
-                GARLARIA.MCM.CharaList[index1].charas[index2].SetActionState(CharacterScript.ActionState.STANDARD);
+                GARLARIA.MCM.CharaList[team].charas[no].transform.SetLocalPositionX(-GARLARIA.MCM.CharaList[team].charas[no].transform.localPosition.x);
+                GARLARIA.MCM.CharaList[team].charas[no].transform.SetPositionZ(GARLARIA.MCM.CharaList[team].charas[no].transform.position.z + (SingletonCustom<FieldManager>.Instance.GetAnchors().CenterCircle.position.z - GARLARIA.MCM.CharaList[team].charas[no].transform.position.z) * 2f);
+                GARLARIA.MCM.CharaList[team].charas[no].UpdateShadowPos();
+                GARLARIA.MCM.CharaList[team].charas[no].ShowCharacter(true);
+                GARLARIA.MCM.CharaList[team].charas[no].SetAction((MoveAction)null, true, false);
+                GARLARIA.MCM.CharaList[team].charas[no].SettingLayer("InvisibleChara");
+                GARLARIA.MCM.CharaList[team].charas[no].IgnoreObstacleTime = 2f;
+                GARLARIA.MCM.CharaList[team].charas[no].SetActionState(CharacterScript.ActionState.STANDARD);
             }
         }
         this.SettingThrowInPosWhenStart(this.setPlayTeamNo);
@@ -536,11 +536,11 @@ public class MainGameManager : SingletonCustom<MainGameManager>
         GARLARIA.FM.SetGoalAlpha(0, 0.5f);
         GARLARIA.FM.SetGoalAlpha(1, 1f);
         SingletonCustom<GameUiManager>.Instance.Fade(1.75f, 0.075f);
-        for (int index1 = 0; index1 < GARLARIA.MCM.CharaList.Length; ++index1)
+        for (int team = 0; team < GARLARIA.MCM.CharaList.Length; ++team)
         {
-            for (int index2 = 0; index2 < GARLARIA.MCM.CharaList[index1].charas.Length; ++index2)
+            for (int no = 0; no < GARLARIA.MCM.CharaList[team].charas.Length; ++no)
             {
-                GARLARIA.MCM.CharaList[index1].charas[index2].SettingLayer("Character");
+                GARLARIA.MCM.CharaList[team].charas[no].SettingLayer("Character");
             }
         }
         this.gameStateMethod = new MainGameManager.GameStateMethod(this.StateReverseField);
@@ -564,11 +564,11 @@ public class MainGameManager : SingletonCustom<MainGameManager>
         this.isAutoThrowIn = true;
         GARLARIA.MCM.ShowCursor(true);
         this.SettingGameTime();
-        for (int index1 = 0; index1 < GARLARIA.MCM.CharaList.Length; ++index1)
+        for (int team = 0; team < GARLARIA.MCM.CharaList.Length; ++team)
         {
-            for (int index2 = 0; index2 < GARLARIA.MCM.CharaList[index1].charas.Length; ++index2)
+            for (int no = 0; no < GARLARIA.MCM.CharaList[team].charas.Length; ++no)
             {
-                GARLARIA.MCM.CharaList[index1].charas[index2].IgnoreObstacleTime = 1f;
+                GARLARIA.MCM.CharaList[team].charas[no].IgnoreObstacleTime = 1f;
             }
         }
         this.PlayStartQuarterEffect();
@@ -661,11 +661,11 @@ public class MainGameManager : SingletonCustom<MainGameManager>
         {
             Debug.Log("シュートした選手 : Team = " + lastThrowChara.TeamNo + " No." + lastThrowChara.CharaNo);
         }
-        // flag is true when the ball went into the scoring team's basket from the other team's
-        // throw (an own goal). It is then scored as 2 points with no three-pointer, credited to
+        // An own goal: the ball went into the scoring team's basket from the other team's throw.
+        // It is then scored as 2 points with no three-pointer, credited to
         // CharaNo 0, and given the opponent-style effect and voices.
-        bool flag = lastThrowChara != null && this.goalTeam != lastThrowChara.TeamNo;
-        if (flag)
+        bool isOwnGoal = lastThrowChara != null && this.goalTeam != lastThrowChara.TeamNo;
+        if (isOwnGoal)
         {
             this.AddGoalDataListTeam(this.goalTeam, 0, true);
         }
@@ -677,21 +677,19 @@ public class MainGameManager : SingletonCustom<MainGameManager>
         SingletonCustom<AudienceManager>.Instance.ChangePeopleAnim(AudienceManager.AnimType.VERY_EXCITE);
         // The home-side effect plays when the scoring team is player-controlled, or when team 0 is
         // not a player, but never for an own goal.
-        if ((GARLARIA.MCM.IsPlayer(this.goalTeam) || !GARLARIA.MCM.IsPlayer(0)) && !flag)
+        if ((GARLARIA.MCM.IsPlayer(this.goalTeam) || !GARLARIA.MCM.IsPlayer(0)) && !isOwnGoal)
         {
-            GameObject gameObject = Object.Instantiate(Resources.Load("GoalEffect"), this.effectAnchor.position, Quaternion.identity, this.effectAnchor) as GameObject;
-            this.goalEffect = gameObject.GetComponent<GoalEffect>();
+            this.goalEffect = (Object.Instantiate(Resources.Load("GoalEffect"), this.effectAnchor.position, Quaternion.identity, this.effectAnchor) as GameObject).GetComponent<GoalEffect>();
         }
         else
         {
-            GameObject gameObject1 = Object.Instantiate(Resources.Load("GoalEffectEnemy"), this.effectAnchor.position, Quaternion.identity, this.effectAnchor) as GameObject;
-            this.goalEffect = gameObject1.GetComponent<GoalEffect>();
+            this.goalEffect = (Object.Instantiate(Resources.Load("GoalEffectEnemy"), this.effectAnchor.position, Quaternion.identity, this.effectAnchor) as GameObject).GetComponent<GoalEffect>();
         }
         // In two-player mode, team 1's effects are rotated 180° so they read the right way up for
         // the second player.
         this.MultiReverseEffect(this.goalEffect.gameObject, this.goalTeam);
-        this.goalEffect.Play(lastThrowChara, flag, GARLARIA.BM.GetBall().IsThreePointShoot && !flag);
-        if (flag)
+        this.goalEffect.Play(lastThrowChara, isOwnGoal, GARLARIA.BM.GetBall().IsThreePointShoot && !isOwnGoal);
+        if (isOwnGoal)
         {
             if (GameSaveData.CheckSelectMainGameMode(GameSaveData.MainGameMode.MULTI) && GARLARIA.MCM.IsPlayer(0))
             {
@@ -733,8 +731,8 @@ public class MainGameManager : SingletonCustom<MainGameManager>
             }
             else
             {
-                SingletonCustom<AudioManager>.Instance.VoicePlay((AudioManager.VOICE_GIRL_INDEX)(25 + this.goalTeam), false, 0f, 1f, 1f, 0f, false);
-                SingletonCustom<AudioManager>.Instance.VoicePlay((AudioManager.VOICE_BOY_INDEX)(25 + this.goalTeam), false, 0f, 1f, 1f, 0f, false);
+                SingletonCustom<AudioManager>.Instance.VoicePlay(AudioManager.VOICE_GIRL_INDEX.GOAL + this.goalTeam, false, 0f, 1f, 1f, 0f, false);
+                SingletonCustom<AudioManager>.Instance.VoicePlay(AudioManager.VOICE_BOY_INDEX.GOAL + this.goalTeam, false, 0f, 1f, 1f, 0f, false);
             }
         }
         else if (SchoolData.GetCommonGenderType(0, GameSaveData.MainGameMode.NONE) == SchoolData.GenderType.FEMALE)
@@ -745,7 +743,7 @@ public class MainGameManager : SingletonCustom<MainGameManager>
             }
             else
             {
-                SingletonCustom<AudioManager>.Instance.VoicePlay((AudioManager.VOICE_GIRL_INDEX)(25 + this.goalTeam), false, 0f, 1f, 1f, 0f, false);
+                SingletonCustom<AudioManager>.Instance.VoicePlay(AudioManager.VOICE_GIRL_INDEX.GOAL + this.goalTeam, false, 0f, 1f, 1f, 0f, false);
             }
         }
         else if (GameSaveData.CheckSelectMainGameMode(GameSaveData.MainGameMode.MULTI) && GARLARIA.MCM.IsPlayer(0))
@@ -754,11 +752,11 @@ public class MainGameManager : SingletonCustom<MainGameManager>
         }
         else
         {
-            SingletonCustom<AudioManager>.Instance.VoicePlay((AudioManager.VOICE_BOY_INDEX)(25 + this.goalTeam), false, 0f, 1f, 1f, 0f, false);
+            SingletonCustom<AudioManager>.Instance.VoicePlay(AudioManager.VOICE_BOY_INDEX.GOAL + this.goalTeam, false, 0f, 1f, 1f, 0f, false);
         }
         // The confetti plays only for a normal goal: the team-0 launcher when team 0 is not a
         // player, otherwise the scoring team's launcher if that team is player-controlled.
-        if (!flag)
+        if (!isOwnGoal)
         {
             if (!GARLARIA.MCM.IsPlayer(0))
                 this.crackerEffect[0].Play();
@@ -767,7 +765,7 @@ public class MainGameManager : SingletonCustom<MainGameManager>
         }
         // The scoreboard uses the same point rule as AddGoalDataListTeam: 3 only for a
         // non-own-goal three-point shot, otherwise 2.
-        if (flag)
+        if (isOwnGoal)
         {
             SingletonCustom<GameUiManager>.Instance.AddScore(this.goalTeam, 2);
         }
@@ -866,12 +864,12 @@ public class MainGameManager : SingletonCustom<MainGameManager>
                 this.gameStateWait = MainGameManager.GameState.NONE;
                 break;
         }
-        for (int index1 = 0; index1 < GARLARIA.MCM.CharaList.Length; ++index1)
+        for (int team = 0; team < GARLARIA.MCM.CharaList.Length; ++team)
         {
-            for (int index2 = 0; index2 < GARLARIA.MCM.CharaList[index1].charas.Length; ++index2)
+            for (int no = 0; no < GARLARIA.MCM.CharaList[team].charas.Length; ++no)
             {
-                GARLARIA.MCM.CharaList[index1].charas[index2].SetAction((MoveAction)null, true, true);
-                GARLARIA.MCM.CharaList[index1].charas[index2].SetActionState(CharacterScript.ActionState.STANDARD);
+                GARLARIA.MCM.CharaList[team].charas[no].SetAction((MoveAction)null, true, true);
+                GARLARIA.MCM.CharaList[team].charas[no].SetActionState(CharacterScript.ActionState.STANDARD);
             }
         }
     }
@@ -956,11 +954,11 @@ public class MainGameManager : SingletonCustom<MainGameManager>
         else if (!this.thrower.IsMovePos)
         {
             Debug.Log("移動終了した場合");
-            for (int index1 = 0; index1 < GARLARIA.MCM.CharaList.Length; ++index1)
+            for (int team = 0; team < GARLARIA.MCM.CharaList.Length; ++team)
             {
-                for (int index2 = 0; index2 < GARLARIA.MCM.CharaList[index1].charas.Length; ++index2)
+                for (int no = 0; no < GARLARIA.MCM.CharaList[team].charas.Length; ++no)
                 {
-                    GARLARIA.MCM.CharaList[index1].charas[index2].SettingLayer("Character");
+                    GARLARIA.MCM.CharaList[team].charas[no].SettingLayer("Character");
                 }
             }
             // A human-controlled team gets manual control of a line-out throw-in. Automatic
@@ -1022,19 +1020,19 @@ public class MainGameManager : SingletonCustom<MainGameManager>
         GARLARIA.BM.Release((CharacterScript)null);
         GARLARIA.MCM.ShowCursor(false);
         GARLARIA.MCM.ShowPassCircle(false, -1);
-        for (int index1 = 0; index1 < GARLARIA.MCM.CharaList.Length; ++index1)
+        for (int team = 0; team < GARLARIA.MCM.CharaList.Length; ++team)
         {
-            for (int index2 = 0; index2 < GARLARIA.MCM.CharaList[index1].charas.Length; ++index2)
+            for (int no = 0; no < GARLARIA.MCM.CharaList[team].charas.Length; ++no)
             {
                 Vector3 position = GARLARIA.FM.GetAnchors().CenterCircle.position;
-                position.z += GARLARIA.FM.GetFieldData().HalfCourtSize.z * 0.75f * (float)(index1 != 0 ? 1 : -1);
+                position.z += GARLARIA.FM.GetFieldData().HalfCourtSize.z * 0.75f * (float)(team != 0 ? 1 : -1);
                 switch (GameSaveData.GetSelectArea())
                 {
                     case 6:
                     case 7:
                     case 8:
                     case 9:
-                        if (index1 == 1)
+                        if (team == 1)
                         {
                             position.x = position.x - GARLARIA.FM.GetFieldData().HalfCourtSize.x * 0.6f;
                         }
@@ -1061,7 +1059,7 @@ public class MainGameManager : SingletonCustom<MainGameManager>
                     position.z += Random.Range(-1.25f, 1.25f);
                 else
                     position.z += Random.Range(-2, 2);
-                GARLARIA.MCM.CharaList[index1].charas[index2].SettingReturnBench(position);
+                GARLARIA.MCM.CharaList[team].charas[no].SettingReturnBench(position);
             }
         }
     }
@@ -1103,11 +1101,11 @@ public class MainGameManager : SingletonCustom<MainGameManager>
         this.quarterEffect.SetQuarterNo(this.quarterNo);
         if (SchoolData.GetCommonGenderType(0, GameSaveData.MainGameMode.NONE) == SchoolData.GenderType.FEMALE)
         {
-            SingletonCustom<AudioManager>.Instance.VoicePlay((AudioManager.VOICE_GIRL_INDEX)(6 + this.quarterNo), false, 0f, 1f, 1f, 0f, false);
+            SingletonCustom<AudioManager>.Instance.VoicePlay(AudioManager.VOICE_GIRL_INDEX.END_FIRST_QUARTER + this.quarterNo, false, 0f, 1f, 1f, 0f, false);
         }
         else
         {
-            SingletonCustom<AudioManager>.Instance.VoicePlay((AudioManager.VOICE_BOY_INDEX)(6 + this.quarterNo), false, 0f, 1f, 1f, 0f, false);
+            SingletonCustom<AudioManager>.Instance.VoicePlay(AudioManager.VOICE_BOY_INDEX.END_FIRST_QUARTER + this.quarterNo, false, 0f, 1f, 1f, 0f, false);
         }
     }
 
@@ -1122,11 +1120,11 @@ public class MainGameManager : SingletonCustom<MainGameManager>
         this.quarterEffect.SetQuarterNo(this.quarterNo);
         if (SchoolData.GetCommonGenderType(0, GameSaveData.MainGameMode.NONE) == SchoolData.GenderType.FEMALE)
         {
-            SingletonCustom<AudioManager>.Instance.VoicePlay((AudioManager.VOICE_GIRL_INDEX)(2 + this.quarterNo), false, 0f, 1f, 1f, 0f, false);
+            SingletonCustom<AudioManager>.Instance.VoicePlay(AudioManager.VOICE_GIRL_INDEX.START_FIRST_QUARTER + this.quarterNo, false, 0f, 1f, 1f, 0f, false);
         }
         else
         {
-            SingletonCustom<AudioManager>.Instance.VoicePlay((AudioManager.VOICE_BOY_INDEX)(2 + this.quarterNo), false, 0f, 1f, 1f, 0f, false);
+            SingletonCustom<AudioManager>.Instance.VoicePlay(AudioManager.VOICE_BOY_INDEX.START_FIRST_QUARTER + this.quarterNo, false, 0f, 1f, 1f, 0f, false);
         }
     }
 
