@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 using GARLARIA = CAC;
-using MoveAction = CharacterScript.AiActionMethod;
 
 public class MainGameManager : SingletonCustom<MainGameManager>
 {
@@ -370,7 +369,7 @@ public class MainGameManager : SingletonCustom<MainGameManager>
         {
             for (int no = 0; no < GARLARIA.MCM.CharaList[team].charas.Length; ++no)
             {
-                GARLARIA.MCM.CharaList[team].charas[no].SetAction((MoveAction)null, true, false);
+                GARLARIA.MCM.CharaList[team].charas[no].SetAction(null, true, false);
                 GARLARIA.MCM.CharaList[team].charas[no].SetActionState(CharacterScript.ActionState.STANDARD);
             }
         }
@@ -417,7 +416,7 @@ public class MainGameManager : SingletonCustom<MainGameManager>
             for (int no = 0; no < GARLARIA.MCM.CharaList[team].charas.Length; ++no)
             {
                 GARLARIA.MCM.CharaList[team].charas[no].ShowCharacter(true);
-                GARLARIA.MCM.CharaList[team].charas[no].SetAction((MoveAction)null, true, false);
+                GARLARIA.MCM.CharaList[team].charas[no].SetAction(null, true, false);
                 GARLARIA.MCM.CharaList[team].charas[no].SettingLayer("InvisibleChara");
                 GARLARIA.MCM.CharaList[team].charas[no].IgnoreObstacleTime = 2f;
             }
@@ -506,7 +505,7 @@ public class MainGameManager : SingletonCustom<MainGameManager>
                 GARLARIA.MCM.CharaList[team].charas[no].transform.SetPositionZ(GARLARIA.MCM.CharaList[team].charas[no].transform.position.z + (SingletonCustom<FieldManager>.Instance.GetAnchors().CenterCircle.position.z - GARLARIA.MCM.CharaList[team].charas[no].transform.position.z) * 2f);
                 GARLARIA.MCM.CharaList[team].charas[no].UpdateShadowPos();
                 GARLARIA.MCM.CharaList[team].charas[no].ShowCharacter(true);
-                GARLARIA.MCM.CharaList[team].charas[no].SetAction((MoveAction)null, true, false);
+                GARLARIA.MCM.CharaList[team].charas[no].SetAction(null, true, false);
                 GARLARIA.MCM.CharaList[team].charas[no].SettingLayer("InvisibleChara");
                 GARLARIA.MCM.CharaList[team].charas[no].IgnoreObstacleTime = 2f;
                 GARLARIA.MCM.CharaList[team].charas[no].SetActionState(CharacterScript.ActionState.STANDARD);
@@ -868,7 +867,7 @@ public class MainGameManager : SingletonCustom<MainGameManager>
         {
             for (int no = 0; no < GARLARIA.MCM.CharaList[team].charas.Length; ++no)
             {
-                GARLARIA.MCM.CharaList[team].charas[no].SetAction((MoveAction)null, true, true);
+                GARLARIA.MCM.CharaList[team].charas[no].SetAction(null, true, true);
                 GARLARIA.MCM.CharaList[team].charas[no].SetActionState(CharacterScript.ActionState.STANDARD);
             }
         }
