@@ -252,10 +252,19 @@ public class Scene_Gacha : StateBaseClass
     void ResetScene()
     {
         // ガチャボタンのInit
-        gachaBtnInitPosY = new float[gachaBtnList.Length];
+        // The rest heights and the masks' positions are stored on the first reset only: a later one
+        // finds the buttons mid-bob and the masks moved off.
+        bool isFirstReset = gachaBtnInitPosY == null;
+        if (isFirstReset)
+        {
+            gachaBtnInitPosY = new float[gachaBtnList.Length];
+        }
         for (int i = 0; i < gachaBtnList.Length; i++)
         {
-            gachaBtnInitPosY[i] = gachaBtnList[i].transform.localPosition.y;
+            if (isFirstReset)
+            {
+                gachaBtnInitPosY[i] = gachaBtnList[i].transform.localPosition.y;
+            }
 
             iTween.Stop(gachaBtnList[i].gameObject);
             gachaBtnList[i].transform.SetLocalPositionY(gachaBtnInitPosY[i]);
@@ -268,8 +277,11 @@ public class Scene_Gacha : StateBaseClass
 
         // The masks' laid-out y positions are stored before they are moved off to ±240. The cut-in
         // later slides them back to these stored values.
-        cutinMaskMovePosY[0] = rareCutinMask[0].transform.localPosition.y;
-        cutinMaskMovePosY[1] = rareCutinMask[1].transform.localPosition.y;
+        if (isFirstReset)
+        {
+            cutinMaskMovePosY[0] = rareCutinMask[0].transform.localPosition.y;
+            cutinMaskMovePosY[1] = rareCutinMask[1].transform.localPosition.y;
+        }
         rareCutinMask[0].transform.SetLocalPositionY(240);
         rareCutinMask[1].transform.SetLocalPositionY(-240);
 
@@ -970,6 +982,9 @@ public class Scene_Gacha : StateBaseClass
             if (!PLAY_FREE)
                 GameSaveData.ReduceHavePoint(PLAY_POINT);
 
+            isFive = false;
+            isRareDecision = false;
+
             // ガチャ結果
             DecisionGachaItem();
 
@@ -1016,6 +1031,7 @@ public class Scene_Gacha : StateBaseClass
                 GameSaveData.ReduceHavePoint(PLAY_POINT);
 
             isFive = false;
+            isRareDecision = false;
 
             // ガチャ結果
             DecisionGachaItem();
@@ -1277,7 +1293,7 @@ public class Scene_Gacha : StateBaseClass
     #endregion
 
     /// <summary>
-    /// Button rest heights, filled by ResetScene, used as the base for the bob tween.
+    /// Button rest heights, filled by the first ResetScene, used as the base for the bob tween.
     /// </summary>
     float[] gachaBtnInitPosY;
 

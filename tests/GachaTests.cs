@@ -79,6 +79,59 @@ public class GachaTests : GameTest
 		Assert.Null(Object.FindObjectOfType<Scene_Gacha>());
 	}
 
+	/// Leaves the gacha by the back key (it stays, hidden), opens it again from the title and
+	/// checks that it is the same screen.
+	static void LeaveAndReturn(Scene_Gacha gacha)
+	{
+		BackKey();
+		Seconds(1);
+		Object.FindObjectOfType<Scene_Title>().ClickGachaBtn();
+		Seconds(2);
+		Assert.Same(gacha, Object.FindObjectOfType<Scene_Gacha>());
+		Assert.True(gacha.IsState(gacha.StatePushWait));
+	}
+
+	/// Presses the button and runs until the camera move is over; tells whether the rare cut-in plays next.
+	static bool Draw(Scene_Gacha gacha, System.Action click)
+	{
+		click();
+		while (gacha.IsState(gacha.StateCharaMove)) Frames(1);
+		return gacha.IsState(gacha.StateRareGachaProduction);
+	}
+
+	[Fact]
+	public void ScreenLeftMidBobOrMidDrawRestsItsButtonsShowsTheCutInAndDrawsAfreshWhenOpenedAgain()
+	{
+		Scene_Gacha gacha = OpenGacha(20000);
+		Transform button = Get<tk2dButtonController[]>(gacha, "gachaBtnList")[0].transform;
+		GameObject mask = Get<GameObject[]>(gacha, "rareCutinMask")[0];
+		Seconds(0.55f);
+		Assert.NotEqual(0f, button.localPosition.y);	// mid-bob
+		LeaveAndReturn(gacha);
+		float top = -100;
+		for (int f = 0; f < 90; f++, Frames(1)) top = Mathf.Max(top, button.localPosition.y);
+		Assert.Equal(0f, top, 3);	// bobs down from its rest height
+
+		// a rare single draw: the cut-in's mask slides into its laid-out place; left mid-draw
+		Random.InitState(8);
+		Assert.True(Draw(gacha, gacha.ClickGacha1Btn));
+		float nearest = 240;
+		for (int f = 0; f < 3 * 60; f++, Frames(1)) nearest = Mathf.Min(nearest, Mathf.Abs(mask.transform.localPosition.y));
+		Assert.Equal(0f, nearest, 3);
+		LeaveAndReturn(gacha);
+		Random.InitState(1);	// a normal item
+		Assert.False(Draw(gacha, gacha.ClickGacha1Btn));
+
+		// a five draw left mid-draw: a capsule's own button draws one
+		LeaveAndReturn(gacha);
+		gacha.ClickGacha5Btn();
+		Seconds(5);
+		LeaveAndReturn(gacha);
+		Random.InitState(1);
+		Assert.False(Draw(gacha, () => gacha.ClickGachBtn(2)));
+		Assert.True(gacha.IsState(gacha.StateShoot));
+	}
+
 	[Fact]
 	public void AFiveDrawTakes2200PointsAddsFiveResultsAndListsThem()
 	{
