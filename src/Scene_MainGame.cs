@@ -187,10 +187,8 @@ public class Scene_MainGame : StateBaseClass {
 			}
 		} else {
 			if ( ( GameSaveData.CheckSelectMainGameMode( GameSaveData.MainGameMode.NETWORK ) ) && ( !this.isShowCutNetworkDialog ) ) {
-				// The flag is set on the first network resume whatever the gap, so later resumes
-				// are not checked.
-				this.isShowCutNetworkDialog = true;
 				if ( ( DateTime.Now - this.saveTime ).TotalSeconds >= 60.0d ) {
+					this.isShowCutNetworkDialog = true;
 					SingletonCustom<DM>.Instance.OpenDialog( DM.PARAM_LIST.DIALOG_TEXT, "通信が切断されました" + System.Environment.NewLine + "タイトルへ戻ります", DM.PARAM_LIST.SHOW_BACK_FADE, true, DM.PARAM_LIST.CALL_BACK, ( Action )delegate () {
 						SingletonCustom<SceneManager>.Instance.NextScene( SceneManager.SceneType.TITLE, LoadingManager.FADE_TYPE.OUT, false );
 					});

@@ -307,8 +307,18 @@ public class OnlineTests : GameTest
 	[Fact]
 	public void AtTheDailyLimitTheLobbySellsAnotherSearchAndTheIntroCountsTheBattle()
 	{
+		// the title's event button, the event screen's online button, then the profile's sign-up
 		Boot();
-		Scene_Online scene = SignUp();
+		UnityEngine.Object.FindObjectOfType<LoginBonus>()?.ClickCloseBtn();
+		Frames(2);
+		UnityEngine.Object.FindObjectOfType<Scene_Title>().ClickEventBtn();
+		SingletonCustom<Scene_Help>.Instance.ClickCloseBtn();
+		Seconds(0.6f);
+		UnityEngine.Object.FindObjectOfType<Scene_EventSelect>().ClickEventBtn(0);
+		Settle();
+		Scene_Online scene = UnityEngine.Object.FindObjectOfType<Scene_Online>();
+		scene.GetComponentInChildren<OnlineProfile>().ClickDecide();
+		Settle();
 		Player("rival", Net.weeklyNum, NN.FIELD_UNIFORM_NO, OtherUniform(), NN.FIELD_TOTAL_WIN, 3, NN.FIELD_TOTAL_LOSE, 2, NN.FIELD_TOTAL_DRAW, 1);
 		string today = "DEFINE_BATTLE_NUM_" + Net.GetClock().ToString("yyyy/MM/dd");
 		PlayerPrefs.SetInt(today, 5);
@@ -333,6 +343,16 @@ public class OnlineTests : GameTest
 		Assert.Equal(5, PlayerPrefs.GetInt(today));
 		Assert.Equal(1, PlayerPrefs.GetInt(OnlineMain.DEFINE_BATTLE));
 		Assert.Equal(SceneManager.SceneType.MAIN_GAME, SingletonCustom<SceneManager>.Instance.GetNowScene());
+
+		// back in the app at once, later away for over a minute: the connection counts as lost
+		StandInPlayer.ApplicationPause(true);
+		StandInPlayer.ApplicationPause(false);
+		DM dialog = SingletonCustom<DM>.Instance;
+		Assert.False(dialog.IsOpen());
+		StandInPlayer.ApplicationPause(true);
+		System.Threading.Thread.Sleep(61000);
+		StandInPlayer.ApplicationPause(false);
+		Assert.StartsWith("通信が切断されました", dialog.GetDialogText());
 	}
 
 	[Fact]
