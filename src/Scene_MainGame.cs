@@ -190,6 +190,7 @@ public class Scene_MainGame : StateBaseClass {
 				if ( ( DateTime.Now - this.saveTime ).TotalSeconds >= 60.0d ) {
 					this.isShowCutNetworkDialog = true;
 					SingletonCustom<DM>.Instance.OpenDialog( DM.PARAM_LIST.DIALOG_TEXT, "通信が切断されました" + System.Environment.NewLine + "タイトルへ戻ります", DM.PARAM_LIST.SHOW_BACK_FADE, true, DM.PARAM_LIST.CALL_BACK, ( Action )delegate () {
+						StateBaseClass.SetPauseFlg( StateBaseClass.PAUSE_LEVEL.NONE );
 						SingletonCustom<SceneManager>.Instance.NextScene( SceneManager.SceneType.TITLE, LoadingManager.FADE_TYPE.OUT, false );
 					});
 					StateBaseClass.SetPauseFlg( StateBaseClass.PAUSE_LEVEL.GAME );

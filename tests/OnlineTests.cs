@@ -353,6 +353,14 @@ public class OnlineTests : GameTest
 		System.Threading.Thread.Sleep(61000);
 		StandInPlayer.ApplicationPause(false);
 		Assert.StartsWith("通信が切断されました", dialog.GetDialogText());
+		// its OK leads to the title, where the screens run again: the gacha waits for a press
+		dialog.ClickButton(0);
+		Seconds(2);
+		Assert.Equal(SceneManager.SceneType.TITLE, SingletonCustom<SceneManager>.Instance.GetNowScene());
+		UnityEngine.Object.FindObjectOfType<Scene_Title>().ClickGachaBtn();
+		Seconds(2);
+		Scene_Gacha gacha = UnityEngine.Object.FindObjectOfType<Scene_Gacha>();
+		Assert.True(gacha.IsState(gacha.StatePushWait));
 	}
 
 	[Fact]
